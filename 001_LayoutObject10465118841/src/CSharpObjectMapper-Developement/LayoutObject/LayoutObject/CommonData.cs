@@ -1,0 +1,1358 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows;
+using System.Runtime.InteropServices;
+using System.Diagnostics;
+
+
+namespace LayoutObject
+{
+    internal class CommonData
+    {
+        private TypeList m_TypeListCommon;
+        private TypeList m_TypeListBuffer;
+
+        private LinkDataList m_LinkDataListCommon;
+        private LinkDataList m_LinkDataListBuffer;
+
+        private ObjectList m_ObjectList;        //　LayoutObjects
+
+        private int m_MapSizeX;     // 地図データのサイイズ
+        private int m_MapSizeY;
+        private int m_MapDefaultSizeX;              // 最初になっているマップの大きさ
+        private int m_MapDefaultSizeY;
+        private float m_MapTopLeftPosX;    // 地図データの左上位置
+        private float m_MapTopLeftPosZ;
+        private float m_MapBottomRightPosX; // 地図データの右下位置
+        private float m_MapBottomRightPosZ;
+        private int m_IconBaseSize;             // アイコン表示のデータサイズ
+        private string m_MapData;           // 地図データファイル
+
+        private string m_RdtDataFileName;   // 現在開いているオブジェクトの設定ファイル名
+        private string m_PdtDataFileName;   // レイアウトデータのファイル名
+        private string m_LdtDataFileName;   // 矢印の定義ファイル
+
+        private string m_BposDataFileName;
+
+        /// <summary>
+        /// フォーム１に伝えるためのもの
+        /// 1はレイアウトオブジェクトを編集したもの
+        /// ２は矢印の定義を編集したもの
+        /// </summary>
+        private int m_Form1UpdateNo;
+
+        /// <summary>
+        /// マップの種類
+        /// 0、東京
+        /// 1、大阪
+        /// </summary>
+        private int m_MapType;
+
+        /// <summary>
+        /// 作業時の種類
+        /// ０、編集
+        /// １、光テーブル作業
+        /// ２、シミュレーション
+        /// </summary>
+        private int m_WorkType;
+
+        /// <summary>
+        /// 不可視情報を保存するかどうか
+        /// </summary>
+        private bool m_IsSaveVisibleData;
+
+        private uint m_KeyFlag;
+
+        private ObjectItem m_SelectItem;
+        private LinkSend m_SelectArrow;
+
+        public static readonly CommonData Instance = new CommonData();
+
+        public CommonData()
+        {
+            // オブジェクトの登録リスト
+            m_ObjectList = new ObjectList();
+            // オブジェクトの種類リスト
+            m_TypeListCommon = new TypeList();
+            m_TypeListBuffer = new TypeList();
+
+            m_LinkDataListCommon = new LinkDataList();
+            m_LinkDataListBuffer = new LinkDataList();
+
+            m_MapSizeX = 0;
+            m_MapSizeY = 0;
+            m_MapTopLeftPosX = 0;
+            m_MapTopLeftPosZ = 0;
+            m_MapBottomRightPosX = 0;
+            m_MapBottomRightPosZ = 0;
+            m_IconBaseSize = 24;
+            m_MapData = null;
+            m_RdtDataFileName = "";
+            m_PdtDataFileName = "";
+            m_LdtDataFileName = "";
+            m_BposDataFileName = "";
+
+            m_Form1UpdateNo = 0;
+            m_MapType = 0;
+            m_WorkType = 0;
+            m_IsSaveVisibleData = false;
+
+            m_KeyFlag = 0;
+
+            m_SelectItem = null;
+            m_SelectArrow = null;
+        }
+
+        public ObjectList ResistObjectList
+        {
+            get { return m_ObjectList; }
+        }
+
+        public TypeList TypeListCommon
+        {
+            get { return m_TypeListCommon; }
+        }
+
+        public TypeList TypeListBuffer
+        {
+            get { return m_TypeListBuffer; }
+        }
+
+        public LinkDataList LinkDataListCommon
+        {
+            get { return m_LinkDataListCommon; }
+        }
+
+        public LinkDataList LinkDataListBuffer
+        {
+            get { return m_LinkDataListBuffer; }
+        }
+
+        public int MapSizeX
+        {
+            get { return m_MapSizeX; }
+            set { m_MapSizeX = value; }
+        }
+
+        public int MapSizeY
+        {
+            get { return m_MapSizeY; }
+            set { m_MapSizeY = value; }
+        }
+
+        public int MapDefaultSizeX
+        {
+            get { return m_MapDefaultSizeX; }
+            set { m_MapDefaultSizeX = value; }
+        }
+
+        public int MapDefaultSizeY
+        {
+            get { return m_MapDefaultSizeY; }
+            set { m_MapDefaultSizeY = value; }
+        }
+
+
+        public float MapTopLeftPosX
+        {
+            get { return m_MapTopLeftPosX; }
+            set { m_MapTopLeftPosX = value; }
+        }
+
+        public float MapTopLeftPosZ
+        {
+            get { return m_MapTopLeftPosZ; }
+            set { m_MapTopLeftPosZ = value; }
+        }
+
+        public float MapBottomRightPosX
+        {
+            get { return m_MapBottomRightPosX; }
+            set { m_MapBottomRightPosX = value; }
+        }
+
+        public float MapBottomRightPosZ
+        {
+            get { return m_MapBottomRightPosZ; }
+            set { m_MapBottomRightPosZ = value; }
+        }
+
+        public int IconBaseSize
+        {
+            get { return m_IconBaseSize; }
+            set { m_IconBaseSize = value; }
+        }
+
+        public string MapData
+        {
+            get { return m_MapData; }
+            set { m_MapData = value; }
+        }
+
+        public string RdtDataFileName
+        {
+            get { return m_RdtDataFileName; }
+            set { m_RdtDataFileName = value; }
+        }
+
+        public string PdtDataFileName
+        {
+            get { return m_PdtDataFileName; }
+            set { m_PdtDataFileName = value; }
+        }
+
+        public string LdtDataFileName
+        {
+            get { return m_LdtDataFileName; }
+            set { m_LdtDataFileName = value; }
+        }
+
+        public string BposDataFileName
+        {
+            get { return m_BposDataFileName; }
+            set { m_BposDataFileName = value; }
+        }
+
+        public int Form1UpdateNo
+        {
+            get { return m_Form1UpdateNo; }
+            set { m_Form1UpdateNo = value; }
+        }
+
+        public int MapType
+        {
+            get { return m_MapType; }
+            set { m_MapType = value; }
+        }
+
+        public int WorkType
+        {
+            get { return m_WorkType; }
+            set { m_WorkType = value; }
+        }
+
+        public bool IsSaveVisibleData
+        {
+            [return: MarshalAs(UnmanagedType.U1)]
+            get { return m_IsSaveVisibleData; }
+            [param: MarshalAs(UnmanagedType.U1)]
+            set { m_IsSaveVisibleData = value; }
+        }
+
+        public ObjectItem SelectItem
+        {
+            set { m_SelectItem = value; }
+            get { return m_SelectItem; }
+        }
+
+        public LinkSend SelectArrow
+        {
+            set { m_SelectArrow = value; }
+            get { return m_SelectArrow; }
+        }
+
+        /// <summary>
+        /// 共通のデータバッファをデータバッファにコピー
+        /// </summary>
+        public void CopyCommonToBuffer()
+        {
+            // 全部消す
+            foreach (Type type in m_TypeListBuffer.Types)
+            {
+                foreach (Element element in type.Elements)
+                {
+                    element.Clear();
+                }
+                type.Clear();
+            }
+            m_TypeListBuffer.Clear();
+
+            Type srcType = null;
+            Type dstType = null;
+            Element srcElement = null;
+            Element dstElement = null;
+            Individual srcIndividual = null;
+            Individual dstIndividual = null;
+
+            foreach (Type _Type in m_TypeListCommon.Types)
+            {
+                srcType = _Type;
+                dstType = new Type();
+                dstType.No = srcType.No;
+                dstType.Name = srcType.Name;
+
+                foreach (Element _Elem in srcType.Elements)
+                {
+                    srcElement = _Elem;
+                    // 終端記号
+                    if (srcElement.No == -1)
+                        break;
+                    dstElement = new Element();
+                    dstElement.No = srcElement.No;
+                    dstElement.Name = srcElement.Name;
+                    dstElement.IconDataName = srcElement.IconDataName;
+
+                    foreach (Individual _Ind in srcElement.Individuals)
+                    {
+                        srcIndividual = _Ind;
+                        // 終端記号
+                        if (srcIndividual.No == -1)
+                            break;
+                        dstIndividual = new Individual();
+                        dstIndividual.No = srcIndividual.No;
+                        dstIndividual.Name = srcIndividual.Name;
+                        dstIndividual.DataType = srcIndividual.DataType;
+                        dstIndividual.DefaultParam = srcIndividual.DefaultParam;
+                        dstElement.Insert(srcIndividual.No, dstIndividual);
+                    }
+
+                    dstType.Insert(srcElement.No, dstElement);
+                }
+
+                m_TypeListBuffer.Add(dstType);
+            }
+            return;
+        }
+
+        /// <summary>
+        /// データバッファを共通のバッファにコピー
+        /// </summary>
+        public void CopyBufferToCommon()
+        {
+            // 全部消す
+            foreach (Type type in m_TypeListCommon.Types)
+            {
+                foreach (Element element in type.Elements)
+                {
+                    element.Clear();
+                }
+                type.Clear();
+            }
+            m_TypeListCommon.Clear();
+
+            Type srcType = null;
+            Type dstType = null;
+            Element srcElement = null;
+            Element dstElement = null;
+            Individual srcIndividual = null;
+            Individual dstIndividual = null;
+
+            foreach (Type _Type in m_TypeListBuffer.Types)
+            {
+                srcType = _Type;
+                dstType = new Type();
+                dstType.No = srcType.No;
+                dstType.Name = srcType.Name;
+
+                foreach (Element _Elem in srcType.Elements)
+                {
+                    srcElement = _Elem;
+                    // 終端記号
+                    if (srcElement.No == -1)
+                        break;
+                    dstElement = new Element();
+                    dstElement.No = srcElement.No;
+                    dstElement.Name = srcElement.Name;
+                    dstElement.IconDataName = srcElement.IconDataName;
+
+                    foreach (Individual _Ind in srcElement.Individuals)
+                    {
+                        srcIndividual = _Ind;
+                        // 終端記号
+                        if (srcIndividual.No == -1)
+                            break;
+                        dstIndividual = new Individual();
+                        dstIndividual.No = srcIndividual.No;
+                        dstIndividual.Name = srcIndividual.Name;
+                        dstIndividual.DataType = srcIndividual.DataType;
+                        dstIndividual.DefaultParam = srcIndividual.DefaultParam;
+                        dstElement.Insert(srcIndividual.No, dstIndividual);
+                    }
+
+                    dstType.Insert(srcElement.No, dstElement);
+                }
+
+                m_TypeListCommon.Add(dstType);
+            }
+
+            return;
+        }
+
+        public void CopyLinkDataCommonToBuffer()
+        {
+            LinkData src = null;
+            LinkData dst = null;
+
+            m_LinkDataListBuffer.Clear();
+            
+            foreach (LinkData _Link in m_LinkDataListCommon.LinkDatas)
+            {
+                src = _Link;
+                dst = new LinkData();
+                dst.No = src.No;
+                dst.Name = src.Name;
+                dst.Color = src.Color;
+                m_LinkDataListBuffer.Add(dst);
+            }
+        }
+
+        public void CopyLinkDataBufferToCommon()
+        {
+            LinkData src = null;
+            LinkData dst = null;
+
+            m_LinkDataListCommon.Clear();
+
+            foreach (LinkData _Link in m_LinkDataListBuffer.LinkDatas)
+            {
+                src = _Link;
+                dst = new LinkData();
+                dst.No = src.No;
+                dst.Name = src.Name;
+                dst.Color = src.Color;
+                m_LinkDataListCommon.Add(dst);
+            }
+        }
+
+        public Type GetType(int typeIdx)
+        {
+            int idx = 0;
+            Type result = null;
+
+            idx = 0;
+            foreach (Type type in m_TypeListCommon.Types)
+            {
+                if (idx == typeIdx)
+                {
+                    result = type;
+                    break;
+                }
+
+                idx++;
+            }
+            return result;
+        }
+
+        public Element GetElement(int typeIdx, int elementIdx)
+        {
+            int idx = 0;
+            int idx2 = 0;
+            Element element2 = null;
+            Element result = null;
+            Type type = null;
+
+            idx2 = 0;
+            foreach (Type t in m_TypeListCommon.Types)
+            {
+                type = t;
+                if (idx2 == typeIdx)
+                {
+                    idx = 0;
+                    foreach (Element e in type.Elements)
+                    {
+                        if (idx == elementIdx)
+                        {
+                            result = e;
+                            break;
+                        }
+                        idx++;
+                    }
+                }
+                idx2++;
+            }
+            return result;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool IsHit(int x, int y, ObjectItem item)
+        {
+            bool result;
+            int startX = (int)((float)item.PosX - (float)(this.GetDisplayIconSize() / 2));
+            int startY = (int)((float)item.PosY - (float)(this.GetDisplayIconSize() / 2));
+
+            if (x < startX || x > startX + this.GetDisplayIconSize())
+            {
+                result = false;
+            }
+            else if (y < startY || y > startY + this.GetDisplayIconSize())
+            {
+                result = false;
+            }
+            else
+            {
+                result = true;
+            }
+            return result;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool IsHitArrow(int x, int y, LinkSend arrow)
+        {
+            int c;
+            int arrowSize;
+            int startX;
+            int startY;
+            ObjectItem senderItem = null;
+            LinkReceive linkReceive = null;
+            bool result;
+            Vector target = new Vector((double)arrow.TargetItem.PosX, (double)arrow.TargetItem.PosY);
+            Vector target2 = target;
+            senderItem = null;
+            foreach (LinkReceive _Link in arrow.TargetItem.LinkReceives)
+            {
+                linkReceive = _Link;
+                if (linkReceive.LinkNo == arrow.LinkNo)
+                {
+                    senderItem = linkReceive.SenderItem;
+                    break;
+                }
+            }
+            Vector source = new Vector((double)senderItem.PosX, (double)senderItem.PosY);
+            Vector source2 = source;
+            Vector dist = target2 - source2;
+            int leng = (int)dist.Length;
+            dist.Normalize();
+            arrowSize = leng;
+            Debug.WriteLine(arrowSize.ToString());
+            result = false;
+            c = 0;
+            while (c * 8 < leng)
+            {
+                Vector direction = dist * 8.0 * (double)c;
+                Vector mouse = source2 + direction;
+                startX = (int)mouse.X - 8;
+                startY = (int)mouse.Y - 8;
+                if (x >= startX && x <= startX + 16 && y >= startY && y <= startY + 16)
+                {
+                    result = true;
+                    break;
+                }
+                c++;
+            }
+            return result;
+        }
+
+        // 現実世界の座標をマップ座標に変換
+        public float RealPosXToBitmapPosX(float x)
+        {
+            float result;
+            float width = Module1.fabs(m_MapBottomRightPosX - m_MapTopLeftPosX);
+            if (width <= 0)
+            {
+                Debug.WriteLine("マップサイズが0以下になっています");
+                result = 0;
+                return result;
+            }
+            float magnify = (float)m_MapSizeX / width;
+            result = -m_MapTopLeftPosX * magnify + x * magnify;
+            return result;
+        }
+
+        public float RealPosZToBitmapPosY(float z)
+        {
+            float result;
+            float height = Module1.fabs(m_MapBottomRightPosZ - m_MapTopLeftPosZ);
+            if (height <= 0)
+            {
+                Debug.WriteLine("マップサイズが0以下になっています");
+                result = 0;
+                return result;
+            }
+            float magnify = (float)m_MapSizeY / height;
+            switch (m_MapType)
+            {
+                case 0:
+                    result = -m_MapTopLeftPosZ * magnify + z * magnify;
+                    break;
+                case 1:
+                    result = m_MapTopLeftPosZ * magnify - z * magnify;
+                    break;
+                default:
+                    result = 0;
+                    break;
+            }
+            return result;
+        }
+
+        // マップ座標を現実世界座標に変換
+        public float BitmapPosXToRealPosX(float x)
+        {
+            float result;
+            float width = Module1.fabs(m_MapBottomRightPosX - m_MapTopLeftPosX);
+            if (width <= 0)
+            {
+                Debug.WriteLine("マップサイズが0以下になっています");
+                result = 0;
+                return result;
+            }
+            float constant = width / (float)m_MapSizeX;
+            result = m_MapTopLeftPosX + x * constant;
+            return result;
+        }
+
+        public float BitmapPosYToRealPosZ(float y)
+        {
+            float result;
+            float height = Module1.fabs(m_MapBottomRightPosZ - m_MapTopLeftPosZ);
+            if (height <= 0)
+            {
+                Debug.WriteLine("マップサイズが0以下になっています");
+                result = 0;
+                return result;
+            }
+            float constant = height / (float)m_MapSizeY;
+            switch (m_MapType)
+            {
+                case 0:
+                    result = m_MapTopLeftPosZ + y * constant;
+                    break;
+                case 1:
+                    result = m_MapTopLeftPosZ + (-y) * constant;
+                    break;
+                default:
+                    result = 0;
+                    break;
+            }
+            return result;
+        }
+
+        public int GetDisplayIconSize()
+        {
+            int result;
+            if (m_MapData == null)
+            {
+                Debug.WriteLine("マップ画像が読み込まれていません");
+                result = 24;
+                return result;
+            }
+            float conMapSizeX = (float)m_MapSizeX / (float)m_MapDefaultSizeX;
+
+            result = (int)((float)m_IconBaseSize * conMapSizeX);
+            return result;
+        }
+
+        public void KeyFlagOn(int flag)
+        {
+            m_KeyFlag |= (1u << flag);
+        }
+
+        public void KeyFlagOff(int flag)
+        {
+            m_KeyFlag &= ~(1u << flag);
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool KeyFlagCheck(int flag)
+        {
+            bool result;
+            if ((m_KeyFlag & (1 << flag)) != 0)
+            {
+                result = true;
+            }
+            else
+            {
+                result = false;
+            }
+            return result;
+        }
+
+        // Rdtの保存
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool SaveRdtFile(string path)
+        {
+            BinaryWriter bw = null;
+            Element element = null;
+            Type type = null;
+            Individual individual = null;
+
+            // オープン
+            bw = new BinaryWriter(File.Open(path, FileMode.OpenOrCreate));
+
+            // 各
+            foreach (Type _Type in m_TypeListCommon.Types)
+            {
+                type = _Type;
+                bw.Write(type.No);
+                bw.Write(type.Name);
+
+                foreach (Element _Element in type.Elements)
+                {
+                    element = _Element;
+                    bw.Write(element.No);
+                    bw.Write(element.Name);
+                    bw.Write(element.IconDataName);
+                    foreach (Individual _Individual in element.Individuals)
+                    {
+                        individual = _Individual;
+                        bw.Write(individual.No);
+                        bw.Write(individual.Name);
+                        bw.Write(individual.DataType);
+                        bw.Write(individual.DefaultParam);
+                    }
+                }
+            }
+            bw.Write(-1);
+
+            // 閉じる
+            bw.Close();
+            return true;
+        }
+
+        // Rdtの読み込み
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool LoadRdtFile(string path)
+        {
+            BinaryReader br = null;
+            Element element = null;
+            Type type = null;
+            Individual individual = null;
+
+            // オープン
+            try
+            {
+                br = new BinaryReader(File.Open(path, FileMode.Open));
+                m_TypeListCommon.Clear();
+                m_TypeListBuffer.Clear();
+                // 各
+                while (true)
+                {
+                    type = new Type();
+                    type.No = br.ReadInt32();
+                    type.Name = br.ReadString();
+                    while (true)
+                    {
+                        element = new Element();
+                        element.No = br.ReadInt32();
+                        element.Name = br.ReadString();
+                        element.IconDataName = br.ReadString();
+                        while (true)
+                        {
+                            individual = new Individual();
+                            individual.No = br.ReadInt32();
+                            individual.Name = br.ReadString();
+                            individual.DataType = br.ReadString();
+                            individual.DefaultParam = br.ReadString();
+                            if (individual.No == -1)
+                            {
+                                break;
+                            }
+                            element.Insert(individual.No, individual);
+                        }
+                        if (element.No == -1)
+                        {
+                            break;
+                        }
+                        type.Insert(element.No, element);
+                    }
+                    m_TypeListCommon.Add(type);
+                    if (type.No == -1)
+                    {
+                        break;
+                    }
+                }
+
+                // 閉じる
+                br.Close();
+            }
+            catch (Exception ex) // 例外
+            {
+                return false;
+            }
+            finally
+            {
+            }
+            return true;
+        }
+
+        // Pdtの保存
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool SavePdtFile(string path)
+        {
+            BinaryWriter bw = null;
+            ObjectItem item = null;
+            RegistValue param = null;
+            LinkSend send = null;
+            LinkReceive recv = null;
+
+            // オープン
+            bw = new BinaryWriter(File.Open(path, FileMode.OpenOrCreate));
+            bw.Write(m_RdtDataFileName);
+            bw.Write(m_LdtDataFileName);
+            bw.Write(m_MapSizeX);
+            bw.Write(m_MapSizeY);
+            bw.Write(m_MapTopLeftPosX);
+            bw.Write(m_MapTopLeftPosZ);
+            bw.Write(m_MapBottomRightPosX);
+            bw.Write(m_MapBottomRightPosZ);
+            bw.Write(m_IconBaseSize);
+            bw.Write(m_MapData);
+            bw.Write(m_MapType);
+            // 各
+            foreach (ObjectItem _Item in m_ObjectList.ObjectItems)
+            {
+                item = _Item;
+                bw.Write(item.No);
+                bw.Write(item.TypeID);
+                bw.Write(item.ElementID);
+                bw.Write(item.DiscernID);
+
+                if (m_IsSaveVisibleData == true)
+                {
+                    if (item.IsVisible == true)
+                    {
+                        bw.Write(1);
+                    }
+                    else
+                    {
+                        bw.Write(0);
+                    }
+                }
+                else
+                {
+                    bw.Write(1);
+                }
+
+                foreach (RegistValue _Regist in item.Params)
+                {
+                    param = _Regist;
+                    bw.Write(param.DataType);
+                    bw.Write(param.Value);
+                }
+                foreach (LinkSend _Send in item.LinkSends)
+                {
+                    send = _Send;
+                    int i = send.LinkNo;
+                    Debug.WriteLine(i.ToString());
+                    bw.Write(send.LinkNo);
+                    int t = send.TargetNo;
+                    Debug.WriteLine(t.ToString());
+                    bw.Write(send.TargetNo);
+                }
+                foreach (LinkReceive _Receive in item.LinkReceives)
+                {
+                    recv = _Receive;
+                    int i = recv.LinkNo;
+                    Debug.WriteLine(i.ToString());
+                    bw.Write(recv.LinkNo);
+                    int s = recv.SenderNo;
+                    Debug.WriteLine(s.ToString());
+                    bw.Write(recv.SenderNo);
+                }
+            }
+            bw.Write(-1);
+
+            // 閉じる
+            bw.Close();
+            return true;
+        }
+
+        // Pdtの読み込み
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool LoadPdtFile(string path)
+        {
+            BinaryReader br = null;
+            ObjectItem item = null;
+            ObjectItem item1 = null;
+            ObjectItem item2 = null;
+            LinkReceive receive = null;
+            LinkSend send = null;
+            LinkReceive recv = null;
+            RegistValue param = null;
+            int j = 0;
+            Element element = null;
+            Type type = null;
+            element = null;
+            Individual individual = null;
+            send = null;
+            receive = null;
+            item1 = null;
+            item2 = null;
+            recv = null;
+            // オープン
+            try
+            {
+                br = new BinaryReader(File.Open(path, FileMode.Open));
+                m_RdtDataFileName = br.ReadString();
+                if (m_RdtDataFileName.Equals("") == false)
+                {
+                    LoadRdtFile(m_RdtDataFileName);
+                }
+                m_LdtDataFileName = br.ReadString();
+                if (m_LdtDataFileName.Equals("") == false)
+                {
+                    LoadLdtFile(m_LdtDataFileName);
+                }
+
+                m_MapSizeX = br.ReadInt32();
+                m_MapSizeY = br.ReadInt32();
+                m_MapTopLeftPosX = br.ReadSingle();
+                m_MapTopLeftPosZ = br.ReadSingle();
+                m_MapBottomRightPosX = br.ReadSingle();
+                m_MapBottomRightPosZ = br.ReadSingle();
+                m_IconBaseSize = br.ReadInt32();
+                m_MapData = br.ReadString();
+                m_MapType = br.ReadInt32();
+
+                m_ObjectList.Clear();
+                while (true)
+                {
+                    item = new ObjectItem();
+                    item.No = br.ReadInt32();
+                    item.TypeID = br.ReadInt32();
+                    item.ElementID = br.ReadInt32();
+                    item.DiscernID = br.ReadInt32();
+
+                    int isVisible = br.ReadInt32();
+                    if (isVisible == 1)
+                    {
+                        item.IsVisible = true;
+                    }
+                    else
+                    {
+                        item.IsVisible = false;
+                    }
+                    item.IconImage = new Bitmap(GetElement(item.TypeID, item.ElementID).IconDataName);
+                    j = 0;
+                    while (true)
+                    {
+                        param = new RegistValue();
+                        param.DataType = br.ReadString();
+                        param.Value = br.ReadString();
+
+                        foreach (Type _Type in m_TypeListCommon.Types)
+                        {
+                            type = _Type;
+                            if (type.No == -1) { break; }
+
+                            foreach (Element _Element in type.Elements)
+                            {
+                                element = _Element;
+                                if (element.No == -1) { break; }
+
+                                if (item.TypeID == type.No && item.ElementID == element.No)
+                                {
+                                    int num = 0;
+                                    foreach (Individual _Individual in element.Individuals)
+                                    {
+                                        individual = _Individual;
+                                        if (j == num)
+                                        {
+                                            param.Name = individual.Name;
+                                        }
+                                        num++;
+                                    }
+                                }
+                            }
+                        }
+
+                        if (param.DataType == "terminator")
+                        {
+                            break;
+                        }
+                        item.Params.Insert(j, param);
+                        j++;
+                    }
+
+                    while (true)
+                    {
+                        send = new LinkSend();
+                        send.LinkNo = br.ReadInt32();
+                        int t = send.LinkNo;
+                        Debug.WriteLine(t.ToString());
+                        send.TargetNo = br.ReadInt32();
+                        int s = send.TargetNo;
+                        Debug.WriteLine(s.ToString());
+                        if (send.LinkNo == -1)
+                        {
+                            break;
+                        }
+                        item.LinkSends.Insert(item.LinkSends.Count - 1, send);
+                    }
+
+                    while (true)
+                    {
+                        receive = new LinkReceive();
+                        receive.LinkNo = br.ReadInt32();
+                        int r = receive.LinkNo;
+                        Debug.WriteLine(r.ToString());
+                        receive.SenderNo = br.ReadInt32();
+                        int q = receive.SenderNo;
+                        Debug.WriteLine(q.ToString());
+                        if (receive.LinkNo == -1)
+                        {
+                            break;
+                        }
+                        item.LinkReceives.Insert(item.LinkReceives.Count - 1, receive);
+                    }
+                    m_ObjectList.Add(item);
+                    if (item.No == -1)
+                    {
+                        break;
+                    }
+                }
+
+                foreach (ObjectItem _Item in m_ObjectList.ObjectItems)
+                {
+                    item1 = _Item;
+                    if (item1.No == -1)
+                    {
+                        break;
+                    }
+                    foreach (ObjectItem _Item2 in m_ObjectList.ObjectItems)
+                    {
+                        item2 = _Item2;
+                        if (item2.No == -1)
+                        {
+                            break;
+                        }
+                        if ((object)item1 == (object)item2)
+                        {
+                            continue;
+                        }
+
+                        foreach (LinkSend _Send in item1.LinkSends)
+                        {
+                            send = _Send;
+                            if (send.LinkNo == -1)
+                            {
+                                break;
+                            }
+                            if (send.TargetNo == item2.No)
+                            {
+                                send.TargetItem = item2;
+                                send.SenderItem = item1;
+                                send.SenderNo = item1.No;
+                            }
+                        }
+
+                        foreach (LinkReceive _Receive in item1.LinkReceives)
+                        {
+                            receive = _Receive;
+                            if (receive.LinkNo == -1)
+                            {
+                                break;
+                            }
+                            if (receive.SenderNo == item2.No)
+                            {
+                                receive.SenderItem = item2;
+                                receive.TargetItem = item1;
+                                receive.TargetNo = item1.No;
+                            }
+                        }
+                    }
+                }
+                // 閉じる
+                br.Close();
+            }
+            catch (Exception ex) // 例外
+            {
+                return false;
+            }
+            finally
+            {
+            }
+            return true;
+        }
+
+        // Linkの保存
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool SaveLdtFile(string path)
+        {
+            BinaryWriter bw = null;
+            LinkData data = null;
+
+            // オープン
+            bw = new BinaryWriter(File.Open(path, FileMode.OpenOrCreate));
+            // 各
+            foreach (LinkData _Data in m_LinkDataListCommon.LinkDatas)
+            {
+                data = _Data;
+                bw.Write(data.No);
+                bw.Write(data.Name);
+                bw.Write(data.Color.A);
+                bw.Write(data.Color.R);
+                bw.Write(data.Color.G);
+                bw.Write(data.Color.B);
+            }
+            bw.Write(-1);
+
+            // 閉じる
+            bw.Close();
+            return true;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool LoadLdtFile(string path)
+        {
+            BinaryReader br = null;
+            LinkData data = null;
+
+            // オープン
+            try
+            {
+                br = new BinaryReader(File.Open(path, FileMode.Open));
+                m_LinkDataListCommon.Clear();
+                // 各
+                while (true)
+                {
+                    data = new LinkData();
+                    data.No = br.ReadInt32();
+                    data.Name = br.ReadString();
+                    byte a = br.ReadByte();
+                    byte r = br.ReadByte();
+                    byte g = br.ReadByte();
+                    byte b = br.ReadByte();
+                    Color color = Color.FromArgb(a, r, g, b);
+                    data.Color = color;
+                    m_LinkDataListCommon.Add(data);
+                    if (data.No == -1)
+                    {
+                        break;
+                    }
+                }
+
+                // 閉じる
+                br.Close();
+            }
+            catch (Exception ex) // 例外
+            {
+                return false;
+            }
+            finally
+            {
+            }
+            return true;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool SaveBposFile(string path)
+        {
+            BinaryWriter bw = null;
+            ObjectItem item = null;
+            RegistValue param = null;
+            LinkSend send = null;
+            LinkReceive recv = null;
+
+            // オープン
+            bw = new BinaryWriter(File.Open(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite));
+
+            // 各
+            foreach (ObjectItem _Item in m_ObjectList.ObjectItems)
+            {
+                item = _Item;
+                bw.Write(item.No);
+                bw.Write(item.TypeID);
+                bw.Write(item.ElementID);
+                bw.Write(item.DiscernID);
+
+                if (m_IsSaveVisibleData == true)
+                {
+                    if (item.IsVisible == true)
+                    {
+                        bw.Write(1);
+                    }
+                    else
+                    {
+                        bw.Write(0);
+                    }
+                }
+                else
+                {
+                    bw.Write(1);
+                }
+
+                foreach (RegistValue _Regist in item.Params)
+                {
+                    param = _Regist;
+                    bw.Write(param.DataType);
+                    bw.Write(param.Value);
+                }
+                foreach (LinkSend _Send in item.LinkSends)
+                {
+                    send = _Send;
+                    int i = send.LinkNo;
+                    Debug.WriteLine(i.ToString());
+                    bw.Write(send.LinkNo);
+                    int t = send.TargetNo;
+                    Debug.WriteLine(t.ToString());
+                    bw.Write(send.TargetNo);
+                }
+                foreach (LinkReceive _Receive in item.LinkReceives)
+                {
+                    recv = _Receive;
+                    int i = recv.LinkNo;
+                    Debug.WriteLine(i.ToString());
+                    bw.Write(recv.LinkNo);
+                    int s = recv.SenderNo;
+                    Debug.WriteLine(s.ToString());
+                    bw.Write(recv.SenderNo);
+                }
+            }
+            bw.Write(-1);
+
+            // 閉じる
+            bw.Close();
+            return true;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool ConverBposToBpsf(string path)
+        {
+            BinaryReader br = null;
+            BinaryWriter bw;
+            int i;
+            int j;
+            String str;
+            String str2;
+            char[] splitter = { '.' };
+            String[] setFile = null;
+            String sendFilePath = null;
+            bw = null;
+            str = null;
+            str2 = null;
+            // オープン
+            try
+            {
+                br = new BinaryReader(File.Open(path, FileMode.Open));
+                splitter = new char[] { '.' };
+                setFile = path.Split(splitter);
+                sendFilePath = setFile[0] + ".bpsf";
+                Debug.WriteLine(sendFilePath);
+                bw = new BinaryWriter(File.Open(sendFilePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite));
+                while (true)
+                {
+                    int mGroupNo = br.ReadInt32();
+                    Debug.WriteLine(mGroupNo.ToString());
+                    bw.Write(mGroupNo);
+
+                    int mType = br.ReadInt32();
+                    Debug.WriteLine(mType.ToString());
+                    bw.Write(mType);
+
+                    int mElement = br.ReadInt32();
+                    Debug.WriteLine(mElement.ToString());
+                    bw.Write(mElement);
+
+                    int mDiscernID = br.ReadInt32();
+                    Debug.WriteLine(mDiscernID.ToString());
+                    bw.Write(mDiscernID);
+
+                    int mVisible = br.ReadInt32();
+                    Debug.WriteLine(mVisible.ToString());
+
+                    i = 0;
+                    j = 0;
+                    do
+                    {
+                        str = br.ReadString();
+                        str2 = br.ReadString();
+                        if (str == "terminator")
+                        {
+                            break;
+                        }
+                        bw.Write(float.Parse(str2));
+                        Debug.WriteLine(str);
+                        Debug.WriteLine(str2);
+                    } while (str != "terminator");
+
+                    do
+                    {
+                        i = br.ReadInt32();
+                        Debug.WriteLine(i.ToString());
+                        j = br.ReadInt32();
+                        Debug.WriteLine(j.ToString());
+                    } while (i != -1);
+                    i = 0;
+                    do
+                    {
+                        i = br.ReadInt32();
+                        Debug.WriteLine(i.ToString());
+                        j = br.ReadInt32();
+                        Debug.WriteLine(j.ToString());
+                    } while (i != -1);
+                    if (mGroupNo == -1)
+                    {
+                        break;
+                    }
+                }
+                bw.Write(-1);
+
+                // 閉じる
+                br.Close();
+                bw.Close();
+            }
+            catch (Exception ex) // 例外
+            {
+                return false;
+            }
+            finally
+            {
+            }
+            return true;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool LoadOposFile(string path)
+        {
+            BinaryReader br = null;
+            ObjectItem item = null;
+            RegistValue param = null;
+            int j = 0;
+
+            // オープン
+            try
+            {
+                br = new BinaryReader(File.Open(path, FileMode.Open));
+                m_ObjectList.Clear();
+                m_MapSizeX = br.ReadInt32();
+                m_MapSizeY = br.ReadInt32();
+                m_MapTopLeftPosX = br.ReadSingle();
+                m_MapTopLeftPosZ = br.ReadSingle();
+                m_MapBottomRightPosX = br.ReadSingle();
+                m_MapBottomRightPosZ = br.ReadSingle();
+                m_IconBaseSize = 24;
+                m_MapData = br.ReadString();
+                m_MapType = br.ReadInt32();
+                while (true)
+                {
+
+                    item = new ObjectItem();
+                    item.No = br.ReadInt32();
+                    item.TypeID = br.ReadInt32();
+                    item.ElementID = br.ReadInt32();
+                    item.DiscernID = br.ReadInt32();
+                    item.IsVisible = true;
+                    item.IconImage = new Bitmap(GetElement(item.TypeID, item.ElementID).IconDataName);
+                    j = 0;
+                    while (true)
+                    {
+                        param = new RegistValue();
+                        param.DataType = br.ReadString();
+                        param.Value = br.ReadString();
+                        if (param.DataType == "terminator")
+                        {
+                            break;
+                        }
+                        item.Params.Insert(j, param);
+                        j++;
+                    }
+                    m_ObjectList.Add(item);
+                    if (item.No == -1)
+                    {
+                        break;
+                    }
+                }
+                br.Close();
+            }
+            catch (Exception ex) // 例外
+            {
+                return false;
+            }
+            finally
+            {
+            }
+            return true;
+        }
+    }
+}

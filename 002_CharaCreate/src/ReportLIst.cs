@@ -1,0 +1,192 @@
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+
+namespace CharaCreate
+{
+	//ReportItemの生成
+	//2009/9/9
+    class ReportItem:IDisposable
+    {
+        public string name;
+        public string[] num;
+        public int size;
+        public string[] lockflg;
+        public string[] comment;
+
+        public ReportItem(int index)
+        {
+            size = index;
+            init();
+            System.Diagnostics.Debug.WriteLine(index+ "データ作成");
+        }
+        void Deinitialize()
+        {
+            int i;
+
+
+            string data, data2, data3;
+
+            data = null;
+            data2 = null;
+            data3 = null;
+
+            for(i=0;i<size;i++)
+            {
+                data = num[i];
+                data2 = lockflg[i];
+                data3 = comment[i];
+                data = null;
+                data2 = null;
+                data3 = null;
+            }
+            num = null;
+            num = null;
+
+            lockflg = null;
+            lockflg = null;
+
+            comment = null;
+            comment = null;
+
+            System.Diagnostics.Debug.WriteLine(size+ "データ開放");
+        }
+        public void init() //初期化
+        {
+            string [] temp,temp2,temp3;
+            temp = null;
+            temp2 = null;
+            temp3 = null;
+
+            temp = new string[size];
+            temp2 = new string[size];
+            temp3 = new string[size];
+
+            num = temp;
+            lockflg = temp2;
+            comment = temp3;
+
+            int i;
+            for(i=0;i<size;i++)
+            {
+                num[i] = "0" ;	//リストの初期化
+                lockflg[i] = "0" ;	//ロックフラグの初期化
+                comment[i] = "0" ;	//コメントの初期化
+
+            }
+        }
+
+        public void SetName(string Name)//名前のセット
+        {
+            name = Name;
+        }
+        public void SetNum(int index,string value,int max)//数値のセット
+        {
+        	if(index>=max){
+        		 MessageBox.Show("配列外参照");
+        		 return;
+        	}else{
+        	        	num[index] = value;
+        	}
+        }
+        public void SetNum(int index,string value)
+        {
+           SetNum(index,value,GetSize());
+        }
+
+        public void SetLockFlag(int index,string value,int max)//ロックフラグのセット
+        {
+        	if(index>=max){
+        		 MessageBox.Show("配列外参照");
+        		 return;
+        	}else{
+lockflg[index] = value;
+        	}
+        }
+        public void SetLockFlag(int index,string value)
+        {
+            SetLockFlag(index,value,GetSize());
+        }
+        public void SetCommentFlag(int index,string value,int max)//コメントフラグのセット
+        {
+        	if(index>=max){
+        		 MessageBox.Show("配列外参照");
+        		 return;
+        	}else{
+        		    comment[index] = value;
+        	}
+        }
+        public void  SetCommentFlag(int index,string value)
+        {
+            SetCommentFlag(index,value,GetSize());
+        }
+
+        public string  GetName()//名前のゲット
+        {
+            return name;
+        }
+        public string GetNum(int index,int max)//数値のゲット
+        {
+            if(index>=max)
+            {
+                MessageBox.Show("配列外参照");
+                return "-1";
+            }
+
+			return num[index];
+
+        }
+        public string GetNum(int index)
+        {
+            string res = null;
+            res = GetNum(index,GetSize());
+            return res;
+        }
+
+        public string GetLockFlag(int index,int max)//ロックフラグのゲット
+        {
+            if(index>=max)
+            {
+                MessageBox.Show("配列外参照");
+                return "-1";
+            }
+            return lockflg[index];
+        }
+        public string GetLockFlag(int index)
+        {
+            string res = null;
+            res = GetLockFlag(index,GetSize());
+            return res;
+        }
+        public string GetCommentFlag(int index,int max)//コメントフラグのゲット
+        {
+            if(index>=max)
+            {
+                MessageBox.Show("配列外参照");
+                return "-1";
+            }
+            return  comment[index];
+        }
+        public string GetCommentFlag(int index)
+        {
+            string res = null;
+            res= GetCommentFlag(index,GetSize());
+            return res;
+        }
+        public int GetSize()//サイズ参照
+        {
+            return	size ;
+        }
+
+	
+	protected virtual void Dispose(bool disposing) {
+		if(disposing) {
+		Deinitialize();
+		}
+	}
+	public void Dispose(){
+		Dispose(true);
+		GC.SuppressFinalize(this);
+	}
+    }    
+}
