@@ -117,6 +117,15 @@ public class DataBox : Form   //データグリッドビューのクラス
     }   
     public void SetDataGrid(int datacount) //データ数の指定
     {
+        Destroy();	//データグリッドを破棄して
+        ReportList.GetInstance().Clear();	//行の値を退避
+
+        Create(datacount);	//指定数で再作成
+        InitializeComponent(datacount);
+        ReportList.GetInstance().Init(datacount);	//退避した行を書き戻す
+
+        GridCharacter.Rows.Clear();	//データグリッドのクリア
+        Form1.GetInstance().UpdateList();	//データグリッドの再描画
     }
     public void Create(int datacount) //データグリッドの再作成
     {    
@@ -658,7 +667,7 @@ public class DataBox : Form   //データグリッドビューのクラス
 
             return;
         }
-        if (e.Control && e.KeyValue == 88)//CTRL+XCopy and Clear
+        if (e.Control && (int)e.KeyCode == 88)//CTRL+XCopy and Clear
         {
             System.Diagnostics.Debug.WriteLine("Ctrl + X");
             clipboard = GridCharacter.CurrentCell.Value;
@@ -678,14 +687,14 @@ public class DataBox : Form   //データグリッドビューのクラス
 
             return;
         }
-        if (e.Control && e.KeyValue == 67)//CTRL+CCopy
+        if (e.Control && (int)e.KeyCode == 67)//CTRL+CCopy
         {
             System.Diagnostics.Debug.WriteLine("Ctrl + C");
             clipboard = GridCharacter.CurrentCell.Value;
 
             return;
         }
-        if (e.Control && e.KeyValue == 86)//CTRL+VPaste
+        if (e.Control && (int)e.KeyCode == 86)//CTRL+VPaste
         {
             System.Diagnostics.Debug.WriteLine("Ctrl + V");
             GridCharacter.CurrentCell.Value = clipboard;
@@ -703,7 +712,7 @@ public class DataBox : Form   //データグリッドビューのクラス
 
             return;
         }
-        if (e.Control && e.KeyValue == 83)//CTRL+SSave
+        if (e.Control && (int)e.KeyCode == 83)//CTRL+SSave
         {
             if (e.Shift == false)//sjisで保存
             {
