@@ -405,7 +405,7 @@ namespace CharacterTool
             name = richTextBox4.Text;
 
             string currentDir = System.Environment.CurrentDirectory;
-            sw2 = new StreamWriter( currentDir + "\\C" + name + "CharacterToolData.h" );
+            sw2 = new StreamWriter( Path.Combine( currentDir, "C" + name + "CharacterToolData.h" ) );
             sw = sw2;
 
             // ヘッダー部の出力
@@ -552,7 +552,7 @@ namespace CharacterTool
 
             StreamWriter sw3 = null;
             currentDir = System.Environment.CurrentDirectory;
-            sw3 = new StreamWriter( currentDir + "\\C" +name + "CharacterToolData.cpp" );
+            sw3 = new StreamWriter( Path.Combine( currentDir, "C" +name + "CharacterToolData.cpp" ) );
             sw = sw3;
 
             // ヘッダー類のインクルード宣言
@@ -894,6 +894,7 @@ namespace CharacterTool
             this.Resize += new EventHandler( this.Form1_Resize );
             this.KeyDown += new KeyEventHandler( this.Form1_KeyDown );
             this.DragDrop += new DragEventHandler( this.Form1_DragDrop );
+            this.DragEnter += new DragEventHandler( this.Form1_DragEnter );
             this.statusStrip1 = new StatusStrip();
             this.toolStripStatusLabel1 = new ToolStripStatusLabel();
             this.contextMenuStrip1.SuspendLayout();
@@ -1249,7 +1250,7 @@ namespace CharacterTool
             
             StreamWriter sw2 = null;
             string currentDir = System.Environment.CurrentDirectory;
-            sw2 = new StreamWriter( currentDir + "\\PrintData.txt" );
+            sw2 = new StreamWriter( Path.Combine( currentDir, "PrintData.txt" ) );
             sw = sw2;
             sw.WriteLine( "======================================================================" );
             sw.WriteLine( "" );
@@ -1566,6 +1567,15 @@ namespace CharacterTool
 
         private void Form1_KeyDown( object sender, KeyEventArgs e )
         {
+        }
+
+        private void Form1_DragEnter( object sender, DragEventArgs e )
+        {
+            // ファイルのドロップのみ受け付ける
+            if( e.Data.GetDataPresent( DataFormats.FileDrop ) )
+            {
+                e.Effect = DragDropEffects.Copy;
+            }
         }
 
         private void Form1_DragDrop( object sender, DragEventArgs e )

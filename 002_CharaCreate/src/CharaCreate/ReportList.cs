@@ -659,7 +659,7 @@ namespace CharaCreate
                 return false;
             }
 
-            for (int i = 0; i < GetCount(); i++)
+            //列タイトルは一度だけ移動
             {
                 //列タイトル文字の移動
                 String buffer = str1[X];
@@ -700,6 +700,12 @@ namespace CharaCreate
                 comment3[X] = comment3[X + 1];
                 comment3[X + 1] = comm;
 
+                String w = GetInstance().GetWidthString(X + 1);
+                GetInstance().SetWidthString(GetInstance().GetWidthString(X), X + 1);
+                GetInstance().SetWidthString(w,X);
+            }
+            for (int i = 0; i < GetCount(); i++)
+            {
                 //データを移動
                 String sbuffer = GetAll(i, X);
                 SetAll(i, X, GetAll(i, X + 1));
@@ -715,10 +721,6 @@ namespace CharaCreate
                 flg = GetCommentFlagAll(i, X);
                 SetCommentFlagAll(i, X, GetCommentFlagAll(i, (X + 1)));
                 SetCommentFlagAll(i, (X + 1), flg);
-                
-                String w = GetInstance().GetWidthString(X + 1);
-                GetInstance().SetWidthString(GetInstance().GetWidthString(X), X + 1);
-                GetInstance().SetWidthString(w,X);
             }
 
             return true;
@@ -733,7 +735,7 @@ namespace CharaCreate
                 return false;
             }
 
-            for (int i = 0; i < GetCount(); i++)
+            //列タイトルは一度だけ移動
             {
                 //列タイトル文字の移動
                 String buffer = str1[X - 1];
@@ -774,7 +776,12 @@ namespace CharaCreate
                 comment3[X - 1] = comment3[X];
                 comment3[X] = comm;
 
-
+                String w = GetInstance().GetWidthString(X - 1);
+                GetInstance().SetWidthString(GetInstance().GetWidthString(X), X - 1);
+                GetInstance().SetWidthString(w, X);
+            }
+            for (int i = 0; i < GetCount(); i++)
+            {
                 //データを移動
                 String sbuffer = GetAll(i, X - 1);
                 SetAll(i, X - 1, GetAll(i, X));
@@ -790,10 +797,6 @@ namespace CharaCreate
                 flg = GetCommentFlagAll(i, X - 1);
                 SetCommentFlagAll(i, X - 1, GetCommentFlagAll(i, (X)));
                 SetCommentFlagAll(i, (X), flg);
-
-                String w = GetInstance().GetWidthString(X - 1);
-                GetInstance().SetWidthString(GetInstance().GetWidthString(X), X - 1);
-                GetInstance().SetWidthString(w, X);
             }
 
             return true;
