@@ -1,0 +1,724 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace LayoutObject
+{
+    public class Form1 : Form
+    {
+        private MenuStrip menuStrip1;
+        private ToolStripMenuItem ファイルToolStripMenuItem;
+        private ToolStripMenuItem 種類定義を開くToolStripMenuItem;
+        private ToolStripMenuItem 種類定義を保存ToolStripMenuItem;
+        private ToolStripMenuItem 矢印定義を開くToolStripMenuItem;
+        private ToolStripMenuItem 矢印定義を保存ToolStripMenuItem;
+        private ToolStripMenuItem レイアウトを開くToolStripMenuItem;
+        private ToolStripMenuItem レイアウトを保存ToolStripMenuItem;
+        private ToolStripMenuItem 配置データを開くToolStripMenuItem;
+        private ToolStripMenuItem bpos出力ToolStripMenuItem;
+        private ToolStripSeparator toolStripSeparator1;
+        private ToolStripMenuItem 不可視情報を保存ToolStripMenuItem;
+        private ToolStripMenuItem 登録ToolStripMenuItem;
+        private ToolStripMenuItem オブジェクト追加ToolStripMenuItem;
+        private ToolStripMenuItem 種類登録ToolStripMenuItem;
+        private ToolStripMenuItem 種類別要素登録ToolStripMenuItem;
+        private Panel panel1;
+        private PictureBox pictureBox1;
+        private DataGridView dataGridView1;
+        private DataGridViewTextBoxColumn Column1;
+        private DataGridViewTextBoxColumn Column2;
+        private Container components;
+
+        // ドラッグ開始時のマウス位置
+        private Point m_GrabPos;
+        // ドラッグ開始時のアイコン中心とマウス位置の差
+        private PointF m_GrabOffset;
+
+        public Form1()
+        {
+            InitializeComponent();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.menuStrip1 = new MenuStrip();
+            this.ファイルToolStripMenuItem = new ToolStripMenuItem();
+            this.種類定義を開くToolStripMenuItem = new ToolStripMenuItem();
+            this.種類定義を保存ToolStripMenuItem = new ToolStripMenuItem();
+            this.矢印定義を開くToolStripMenuItem = new ToolStripMenuItem();
+            this.矢印定義を保存ToolStripMenuItem = new ToolStripMenuItem();
+            this.レイアウトを開くToolStripMenuItem = new ToolStripMenuItem();
+            this.レイアウトを保存ToolStripMenuItem = new ToolStripMenuItem();
+            this.配置データを開くToolStripMenuItem = new ToolStripMenuItem();
+            this.bpos出力ToolStripMenuItem = new ToolStripMenuItem();
+            this.toolStripSeparator1 = new ToolStripSeparator();
+            this.不可視情報を保存ToolStripMenuItem = new ToolStripMenuItem();
+            this.登録ToolStripMenuItem = new ToolStripMenuItem();
+            this.オブジェクト追加ToolStripMenuItem = new ToolStripMenuItem();
+            this.種類登録ToolStripMenuItem = new ToolStripMenuItem();
+            this.種類別要素登録ToolStripMenuItem = new ToolStripMenuItem();
+            this.panel1 = new Panel();
+            this.pictureBox1 = new PictureBox();
+            this.dataGridView1 = new DataGridView();
+            this.Column1 = new DataGridViewTextBoxColumn();
+            this.Column2 = new DataGridViewTextBoxColumn();
+            this.menuStrip1.SuspendLayout();
+            this.panel1.SuspendLayout();
+            ((ISupportInitialize)(this.pictureBox1)).BeginInit();
+            ((ISupportInitialize)(this.dataGridView1)).BeginInit();
+            this.SuspendLayout();
+            // 
+            // menuStrip1
+            // 
+            this.menuStrip1.Items.AddRange(new ToolStripItem[] {
+            this.ファイルToolStripMenuItem,
+            this.登録ToolStripMenuItem});
+            this.menuStrip1.Location = new Point(0, 0);
+            this.menuStrip1.Name = "menuStrip1";
+            this.menuStrip1.Size = new Size(800, 24);
+            this.menuStrip1.TabIndex = 0;
+            this.menuStrip1.Text = "menuStrip1";
+            // 
+            // ファイルToolStripMenuItem
+            // 
+            this.ファイルToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
+            this.種類定義を開くToolStripMenuItem,
+            this.種類定義を保存ToolStripMenuItem,
+            this.矢印定義を開くToolStripMenuItem,
+            this.矢印定義を保存ToolStripMenuItem,
+            this.レイアウトを開くToolStripMenuItem,
+            this.レイアウトを保存ToolStripMenuItem,
+            this.配置データを開くToolStripMenuItem,
+            this.bpos出力ToolStripMenuItem,
+            this.toolStripSeparator1,
+            this.不可視情報を保存ToolStripMenuItem});
+            this.ファイルToolStripMenuItem.Name = "ファイルToolStripMenuItem";
+            this.ファイルToolStripMenuItem.Size = new Size(53, 20);
+            this.ファイルToolStripMenuItem.Text = "ファイル";
+            // 
+            // 種類定義を開くToolStripMenuItem
+            // 
+            this.種類定義を開くToolStripMenuItem.Name = "種類定義を開くToolStripMenuItem";
+            this.種類定義を開くToolStripMenuItem.Size = new Size(220, 22);
+            this.種類定義を開くToolStripMenuItem.Text = "種類定義を開く(.rdt)";
+            this.種類定義を開くToolStripMenuItem.Click += new EventHandler(this.種類定義を開くToolStripMenuItem_Click);
+            // 
+            // 種類定義を保存ToolStripMenuItem
+            // 
+            this.種類定義を保存ToolStripMenuItem.Name = "種類定義を保存ToolStripMenuItem";
+            this.種類定義を保存ToolStripMenuItem.Size = new Size(220, 22);
+            this.種類定義を保存ToolStripMenuItem.Text = "種類定義を保存(.rdt)";
+            this.種類定義を保存ToolStripMenuItem.Click += new EventHandler(this.種類定義を保存ToolStripMenuItem_Click);
+            // 
+            // 矢印定義を開くToolStripMenuItem
+            // 
+            this.矢印定義を開くToolStripMenuItem.Name = "矢印定義を開くToolStripMenuItem";
+            this.矢印定義を開くToolStripMenuItem.Size = new Size(220, 22);
+            this.矢印定義を開くToolStripMenuItem.Text = "矢印定義を開く(.ldt)";
+            this.矢印定義を開くToolStripMenuItem.Click += new EventHandler(this.矢印定義を開くToolStripMenuItem_Click);
+            // 
+            // 矢印定義を保存ToolStripMenuItem
+            // 
+            this.矢印定義を保存ToolStripMenuItem.Name = "矢印定義を保存ToolStripMenuItem";
+            this.矢印定義を保存ToolStripMenuItem.Size = new Size(220, 22);
+            this.矢印定義を保存ToolStripMenuItem.Text = "矢印定義を保存(.ldt)";
+            this.矢印定義を保存ToolStripMenuItem.Click += new EventHandler(this.矢印定義を保存ToolStripMenuItem_Click);
+            // 
+            // レイアウトを開くToolStripMenuItem
+            // 
+            this.レイアウトを開くToolStripMenuItem.Name = "レイアウトを開くToolStripMenuItem";
+            this.レイアウトを開くToolStripMenuItem.Size = new Size(220, 22);
+            this.レイアウトを開くToolStripMenuItem.Text = "レイアウトを開く(.pdt)";
+            this.レイアウトを開くToolStripMenuItem.Click += new EventHandler(this.レイアウトを開くToolStripMenuItem_Click);
+            // 
+            // レイアウトを保存ToolStripMenuItem
+            // 
+            this.レイアウトを保存ToolStripMenuItem.Name = "レイアウトを保存ToolStripMenuItem";
+            this.レイアウトを保存ToolStripMenuItem.Size = new Size(220, 22);
+            this.レイアウトを保存ToolStripMenuItem.Text = "レイアウトを保存(.pdt)";
+            this.レイアウトを保存ToolStripMenuItem.Click += new EventHandler(this.レイアウトを保存ToolStripMenuItem_Click);
+            // 
+            // 配置データを開くToolStripMenuItem
+            // 
+            this.配置データを開くToolStripMenuItem.Name = "配置データを開くToolStripMenuItem";
+            this.配置データを開くToolStripMenuItem.Size = new Size(220, 22);
+            this.配置データを開くToolStripMenuItem.Text = "配置データを開く(.opos)";
+            this.配置データを開くToolStripMenuItem.Click += new EventHandler(this.配置データを開くToolStripMenuItem_Click);
+            // 
+            // bpos出力ToolStripMenuItem
+            // 
+            this.bpos出力ToolStripMenuItem.Name = "bpos出力ToolStripMenuItem";
+            this.bpos出力ToolStripMenuItem.Size = new Size(220, 22);
+            this.bpos出力ToolStripMenuItem.Text = "bpos出力";
+            this.bpos出力ToolStripMenuItem.Click += new EventHandler(this.bpos出力ToolStripMenuItem_Click);
+            // 
+            // toolStripSeparator1
+            // 
+            this.toolStripSeparator1.Name = "toolStripSeparator1";
+            this.toolStripSeparator1.Size = new Size(217, 6);
+            // 
+            // 不可視情報を保存ToolStripMenuItem
+            // 
+            this.不可視情報を保存ToolStripMenuItem.CheckOnClick = true;
+            this.不可視情報を保存ToolStripMenuItem.Name = "不可視情報を保存ToolStripMenuItem";
+            this.不可視情報を保存ToolStripMenuItem.Size = new Size(220, 22);
+            this.不可視情報を保存ToolStripMenuItem.Text = "不可視情報を保存";
+            this.不可視情報を保存ToolStripMenuItem.CheckedChanged += new EventHandler(this.不可視情報を保存ToolStripMenuItem_CheckedChanged);
+            // 
+            // 登録ToolStripMenuItem
+            // 
+            this.登録ToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
+            this.オブジェクト追加ToolStripMenuItem,
+            this.種類登録ToolStripMenuItem,
+            this.種類別要素登録ToolStripMenuItem});
+            this.登録ToolStripMenuItem.Name = "登録ToolStripMenuItem";
+            this.登録ToolStripMenuItem.Size = new Size(41, 20);
+            this.登録ToolStripMenuItem.Text = "登録";
+            // 
+            // オブジェクト追加ToolStripMenuItem
+            // 
+            this.オブジェクト追加ToolStripMenuItem.Name = "オブジェクト追加ToolStripMenuItem";
+            this.オブジェクト追加ToolStripMenuItem.Size = new Size(160, 22);
+            this.オブジェクト追加ToolStripMenuItem.Text = "オブジェクト追加";
+            this.オブジェクト追加ToolStripMenuItem.Click += new EventHandler(this.オブジェクト追加ToolStripMenuItem_Click);
+            // 
+            // 種類登録ToolStripMenuItem
+            // 
+            this.種類登録ToolStripMenuItem.Name = "種類登録ToolStripMenuItem";
+            this.種類登録ToolStripMenuItem.Size = new Size(160, 22);
+            this.種類登録ToolStripMenuItem.Text = "種類登録";
+            this.種類登録ToolStripMenuItem.Click += new EventHandler(this.種類登録ToolStripMenuItem_Click);
+            // 
+            // 種類別要素登録ToolStripMenuItem
+            // 
+            this.種類別要素登録ToolStripMenuItem.Name = "種類別要素登録ToolStripMenuItem";
+            this.種類別要素登録ToolStripMenuItem.Size = new Size(160, 22);
+            this.種類別要素登録ToolStripMenuItem.Text = "種類別要素登録";
+            this.種類別要素登録ToolStripMenuItem.Click += new EventHandler(this.種類別要素登録ToolStripMenuItem_Click);
+            // 
+            // panel1
+            // 
+            this.panel1.AutoScroll = true;
+            this.panel1.BackColor = SystemColors.AppWorkspace;
+            this.panel1.Controls.Add(this.pictureBox1);
+            this.panel1.Dock = DockStyle.Fill;
+            this.panel1.Location = new Point(0, 24);
+            this.panel1.Name = "panel1";
+            this.panel1.Size = new Size(560, 576);
+            this.panel1.TabIndex = 1;
+            // 
+            // pictureBox1
+            // 
+            this.pictureBox1.BackColor = SystemColors.ButtonHighlight;
+            this.pictureBox1.Location = new Point(0, 0);
+            this.pictureBox1.Name = "pictureBox1";
+            this.pictureBox1.Size = new Size(512, 512);
+            this.pictureBox1.SizeMode = PictureBoxSizeMode.StretchImage;
+            this.pictureBox1.TabIndex = 0;
+            this.pictureBox1.TabStop = false;
+            this.pictureBox1.Paint += new PaintEventHandler(this.pictureBox1_Paint);
+            this.pictureBox1.MouseDown += new MouseEventHandler(this.pictureBox1_MouseDown);
+            this.pictureBox1.MouseMove += new MouseEventHandler(this.pictureBox1_MouseMove);
+            this.pictureBox1.MouseUp += new MouseEventHandler(this.pictureBox1_MouseUp);
+            // 
+            // dataGridView1
+            // 
+            this.dataGridView1.AllowUserToAddRows = false;
+            this.dataGridView1.AllowUserToDeleteRows = false;
+            this.dataGridView1.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.dataGridView1.Columns.AddRange(new DataGridViewColumn[] {
+            this.Column1,
+            this.Column2});
+            this.dataGridView1.Dock = DockStyle.Right;
+            this.dataGridView1.Location = new Point(560, 24);
+            this.dataGridView1.Name = "dataGridView1";
+            this.dataGridView1.RowHeadersWidth = 32;
+            this.dataGridView1.RowTemplate.Height = 21;
+            this.dataGridView1.Size = new Size(240, 576);
+            this.dataGridView1.TabIndex = 2;
+            this.dataGridView1.CellEndEdit += new DataGridViewCellEventHandler(this.dataGridView1_CellEndEdit);
+            // 
+            // Column1
+            // 
+            this.Column1.HeaderText = "パラメータ";
+            this.Column1.Name = "Column1";
+            this.Column1.ReadOnly = true;
+            this.Column1.Width = 96;
+            // 
+            // Column2
+            // 
+            this.Column2.HeaderText = "値";
+            this.Column2.Name = "Column2";
+            this.Column2.Width = 96;
+            // 
+            // Form1
+            // 
+            this.AutoScaleDimensions = new SizeF(6F, 12F);
+            this.AutoScaleMode = AutoScaleMode.Font;
+            this.ClientSize = new Size(800, 600);
+            this.Controls.Add(this.panel1);
+            this.Controls.Add(this.dataGridView1);
+            this.Controls.Add(this.menuStrip1);
+            this.MainMenuStrip = this.menuStrip1;
+            this.Name = "Form1";
+            this.Text = "LayoutObject";
+            this.menuStrip1.ResumeLayout(false);
+            this.menuStrip1.PerformLayout();
+            this.panel1.ResumeLayout(false);
+            ((ISupportInitialize)(this.pictureBox1)).EndInit();
+            ((ISupportInitialize)(this.dataGridView1)).EndInit();
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        // 種類定義を開く
+        private void 種類定義を開くToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string path = GetOpenFileName("種類定義ファイル(*.rdt)|*.rdt|すべてのファイル(*.*)|*.*");
+            if (path != null)
+            {
+                OpenRdtFile(path);
+            }
+        }
+
+        public void OpenRdtFile(string path)
+        {
+            if (CommonData.Instance.LoadRdtFile(path) == false)
+            {
+                ShowError("ファイルの読み込みに失敗しました。");
+                return;
+            }
+            CommonData.Instance.RdtDataFileName = path;
+        }
+
+        // 種類定義を保存
+        private void 種類定義を保存ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string path = GetSaveFileName("種類定義ファイル(*.rdt)|*.rdt|すべてのファイル(*.*)|*.*");
+            if (path != null)
+            {
+                SaveRdtFile(path);
+            }
+        }
+
+        public void SaveRdtFile(string path)
+        {
+            if (CommonData.Instance.SaveRdtFile(path) == false)
+            {
+                ShowError("ファイルの保存に失敗しました。");
+                return;
+            }
+            CommonData.Instance.RdtDataFileName = path;
+        }
+
+        // 矢印定義を開く
+        private void 矢印定義を開くToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string path = GetOpenFileName("矢印定義ファイル(*.ldt)|*.ldt|すべてのファイル(*.*)|*.*");
+            if (path != null)
+            {
+                OpenLdtFile(path);
+            }
+        }
+
+        public void OpenLdtFile(string path)
+        {
+            if (CommonData.Instance.LoadLdtFile(path) == false)
+            {
+                ShowError("ファイルの読み込みに失敗しました。");
+                return;
+            }
+            CommonData.Instance.LdtDataFileName = path;
+        }
+
+        // 矢印定義を保存
+        private void 矢印定義を保存ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string path = GetSaveFileName("矢印定義ファイル(*.ldt)|*.ldt|すべてのファイル(*.*)|*.*");
+            if (path != null)
+            {
+                SaveLdtFile(path);
+            }
+        }
+
+        public void SaveLdtFile(string path)
+        {
+            if (CommonData.Instance.SaveLdtFile(path) == false)
+            {
+                ShowError("ファイルの保存に失敗しました。");
+                return;
+            }
+            CommonData.Instance.LdtDataFileName = path;
+        }
+
+        // レイアウトを開く
+        private void レイアウトを開くToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string path = GetOpenFileName("レイアウトファイル(*.pdt)|*.pdt|すべてのファイル(*.*)|*.*");
+            if (path != null)
+            {
+                OpenPdtFile(path);
+            }
+        }
+
+        public void OpenPdtFile(string path)
+        {
+            if (CommonData.Instance.LoadPdtFile(path) == false)
+            {
+                ShowError("ファイルの読み込みに失敗しました。");
+                return;
+            }
+            CommonData.Instance.PdtDataFileName = path;
+            UpdateMap();
+        }
+
+        // レイアウトを保存
+        private void レイアウトを保存ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string path = GetSaveFileName("レイアウトファイル(*.pdt)|*.pdt|すべてのファイル(*.*)|*.*");
+            if (path != null)
+            {
+                SavePdtFile(path);
+            }
+        }
+
+        public void SavePdtFile(string path)
+        {
+            if (CommonData.Instance.SavePdtFile(path) == false)
+            {
+                ShowError("ファイルの保存に失敗しました。");
+                return;
+            }
+            CommonData.Instance.PdtDataFileName = path;
+        }
+
+        // 配置データを開く
+        private void 配置データを開くToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string path = GetOpenFileName("配置データファイル(*.opos)|*.opos|すべてのファイル(*.*)|*.*");
+            if (path != null)
+            {
+                OpenOposFile(path);
+            }
+        }
+
+        public void OpenOposFile(string path)
+        {
+            if (CommonData.Instance.LoadOposFile(path) == false)
+            {
+                ShowError("ファイルの読み込みに失敗しました。");
+                return;
+            }
+            UpdateMap();
+        }
+
+        // bpos出力（bpsfも同じ場所に出力）
+        private void bpos出力ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            string path = GetSaveFileName("bposファイル(*.bpos)|*.bpos|すべてのファイル(*.*)|*.*");
+            if (path != null)
+            {
+                ExportBposFile(path);
+            }
+        }
+
+        public void ExportBposFile(string path)
+        {
+            if (CommonData.Instance.SaveBposFile(path) == false || CommonData.Instance.ConverBposToBpsf(path) == false)
+            {
+                ShowError("ファイルの出力に失敗しました。");
+                return;
+            }
+            CommonData.Instance.BposDataFileName = path;
+        }
+
+        // 不可視情報を保存するかどうか
+        private void 不可視情報を保存ToolStripMenuItem_CheckedChanged(object sender, EventArgs e)
+        {
+            CommonData.Instance.IsSaveVisibleData = this.不可視情報を保存ToolStripMenuItem.Checked;
+        }
+
+        private string GetOpenFileName(string filter)
+        {
+            OpenFileDialog ofd = new OpenFileDialog();
+            ofd.Filter = filter;
+            if (ofd.ShowDialog() != DialogResult.OK)
+            {
+                return null;
+            }
+            return ofd.FileName;
+        }
+
+        private string GetSaveFileName(string filter)
+        {
+            SaveFileDialog sfd = new SaveFileDialog();
+            sfd.Filter = filter;
+            if (sfd.ShowDialog() != DialogResult.OK)
+            {
+                return null;
+            }
+            return sfd.FileName;
+        }
+
+        private void ShowError(string message)
+        {
+            MessageBox.Show(message, "エラー", MessageBoxButtons.OK);
+        }
+
+        // オブジェクト追加
+        private void オブジェクト追加ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowDialogForm(new Form2());
+        }
+
+        // 種類登録
+        private void 種類登録ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowDialogForm(new Form3());
+        }
+
+        // 種類別要素登録
+        private void 種類別要素登録ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowDialogForm(new Form4());
+        }
+
+        private void ShowDialogForm(Form form)
+        {
+            form.ShowDialog(this);
+            form.Dispose();
+            UpdateForm1();
+        }
+
+        // 登録画面で変更されたものを反映
+        private void UpdateForm1()
+        {
+            if ((CommonData.Instance.Form1UpdateNo & 0x01) != 0)
+            {
+                // 消えたオブジェクトの選択を外す
+                if (CommonData.Instance.ResistObjectList.ObjectItems.Contains(CommonData.Instance.SelectItem) == false)
+                {
+                    SelectObject(null);
+                }
+                this.pictureBox1.Invalidate();
+            }
+            CommonData.Instance.Form1UpdateNo = 0;
+        }
+
+        // 地図を読み込み、オブジェクトの表示位置を求める
+        private void UpdateMap()
+        {
+            Bitmap map = null;
+            try
+            {
+                map = new Bitmap(CommonData.Instance.MapData);
+            }
+            catch (ArgumentException)
+            {
+                ShowError("地図データが読み込めません。");
+                return;
+            }
+            CommonData.Instance.MapDefaultSizeX = map.Width;
+            CommonData.Instance.MapDefaultSizeY = map.Height;
+            this.pictureBox1.Image = map;
+            this.pictureBox1.Size = new Size(CommonData.Instance.MapSizeX, CommonData.Instance.MapSizeY);
+
+            foreach (ObjectItem item in CommonData.Instance.ResistObjectList.ObjectItems)
+            {
+                if (item.No == -1)
+                {
+                    break;
+                }
+                SetItemPosition(item);
+            }
+            SelectObject(null);
+        }
+
+        // パラメータ0(X座標)と2(Z座標)から表示位置を求める
+        private void SetItemPosition(ObjectItem item)
+        {
+            float value;
+            for (int i = 0; i < item.Params.Count; i++)
+            {
+                if (item.Params[i].DataType == "terminator")
+                {
+                    break;
+                }
+                if (Single.TryParse(item.Params[i].Value, out value) == false)
+                {
+                    continue;
+                }
+                switch (i)
+                {
+                    case 0:
+                        item.PosX = CommonData.Instance.RealPosXToBitmapPosX(value);
+                        break;
+                    case 2:
+                        item.PosY = CommonData.Instance.RealPosZToBitmapPosY(value);
+                        break;
+                    default:
+                        break;
+                }
+            }
+        }
+
+        // 表示位置をパラメータ0(X座標)と2(Z座標)に書き戻す
+        private void SetItemParams(ObjectItem item)
+        {
+            for (int i = 0; i < item.Params.Count; i++)
+            {
+                if (item.Params[i].DataType == "terminator")
+                {
+                    break;
+                }
+                switch (i)
+                {
+                    case 0:
+                        item.Params[i].Value = CommonData.Instance.BitmapPosXToRealPosX(item.PosX).ToString();
+                        break;
+                    case 2:
+                        item.Params[i].Value = CommonData.Instance.BitmapPosYToRealPosZ(item.PosY).ToString();
+                        break;
+                    default:
+                        break;
+                }
+            }
+        }
+
+        private void SelectObject(ObjectItem item)
+        {
+            if (CommonData.Instance.SelectItem != null)
+            {
+                CommonData.Instance.SelectItem.IsSelected = false;
+            }
+            CommonData.Instance.SelectItem = item;
+            if (item != null)
+            {
+                item.IsSelected = true;
+            }
+            ShowParams(item);
+            this.pictureBox1.Invalidate();
+        }
+
+        // 選択中のオブジェクトのパラメータ表示
+        private void ShowParams(ObjectItem item)
+        {
+            this.dataGridView1.Rows.Clear();
+            if (item == null)
+            {
+                return;
+            }
+            foreach (RegistValue param in item.Params)
+            {
+                if (param.DataType == "terminator")
+                {
+                    break;
+                }
+                this.dataGridView1.Rows.Add(param.Name, param.Value);
+            }
+        }
+
+        // パラメータの編集
+        private void dataGridView1_CellEndEdit(object sender, DataGridViewCellEventArgs e)
+        {
+            ObjectItem item = CommonData.Instance.SelectItem;
+            if (item == null)
+            {
+                return;
+            }
+            item.Params[e.RowIndex].Value = Convert.ToString(this.dataGridView1.Rows[e.RowIndex].Cells[1].Value);
+            SetItemPosition(item);
+            this.pictureBox1.Invalidate();
+        }
+
+        // オブジェクトの描画
+        private void pictureBox1_Paint(object sender, PaintEventArgs e)
+        {
+            int size = CommonData.Instance.GetDisplayIconSize();
+            foreach (ObjectItem item in CommonData.Instance.ResistObjectList.ObjectItems)
+            {
+                if (item.No == -1)
+                {
+                    break;
+                }
+                if (item.IsVisible == false || item.IconImage == null)
+                {
+                    continue;
+                }
+                Rectangle rect = new Rectangle((int)(item.PosX - size / 2), (int)(item.PosY - size / 2), size, size);
+                e.Graphics.DrawImage(item.IconImage, rect);
+                if (item.IsSelected)
+                {
+                    e.Graphics.DrawRectangle(Pens.Red, rect);
+                }
+            }
+        }
+
+        // オブジェクトを選択し、ドラッグ開始
+        private void pictureBox1_MouseDown(object sender, MouseEventArgs e)
+        {
+            ObjectItem hitItem = null;
+            foreach (ObjectItem item in CommonData.Instance.ResistObjectList.ObjectItems)
+            {
+                if (item.No == -1)
+                {
+                    break;
+                }
+                if (item.IsVisible && CommonData.Instance.IsHit(e.X, e.Y, item))
+                {
+                    hitItem = item;
+                }
+            }
+            SelectObject(hitItem);
+            if (hitItem == null)
+            {
+                return;
+            }
+            hitItem.IsMove = true;
+            hitItem.IsRelease = false;
+            m_GrabPos = e.Location;
+            m_GrabOffset = new PointF(hitItem.PosX - e.X, hitItem.PosY - e.Y);
+        }
+
+        // ドラッグ中
+        private void pictureBox1_MouseMove(object sender, MouseEventArgs e)
+        {
+            ObjectItem item = CommonData.Instance.SelectItem;
+            if (item == null || item.IsMove == false)
+            {
+                return;
+            }
+            item.PosX = e.X + m_GrabOffset.X;
+            item.PosY = e.Y + m_GrabOffset.Y;
+            this.pictureBox1.Invalidate();
+        }
+
+        // ドラッグ終了、移動先をパラメータに反映
+        private void pictureBox1_MouseUp(object sender, MouseEventArgs e)
+        {
+            ObjectItem item = CommonData.Instance.SelectItem;
+            if (item == null || item.IsMove == false)
+            {
+                return;
+            }
+            pictureBox1_MouseMove(sender, e);
+            item.IsMove = false;
+            item.IsRelease = true;
+            if (e.Location != m_GrabPos)
+            {
+                SetItemParams(item);
+                ShowParams(item);
+            }
+        }
+    }
+}
