@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -19,7 +20,7 @@ namespace Tests
             var timer = new Timer { Interval = 20 };
             timer.Tick += (s, e) =>
             {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToList())
                 {
                     texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
                     box.DialogResult = answer;
@@ -30,6 +31,67 @@ namespace Tests
             try { step(); }
             finally { timer.Dispose(); }
             return texts;
+        }
+
+        /// Opens a modal form with open, then does act on it inside the form's own loop.
+        public static void Drive<T>(Action open, Action<T> act) where T : Form
+        {
+            Drive(open, form => form is T, form => act((T)form));
+        }
+
+        static void Drive(Action open, Func<Form, bool> which, Action<Form> act)
+        {
+            Exception failure = null;
+            var timer = new Timer { Interval = 20 };
+            timer.Tick += (s, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && which(f));
+                if (form == null) return;
+                timer.Stop();
+                try { act(form); }
+                catch (Exception ex) { failure = ex; form.Close(); }
+            };
+            timer.Start();
+            try { open(); }
+            finally { timer.Dispose(); }
+            if (failure != null) throw new Exception("inside a dialog", failure);
+        }
+
+        /// Answers the file dialog that open shows (Mono's own) with a path, until it takes it.
+        public static void File(Action open, string path)
+        {
+            // Mono's file dialog starts on the desktop folder and stops on a message when there is none.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().Name == "DialogForm");
+                if (dialog == null) return;
+                dialog.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ElementAt(1).Text = path;
+                dialog.Controls.OfType<Button>().ElementAt(1).PerformClick();
+            };
+            timer.Start();
+            try { open(); }
+            finally { timer.Dispose(); }
+        }
+
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        public static ToolStripMenuItem Menu(Form form, string name)
+        {
+            return Items(form.MainMenuStrip.Items).Single(item => item.Name == name);
+        }
+
+        static IEnumerable<ToolStripMenuItem> Items(ToolStripItemCollection items)
+        {
+            foreach (ToolStripMenuItem item in items.OfType<ToolStripMenuItem>())
+            {
+                yield return item;
+                foreach (ToolStripMenuItem child in Items(item.DropDownItems)) yield return child;
+            }
         }
 
         /// Raises a control's event the way Windows Forms does, through its protected On... method.

@@ -1,0 +1,299 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using LayoutObject;
+using Xunit;
+
+namespace Tests
+{
+    public class LayoutObjectTests : IDisposable
+    {
+        readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+        readonly string startDir = Environment.CurrentDirectory;
+        readonly Form1 form;
+
+        static CommonData Data => CommonData.Instance;
+        PictureBox Map => Dialogs.Find<PictureBox>(form, "pictureBox1");
+        DataGridView Params => Dialogs.Find<DataGridView>(form, "dataGridView1");
+        static List<ObjectItem> Objects => Data.ResistObjectList.ObjectItems.TakeWhile(o => o.No != -1).ToList();
+
+        public LayoutObjectTests()
+        {
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "example")))
+            {
+                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
+            }
+            Environment.CurrentDirectory = dir;
+            // A fresh start: CommonData as the program begins with it.
+            typeof(CommonData).GetConstructor(System.Type.EmptyTypes).Invoke(Data, null);
+            form = new Form1();
+            form.Show();
+            Open("種類定義を開く", "sample.rdt");
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+            Environment.CurrentDirectory = startDir;
+            Directory.Delete(dir, true);
+        }
+
+        ToolStripMenuItem Menu(string name) => Dialogs.Menu(form, name + "ToolStripMenuItem");
+
+        void Open(string menu, string file) => Dialogs.File(() => Menu(menu).PerformClick(), Path.Combine(dir, file));
+
+        static string Types() => string.Join(";", Data.TypeListCommon.Types.TakeWhile(t => t.No != -1).Select(t => t.No + t.Name + ":" + string.Join(",",
+            t.Elements.TakeWhile(el => el.No != -1).Select(el => el.No + el.Name + "/" + el.IconDataName + "/" + string.Join("|",
+                el.Individuals.TakeWhile(i => i.No != -1).Select(i => i.Name + " " + i.DataType + " " + i.DefaultParam))))));
+
+        static string Values(ObjectItem item) => string.Join(" ", item.Params.TakeWhile(p => p.DataType != "terminator").Select(p => p.Value));
+
+        void Mouse(string what, int x, int y) => Dialogs.Raise(Map, "OnMouse" + what, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+
+        Color Pixel(int x, int y)
+        {
+            using (var shot = new Bitmap(Map.Width, Map.Height))
+            {
+                Map.DrawToBitmap(shot, new Rectangle(0, 0, Map.Width, Map.Height));
+                return shot.GetPixel(x, y);
+            }
+        }
+
+        static readonly Color IconRed = Color.FromArgb(220, 40, 40);
+
+        static void EditCell(DataGridView grid, int col, int row, string text)
+        {
+            grid.CurrentCell = grid[col, row];
+            grid.BeginEdit(false);
+            grid.EditingControl.Text = text;
+            grid.EndEdit();
+        }
+
+        [Fact]
+        public void StartOpensTheWindowWithItsMenus()
+        {
+            Assert.True(form.Visible);
+            Assert.Equal(new[] { "ファイル", "登録" }, form.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text));
+            Assert.True(Menu("オブジェクト追加").Enabled && Menu("種類登録").Enabled && Menu("種類別要素登録").Enabled);
+        }
+
+        [Fact]
+        public void TypeDialogAddsAndDeletesTypesAndCancelDiscards()
+        {
+            Open("配置データを開く", "sample.opos");
+            Mouse("Down", 100, 100);
+            Mouse("Up", 100, 100);
+            Assert.Same(Objects[0], Data.SelectItem);
+
+            Dialogs.Drive<Form3>(() => Menu("種類登録").PerformClick(), dialog =>
+            {
+                var name = Dialogs.Find<TextBox>(dialog, "textBox1");
+                var add = Dialogs.Find<Button>(dialog, "button1");
+                Assert.Equal(new[] { "名前が入力されていません。" }, Dialogs.Answer(() => add.PerformClick()));
+                name.Text = "建物";
+                Assert.Equal(new[] { "名前が重複しています。" }, Dialogs.Answer(() => add.PerformClick()));
+                var grid = Dialogs.Find<DataGridView>(dialog, "dataGridView1");
+                grid.CurrentCell = grid[1, 1];
+                name.Text = "植物";
+                add.PerformClick();
+                grid.CurrentCell = grid[1, 0];
+                Dialogs.Find<Button>(dialog, "button2").PerformClick();
+                Dialogs.Find<Button>(dialog, "button3").PerformClick();
+            });
+            Assert.Equal("0植物:", Types());
+            Assert.Empty(Objects);
+            Assert.Null(Data.SelectItem);
+            Assert.Equal(0, Params.RowCount);
+            Assert.Equal(0, Data.Form1UpdateNo);
+
+            Dialogs.Drive<Form3>(() => Menu("種類登録").PerformClick(), dialog =>
+            {
+                Dialogs.Find<TextBox>(dialog, "textBox1").Text = "道路";
+                Dialogs.Find<Button>(dialog, "button1").PerformClick();
+                Assert.Equal(new[] { "設定が反映されませんがよろしいですか？" },
+                    Dialogs.Answer(() => Dialogs.Find<Button>(dialog, "button4").PerformClick(), DialogResult.OK));
+            });
+            Assert.Equal("0植物:", Types());
+        }
+
+        [Fact]
+        public void ElementDialogAddsAnElementWithItsIconAndDeletesOne()
+        {
+            Dialogs.Drive<Form4>(() => Menu("種類別要素登録").PerformClick(), dialog =>
+            {
+                Dialogs.Find<TextBox>(dialog, "textBox1").Text = "木";
+                Dialogs.File(() => Dialogs.Find<Button>(dialog, "button5").PerformClick(), Path.Combine(dir, "icon.bmp"));
+                Dialogs.Find<Button>(dialog, "button1").PerformClick();
+                var grid = Dialogs.Find<DataGridView>(dialog, "dataGridView1");
+                grid.CurrentCell = grid[1, 1];
+                Dialogs.Find<Button>(dialog, "button2").PerformClick();
+                Dialogs.Find<Button>(dialog, "button3").PerformClick();
+            });
+            Assert.Equal("0建物:0木/icon.bmp/X座標 float 0|Y座標 float 0|Z座標 float 0", Types());
+
+            Dialogs.Drive<Form4>(() => Menu("種類別要素登録").PerformClick(), dialog =>
+            {
+                Dialogs.Find<TextBox>(dialog, "textBox1").Text = "岩";
+                Dialogs.File(() => Dialogs.Find<Button>(dialog, "button5").PerformClick(), Path.Combine(dir, "icon.bmp"));
+                Dialogs.Find<Button>(dialog, "button1").PerformClick();
+                Dialogs.Answer(() => Dialogs.Find<Button>(dialog, "button4").PerformClick(), DialogResult.OK);
+            });
+            Assert.Equal("0建物:0木/icon.bmp/X座標 float 0|Y座標 float 0|Z座標 float 0", Types());
+        }
+
+        [Fact]
+        public void ObjectDialogPlacesAnObjectThatAppearsOnTheMap()
+        {
+            Open("配置データを開く", "sample.opos");
+            Assert.NotEqual(IconRed, Pixel(5, 5));
+            Dialogs.Drive<Form2>(() => Menu("オブジェクト追加").PerformClick(), dialog =>
+            {
+                var ok = Dialogs.Find<Button>(dialog, "buttonOk");
+                Assert.Equal(new[] { "追加対象が設定されていません" }, Dialogs.Answer(() => ok.PerformClick()));
+                Dialogs.Find<ComboBox>(dialog, "comboBoxType").SelectedIndex = 0;
+                Dialogs.Find<ComboBox>(dialog, "comboBoxElement").SelectedIndex = 0;
+                ok.PerformClick();
+            });
+            Assert.Equal(4, Objects.Count);
+            Assert.Equal("0 0 0", Values(Objects[3]));
+            Assert.Equal(IconRed, Pixel(5, 5));
+        }
+
+        [Fact]
+        public void SavedTypesOpenAgain()
+        {
+            string before = Types();
+            Open("種類定義を保存", "saved.rdt");
+            Assert.Equal(Path.Combine(dir, "saved.rdt"), Data.RdtDataFileName);
+            Data.TypeListCommon.Clear();
+            Open("種類定義を開く", "saved.rdt");
+            Assert.Equal("0建物:0家/icon.bmp/X座標 float 0|Y座標 float 0|Z座標 float 0", before);
+            Assert.Equal(before, Types());
+        }
+
+        [Fact]
+        public void PlacementDataShowsTheMapAndTheObjectsWhereTheirParametersSay()
+        {
+            Open("配置データを開く", "sample.opos");
+            Assert.Equal(new Size(200, 150), new Size(Data.MapDefaultSizeX, Data.MapDefaultSizeY));
+            Assert.Equal(new Size(400, 300), Map.Size);
+            Assert.Equal(48, Data.GetDisplayIconSize());
+            Assert.Equal(new[] { new PointF(100, 100), new PointF(200, 200), new PointF(300, 120) }, Objects.Select(o => new PointF(o.PosX, o.PosY)));
+            Assert.Equal(IconRed, Pixel(300 - 10, 120 + 10));
+            Assert.Equal(Color.FromArgb(70, 110, 200), Pixel(130, 290));
+        }
+
+        [Fact]
+        public void DraggingAnObjectMovesItsXAndZAndTheGridEditsIt()
+        {
+            Open("配置データを開く", "sample.opos");
+            Mouse("Down", 104, 96);
+            Assert.True(Objects[0].IsSelected && Objects[0].IsMove);
+            Assert.Equal(new object[] { "25", "0", "25" }, Enumerable.Range(0, 3).Select(r => Params[1, r].Value));
+            Mouse("Move", 124, 116);
+            Mouse("Up", 144, 136);
+            Assert.True(Objects[0].IsRelease && !Objects[0].IsMove);
+            Assert.Equal(new PointF(140, 140), new PointF(Objects[0].PosX, Objects[0].PosY));
+            Assert.Equal("35 0 35", Values(Objects[0]));
+            Assert.Equal("35", Params[1, 0].Value);
+
+            EditCell(Params, 1, 1, "5");
+            EditCell(Params, 1, 0, "10");
+            Assert.Equal("10 5 35", Values(Objects[0]));
+            Assert.Equal(40, Objects[0].PosX);
+
+            Mouse("Down", 300, 20);
+            Assert.Null(Data.SelectItem);
+            Assert.False(Objects[0].IsSelected);
+        }
+
+        [Fact]
+        public void SavedLayoutOpensAgainInAFreshStart()
+        {
+            Open("配置データを開く", "sample.opos");
+            Objects[1].Params[1].Value = "7";
+            Objects[2].IsVisible = false;
+            Menu("不可視情報を保存").PerformClick();
+            Assert.True(Data.IsSaveVisibleData);
+            Open("レイアウトを保存", "saved.pdt");
+
+            typeof(CommonData).GetConstructor(System.Type.EmptyTypes).Invoke(Data, null);
+            Open("レイアウトを開く", "saved.pdt");
+            Assert.Equal(Path.Combine(dir, "saved.pdt"), Data.PdtDataFileName);
+            Assert.Equal("map.bmp", Data.MapData);
+            Assert.Equal(new Size(400, 300), Map.Size);
+            Assert.Equal(new[] { "25 0 25", "50 7 50", "75 0 30" }, Objects.Select(Values));
+            Assert.Equal(new[] { true, true, false }, Objects.Select(o => o.IsVisible));
+            Assert.Equal("X座標", Objects[0].Params[0].Name);
+            Assert.Equal(new PointF(200, 200), new PointF(Objects[1].PosX, Objects[1].PosY));
+            Assert.NotEqual(IconRed, Pixel(300, 120));
+            Mouse("Down", 300, 120);
+            Assert.Null(Data.SelectItem);
+        }
+
+        [Fact]
+        public void ExportWritesBposAndBpsfWithEachObjectsNumbersAndValues()
+        {
+            Open("配置データを開く", "sample.opos");
+            Open("bpos出力", "out.bpos");
+            Assert.Equal(Path.Combine(dir, "out.bpos"), Data.BposDataFileName);
+            Assert.True(File.Exists(Path.Combine(dir, "out.bpos")));
+            using (var reader = new BinaryReader(File.OpenRead(Path.Combine(dir, "out.bpsf"))))
+            {
+                foreach (var (no, x, z) in new[] { (0, 25f, 25f), (1, 50f, 50f), (2, 75f, 30f) })
+                {
+                    Assert.Equal(new[] { no, 0, 0, no }, new[] { reader.ReadInt32(), reader.ReadInt32(), reader.ReadInt32(), reader.ReadInt32() });
+                    Assert.Equal(new[] { x, 0f, z }, new[] { reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle() });
+                }
+                Assert.Equal(new[] { -1, 0, 0, 0, -1 }, Enumerable.Range(0, 5).Select(i => reader.ReadInt32()));
+            }
+        }
+
+        [Fact]
+        public void CoordinatesConvertForBothMapTypes()
+        {
+            Data.MapSizeX = 400;
+            Data.MapSizeY = 300;
+            Data.MapTopLeftPosX = -50;
+            Data.MapTopLeftPosZ = 25;
+            Data.MapBottomRightPosX = 50;
+            Data.MapBottomRightPosZ = -50;
+            Assert.Equal(220, Data.RealPosXToBitmapPosX(5));
+            Assert.Equal(5, Data.BitmapPosXToRealPosX(220));
+            Data.MapType = 0;
+            Assert.Equal(-80, Data.RealPosZToBitmapPosY(5));
+            Assert.Equal(5, Data.BitmapPosYToRealPosZ(-80));
+            Data.MapType = 1;
+            Assert.Equal(80, Data.RealPosZToBitmapPosY(5));
+            Assert.Equal(5, Data.BitmapPosYToRealPosZ(80));
+            Data.MapBottomRightPosX = -50;
+            Assert.Equal(0, Data.RealPosXToBitmapPosX(5));
+        }
+
+        [Fact]
+        public void HitStopsAtTheIconsEdge()
+        {
+            var item = new ObjectItem { PosX = 100, PosY = 100 };
+            Assert.Equal(24, Data.GetDisplayIconSize());
+            Assert.True(Data.IsHit(88, 88, item));
+            Assert.True(Data.IsHit(112, 112, item));
+            Assert.False(Data.IsHit(87, 100, item));
+            Assert.False(Data.IsHit(100, 113, item));
+        }
+
+        [Fact]
+        public void MissingOrCutShortFilesDoNotLoad()
+        {
+            File.WriteAllBytes(Path.Combine(dir, "cut.opos"), File.ReadAllBytes(Path.Combine(dir, "sample.opos")).Take(60).ToArray());
+            File.WriteAllBytes(Path.Combine(dir, "cut.rdt"), File.ReadAllBytes(Path.Combine(dir, "sample.rdt")).Take(30).ToArray());
+            Assert.False(Data.LoadRdtFile(Path.Combine(dir, "cut.rdt")));
+            Assert.False(Data.LoadPdtFile(Path.Combine(dir, "missing.pdt")));
+            Assert.False(Data.LoadLdtFile(Path.Combine(dir, "missing.ldt")));
+            Assert.Equal(new[] { "ファイルの読み込みに失敗しました。" }, Dialogs.Answer(() => form.OpenOposFile(Path.Combine(dir, "cut.opos"))));
+            Assert.Null(Map.Image);
+        }
+    }
+}
