@@ -23,12 +23,19 @@ namespace LayoutObject
         private ToolStripMenuItem オブジェクト追加ToolStripMenuItem;
         private ToolStripMenuItem 種類登録ToolStripMenuItem;
         private ToolStripMenuItem 種類別要素登録ToolStripMenuItem;
+        private ToolStripMenuItem 矢印定義登録ToolStripMenuItem;
         private Panel panel1;
         private PictureBox pictureBox1;
+        private Panel panel2;
+        private Label label1;
+        private ComboBox comboBox1;
         private DataGridView dataGridView1;
         private DataGridViewTextBoxColumn Column1;
         private DataGridViewTextBoxColumn Column2;
         private Container components;
+
+        // 押している間、オブジェクトのクリックで矢印を結ぶキーのフラグ番号
+        private const int KEY_LINK = 0;
 
         // ドラッグ開始時のマウス位置
         private Point m_GrabPos;
@@ -67,13 +74,18 @@ namespace LayoutObject
             this.オブジェクト追加ToolStripMenuItem = new ToolStripMenuItem();
             this.種類登録ToolStripMenuItem = new ToolStripMenuItem();
             this.種類別要素登録ToolStripMenuItem = new ToolStripMenuItem();
+            this.矢印定義登録ToolStripMenuItem = new ToolStripMenuItem();
             this.panel1 = new Panel();
             this.pictureBox1 = new PictureBox();
+            this.panel2 = new Panel();
+            this.label1 = new Label();
+            this.comboBox1 = new ComboBox();
             this.dataGridView1 = new DataGridView();
             this.Column1 = new DataGridViewTextBoxColumn();
             this.Column2 = new DataGridViewTextBoxColumn();
             this.menuStrip1.SuspendLayout();
             this.panel1.SuspendLayout();
+            this.panel2.SuspendLayout();
             ((ISupportInitialize)(this.pictureBox1)).BeginInit();
             ((ISupportInitialize)(this.dataGridView1)).BeginInit();
             this.SuspendLayout();
@@ -180,7 +192,8 @@ namespace LayoutObject
             this.登録ToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
             this.オブジェクト追加ToolStripMenuItem,
             this.種類登録ToolStripMenuItem,
-            this.種類別要素登録ToolStripMenuItem});
+            this.種類別要素登録ToolStripMenuItem,
+            this.矢印定義登録ToolStripMenuItem});
             this.登録ToolStripMenuItem.Name = "登録ToolStripMenuItem";
             this.登録ToolStripMenuItem.Size = new Size(41, 20);
             this.登録ToolStripMenuItem.Text = "登録";
@@ -205,6 +218,13 @@ namespace LayoutObject
             this.種類別要素登録ToolStripMenuItem.Size = new Size(160, 22);
             this.種類別要素登録ToolStripMenuItem.Text = "種類別要素登録";
             this.種類別要素登録ToolStripMenuItem.Click += new EventHandler(this.種類別要素登録ToolStripMenuItem_Click);
+            // 
+            // 矢印定義登録ToolStripMenuItem
+            // 
+            this.矢印定義登録ToolStripMenuItem.Name = "矢印定義登録ToolStripMenuItem";
+            this.矢印定義登録ToolStripMenuItem.Size = new Size(160, 22);
+            this.矢印定義登録ToolStripMenuItem.Text = "矢印定義登録";
+            this.矢印定義登録ToolStripMenuItem.Click += new EventHandler(this.矢印定義登録ToolStripMenuItem_Click);
             // 
             // panel1
             // 
@@ -231,6 +251,36 @@ namespace LayoutObject
             this.pictureBox1.MouseMove += new MouseEventHandler(this.pictureBox1_MouseMove);
             this.pictureBox1.MouseUp += new MouseEventHandler(this.pictureBox1_MouseUp);
             // 
+            // panel2
+            // 
+            this.panel2.Controls.Add(this.dataGridView1);
+            this.panel2.Controls.Add(this.comboBox1);
+            this.panel2.Controls.Add(this.label1);
+            this.panel2.Dock = DockStyle.Right;
+            this.panel2.Location = new Point(560, 24);
+            this.panel2.Name = "panel2";
+            this.panel2.Size = new Size(240, 576);
+            this.panel2.TabIndex = 2;
+            // 
+            // label1
+            // 
+            this.label1.Dock = DockStyle.Top;
+            this.label1.Location = new Point(0, 0);
+            this.label1.Name = "label1";
+            this.label1.Size = new Size(240, 16);
+            this.label1.TabIndex = 0;
+            this.label1.Text = "矢印の種類";
+            // 
+            // comboBox1
+            // 
+            this.comboBox1.Dock = DockStyle.Top;
+            this.comboBox1.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.comboBox1.FormattingEnabled = true;
+            this.comboBox1.Location = new Point(0, 16);
+            this.comboBox1.Name = "comboBox1";
+            this.comboBox1.Size = new Size(240, 20);
+            this.comboBox1.TabIndex = 1;
+            // 
             // dataGridView1
             // 
             this.dataGridView1.AllowUserToAddRows = false;
@@ -239,12 +289,12 @@ namespace LayoutObject
             this.dataGridView1.Columns.AddRange(new DataGridViewColumn[] {
             this.Column1,
             this.Column2});
-            this.dataGridView1.Dock = DockStyle.Right;
-            this.dataGridView1.Location = new Point(560, 24);
+            this.dataGridView1.Dock = DockStyle.Fill;
+            this.dataGridView1.Location = new Point(0, 36);
             this.dataGridView1.Name = "dataGridView1";
             this.dataGridView1.RowHeadersWidth = 32;
             this.dataGridView1.RowTemplate.Height = 21;
-            this.dataGridView1.Size = new Size(240, 576);
+            this.dataGridView1.Size = new Size(240, 540);
             this.dataGridView1.TabIndex = 2;
             this.dataGridView1.CellEndEdit += new DataGridViewCellEventHandler(this.dataGridView1_CellEndEdit);
             // 
@@ -267,14 +317,18 @@ namespace LayoutObject
             this.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new Size(800, 600);
             this.Controls.Add(this.panel1);
-            this.Controls.Add(this.dataGridView1);
+            this.Controls.Add(this.panel2);
             this.Controls.Add(this.menuStrip1);
+            this.KeyPreview = true;
             this.MainMenuStrip = this.menuStrip1;
             this.Name = "Form1";
             this.Text = "LayoutObject";
+            this.KeyDown += new KeyEventHandler(this.Form1_KeyDown);
+            this.KeyUp += new KeyEventHandler(this.Form1_KeyUp);
             this.menuStrip1.ResumeLayout(false);
             this.menuStrip1.PerformLayout();
             this.panel1.ResumeLayout(false);
+            this.panel2.ResumeLayout(false);
             ((ISupportInitialize)(this.pictureBox1)).EndInit();
             ((ISupportInitialize)(this.dataGridView1)).EndInit();
             this.ResumeLayout(false);
@@ -339,6 +393,7 @@ namespace LayoutObject
                 return;
             }
             CommonData.Instance.LdtDataFileName = path;
+            UpdateLinkDataList();
         }
 
         // 矢印定義を保存
@@ -379,6 +434,7 @@ namespace LayoutObject
                 return;
             }
             CommonData.Instance.PdtDataFileName = path;
+            UpdateLinkDataList();
             UpdateMap();
         }
 
@@ -493,6 +549,12 @@ namespace LayoutObject
             ShowDialogForm(new Form4());
         }
 
+        // 矢印定義登録
+        private void 矢印定義登録ToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowDialogForm(new Form5());
+        }
+
         private void ShowDialogForm(Form form)
         {
             form.ShowDialog(this);
@@ -512,7 +574,30 @@ namespace LayoutObject
                 }
                 this.pictureBox1.Invalidate();
             }
+            if ((CommonData.Instance.Form1UpdateNo & 0x02) != 0)
+            {
+                UpdateLinkDataList();
+            }
             CommonData.Instance.Form1UpdateNo = 0;
+        }
+
+        // 矢印の種類の一覧を作り直す
+        private void UpdateLinkDataList()
+        {
+            this.comboBox1.Items.Clear();
+            foreach (LinkData linkData in CommonData.Instance.LinkDataListCommon.LinkDatas)
+            {
+                if (linkData.No == -1)
+                {
+                    break;
+                }
+                this.comboBox1.Items.Add(linkData.Name);
+            }
+            if (this.comboBox1.Items.Count > 0)
+            {
+                this.comboBox1.SelectedIndex = 0;
+            }
+            this.pictureBox1.Invalidate();
         }
 
         // 地図を読み込み、オブジェクトの表示位置を求める
@@ -641,10 +726,28 @@ namespace LayoutObject
             this.pictureBox1.Invalidate();
         }
 
-        // オブジェクトの描画
+        // 矢印とオブジェクトの描画
         private void pictureBox1_Paint(object sender, PaintEventArgs e)
         {
             int size = CommonData.Instance.GetDisplayIconSize();
+            foreach (ObjectItem item in CommonData.Instance.ResistObjectList.ObjectItems)
+            {
+                if (item.No == -1)
+                {
+                    break;
+                }
+                foreach (LinkSend send in item.LinkSends)
+                {
+                    if (send.LinkNo == -1)
+                    {
+                        break;
+                    }
+                    if (IsVisibleArrow(send))
+                    {
+                        DrawArrow(e.Graphics, send, size);
+                    }
+                }
+            }
             foreach (ObjectItem item in CommonData.Instance.ResistObjectList.ObjectItems)
             {
                 if (item.No == -1)
@@ -659,15 +762,130 @@ namespace LayoutObject
                 e.Graphics.DrawImage(item.IconImage, rect);
                 if (item.IsSelected)
                 {
-                    e.Graphics.DrawRectangle(Pens.Red, rect);
+                    // 選択中の印
+                    rect.Inflate(3, 3);
+                    using (Pen pen = new Pen(Color.Orange, 3))
+                    {
+                        e.Graphics.DrawRectangle(pen, rect);
+                    }
                 }
             }
         }
 
-        // オブジェクトを選択し、ドラッグ開始
+        private static bool IsVisibleArrow(LinkSend send)
+        {
+            return send.IsVisible && send.TargetItem != null && send.SenderItem.IsVisible && send.TargetItem.IsVisible;
+        }
+
+        // 送り側から受け側へ、種類の色で矢印を描く
+        private void DrawArrow(Graphics g, LinkSend send, int iconSize)
+        {
+            Color color = Color.Black;
+            foreach (LinkData linkData in CommonData.Instance.LinkDataListCommon.LinkDatas)
+            {
+                if (linkData.No == send.LinkNo)
+                {
+                    color = linkData.Color;
+                    break;
+                }
+            }
+            PointF from = new PointF(send.SenderItem.PosX, send.SenderItem.PosY);
+            PointF to = new PointF(send.TargetItem.PosX, send.TargetItem.PosY);
+            double angle = Math.Atan2(to.Y - from.Y, to.X - from.X);
+            // 矢じりは受け側アイコンの縁に置く
+            PointF tip = new PointF(to.X - (float)(Math.Cos(angle) * iconSize / 2), to.Y - (float)(Math.Sin(angle) * iconSize / 2));
+            PointF[] head = new PointF[] {
+                tip,
+                new PointF(tip.X - (float)(Math.Cos(angle - 0.4) * 12), tip.Y - (float)(Math.Sin(angle - 0.4) * 12)),
+                new PointF(tip.X - (float)(Math.Cos(angle + 0.4) * 12), tip.Y - (float)(Math.Sin(angle + 0.4) * 12))};
+            using (Pen pen = new Pen(color, send.IsSelected ? 5 : 2))
+            using (SolidBrush brush = new SolidBrush(color))
+            {
+                g.DrawLine(pen, from, tip);
+                g.FillPolygon(brush, head);
+            }
+        }
+
+        // 選択中のオブジェクトから受け側へ、選んだ種類の矢印を結ぶ
+        private void LinkObjects(ObjectItem senderItem, ObjectItem targetItem)
+        {
+            LinkData linkData = CommonData.Instance.LinkDataListCommon.LinkDatas[this.comboBox1.SelectedIndex];
+            LinkSend send = new LinkSend()
+            {
+                LinkNo = linkData.No,
+                TargetNo = targetItem.No,
+                TargetItem = targetItem,
+                SenderNo = senderItem.No,
+                SenderItem = senderItem
+            };
+            senderItem.LinkSends.Insert(senderItem.LinkSends.Count - 1, send);
+            LinkReceive receive = new LinkReceive()
+            {
+                LinkNo = linkData.No,
+                SenderNo = senderItem.No,
+                SenderItem = senderItem,
+                TargetNo = targetItem.No,
+                TargetItem = targetItem
+            };
+            targetItem.LinkReceives.Insert(targetItem.LinkReceives.Count - 1, receive);
+            this.pictureBox1.Invalidate();
+        }
+
+        private void SelectArrow(LinkSend send)
+        {
+            if (CommonData.Instance.SelectArrow != null)
+            {
+                CommonData.Instance.SelectArrow.IsSelected = false;
+            }
+            CommonData.Instance.SelectArrow = send;
+            if (send != null)
+            {
+                send.IsSelected = true;
+            }
+            this.pictureBox1.Invalidate();
+        }
+
+        // 選択中の矢印を送り側と受け側から削除
+        private void DeleteArrow(LinkSend send)
+        {
+            send.SenderItem.LinkSends.Remove(send);
+            foreach (LinkReceive receive in send.TargetItem.LinkReceives)
+            {
+                if (receive.LinkNo == send.LinkNo && receive.SenderItem == send.SenderItem)
+                {
+                    send.TargetItem.LinkReceives.Remove(receive);
+                    break;
+                }
+            }
+            SelectArrow(null);
+        }
+
+        private void Form1_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.ShiftKey)
+            {
+                CommonData.Instance.KeyFlagOn(KEY_LINK);
+            }
+            if (e.KeyCode == Keys.Delete && CommonData.Instance.SelectArrow != null)
+            {
+                DeleteArrow(CommonData.Instance.SelectArrow);
+            }
+        }
+
+        private void Form1_KeyUp(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.ShiftKey)
+            {
+                CommonData.Instance.KeyFlagOff(KEY_LINK);
+            }
+        }
+
+        // オブジェクトか矢印を選択し、オブジェクトはドラッグ開始
+        // キーを押しながら別のオブジェクトを押すと矢印で結ぶ
         private void pictureBox1_MouseDown(object sender, MouseEventArgs e)
         {
             ObjectItem hitItem = null;
+            LinkSend hitArrow = null;
             foreach (ObjectItem item in CommonData.Instance.ResistObjectList.ObjectItems)
             {
                 if (item.No == -1)
@@ -678,7 +896,26 @@ namespace LayoutObject
                 {
                     hitItem = item;
                 }
+                foreach (LinkSend send in item.LinkSends)
+                {
+                    if (send.LinkNo == -1)
+                    {
+                        break;
+                    }
+                    if (IsVisibleArrow(send) && CommonData.Instance.IsHitArrow(e.X, e.Y, send))
+                    {
+                        hitArrow = send;
+                    }
+                }
             }
+            ObjectItem selectItem = CommonData.Instance.SelectItem;
+            if (hitItem != null && selectItem != null && hitItem != selectItem
+                && CommonData.Instance.KeyFlagCheck(KEY_LINK) && this.comboBox1.SelectedIndex != -1)
+            {
+                LinkObjects(selectItem, hitItem);
+                return;
+            }
+            SelectArrow(hitItem == null ? hitArrow : null);
             SelectObject(hitItem);
             if (hitItem == null)
             {
