@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -73,6 +74,21 @@ namespace Tests
             timer.Start();
             try { open(); }
             finally { timer.Dispose(); }
+        }
+
+        /// Picks a base colour in the colour dialog that open shows (Mono's own) and answers OK.
+        public static void Colour(Action open, Color colour)
+        {
+            Drive(open, form => form.GetType().Name == "DialogForm", dialog =>
+            {
+                Control swatch = dialog.Controls.Cast<Control>().Single(c => c.GetType().Name == "BaseColorControl").Controls.Cast<Control>()
+                    .Where(c => c.GetType().Name == "SmallColorControl")
+                    .Last(c => ((Color)c.GetType().GetProperty("InternalColor", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c)).ToArgb() == colour.ToArgb());
+                Raise(swatch, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                Raise(swatch, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                Raise(swatch, "OnClick", EventArgs.Empty);
+                dialog.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+            });
         }
 
         public static T Find<T>(Control parent, string name) where T : Control

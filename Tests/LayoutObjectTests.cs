@@ -9,41 +9,9 @@ using Xunit;
 
 namespace Tests
 {
-    public class LayoutObjectTests : IDisposable
+    public class LayoutObjectTests : LayoutFixture
     {
-        readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
-        readonly string startDir = Environment.CurrentDirectory;
-        readonly Form1 form;
-
-        static CommonData Data => CommonData.Instance;
-        PictureBox Map => Dialogs.Find<PictureBox>(form, "pictureBox1");
         DataGridView Params => Dialogs.Find<DataGridView>(form, "dataGridView1");
-        static List<ObjectItem> Objects => Data.ResistObjectList.ObjectItems.TakeWhile(o => o.No != -1).ToList();
-
-        public LayoutObjectTests()
-        {
-            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "example")))
-            {
-                File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
-            }
-            Environment.CurrentDirectory = dir;
-            // A fresh start: CommonData as the program begins with it.
-            typeof(CommonData).GetConstructor(System.Type.EmptyTypes).Invoke(Data, null);
-            form = new Form1();
-            form.Show();
-            Open("種類定義を開く", "sample.rdt");
-        }
-
-        public void Dispose()
-        {
-            form.Dispose();
-            Environment.CurrentDirectory = startDir;
-            Directory.Delete(dir, true);
-        }
-
-        ToolStripMenuItem Menu(string name) => Dialogs.Menu(form, name + "ToolStripMenuItem");
-
-        void Open(string menu, string file) => Dialogs.File(() => Menu(menu).PerformClick(), Path.Combine(dir, file));
 
         static string Types() => string.Join(";", Data.TypeListCommon.Types.TakeWhile(t => t.No != -1).Select(t => t.No + t.Name + ":" + string.Join(",",
             t.Elements.TakeWhile(el => el.No != -1).Select(el => el.No + el.Name + "/" + el.IconDataName + "/" + string.Join("|",
@@ -51,18 +19,7 @@ namespace Tests
 
         static string Values(ObjectItem item) => string.Join(" ", item.Params.TakeWhile(p => p.DataType != "terminator").Select(p => p.Value));
 
-        void Mouse(string what, int x, int y) => Dialogs.Raise(Map, "OnMouse" + what, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-
-        Color Pixel(int x, int y)
-        {
-            using (var shot = new Bitmap(Map.Width, Map.Height))
-            {
-                Map.DrawToBitmap(shot, new Rectangle(0, 0, Map.Width, Map.Height));
-                return shot.GetPixel(x, y);
-            }
-        }
-
-        static readonly Color IconRed = Color.FromArgb(220, 40, 40);
+        static readonly int IconRed = Color.FromArgb(220, 40, 40).ToArgb();
 
         static void EditCell(DataGridView grid, int col, int row, string text)
         {
@@ -84,8 +41,7 @@ namespace Tests
         public void TypeDialogAddsAndDeletesTypesAndCancelDiscards()
         {
             Open("配置データを開く", "sample.opos");
-            Mouse("Down", 100, 100);
-            Mouse("Up", 100, 100);
+            Click(100, 100);
             Assert.Same(Objects[0], Data.SelectItem);
 
             Dialogs.Drive<Form3>(() => Menu("種類登録").PerformClick(), dialog =>
@@ -157,7 +113,7 @@ namespace Tests
                 Dialogs.Find<ComboBox>(dialog, "comboBoxElement").SelectedIndex = 0;
                 ok.PerformClick();
             });
-            Assert.Equal(4, Objects.Count);
+            Assert.Equal(4, Objects.Length);
             Assert.Equal("0 0 0", Values(Objects[3]));
             Assert.Equal(IconRed, Pixel(5, 5));
         }
@@ -183,7 +139,7 @@ namespace Tests
             Assert.Equal(48, Data.GetDisplayIconSize());
             Assert.Equal(new[] { new PointF(100, 100), new PointF(200, 200), new PointF(300, 120) }, Objects.Select(o => new PointF(o.PosX, o.PosY)));
             Assert.Equal(IconRed, Pixel(300 - 10, 120 + 10));
-            Assert.Equal(Color.FromArgb(70, 110, 200), Pixel(130, 290));
+            Assert.Equal(Color.FromArgb(70, 110, 200).ToArgb(), Pixel(130, 290));
         }
 
         [Fact]
@@ -220,7 +176,7 @@ namespace Tests
             Assert.True(Data.IsSaveVisibleData);
             Open("レイアウトを保存", "saved.pdt");
 
-            typeof(CommonData).GetConstructor(System.Type.EmptyTypes).Invoke(Data, null);
+            FreshStart();
             Open("レイアウトを開く", "saved.pdt");
             Assert.Equal(Path.Combine(dir, "saved.pdt"), Data.PdtDataFileName);
             Assert.Equal("map.bmp", Data.MapData);
