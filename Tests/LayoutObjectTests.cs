@@ -248,7 +248,7 @@ namespace Tests
             Assert.False(Data.LoadRdtFile(Path.Combine(dir, "cut.rdt")));
             Assert.False(Data.LoadPdtFile(Path.Combine(dir, "missing.pdt")));
             Assert.False(Data.LoadLdtFile(Path.Combine(dir, "missing.ldt")));
-            Assert.Equal(new[] { "ファイルの読み込みに失敗しました。" }, Dialogs.Answer(() => form.OpenOposFile(Path.Combine(dir, "cut.opos"))));
+            Assert.Equal(new[] { "ファイルの読み込みに失敗しました。" }, Dialogs.Answer(() => Open("配置データを開く", "cut.opos")));
             Assert.Null(Map.Image);
         }
     }

@@ -339,14 +339,10 @@ namespace LayoutObject
         private void 種類定義を開くToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string path = GetOpenFileName("種類定義ファイル(*.rdt)|*.rdt|すべてのファイル(*.*)|*.*");
-            if (path != null)
+            if (path == null)
             {
-                OpenRdtFile(path);
+                return;
             }
-        }
-
-        public void OpenRdtFile(string path)
-        {
             if (CommonData.Instance.LoadRdtFile(path) == false)
             {
                 ShowError("ファイルの読み込みに失敗しました。");
@@ -359,14 +355,10 @@ namespace LayoutObject
         private void 種類定義を保存ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string path = GetSaveFileName("種類定義ファイル(*.rdt)|*.rdt|すべてのファイル(*.*)|*.*");
-            if (path != null)
+            if (path == null)
             {
-                SaveRdtFile(path);
+                return;
             }
-        }
-
-        public void SaveRdtFile(string path)
-        {
             if (CommonData.Instance.SaveRdtFile(path) == false)
             {
                 ShowError("ファイルの保存に失敗しました。");
@@ -379,14 +371,10 @@ namespace LayoutObject
         private void 矢印定義を開くToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string path = GetOpenFileName("矢印定義ファイル(*.ldt)|*.ldt|すべてのファイル(*.*)|*.*");
-            if (path != null)
+            if (path == null)
             {
-                OpenLdtFile(path);
+                return;
             }
-        }
-
-        public void OpenLdtFile(string path)
-        {
             if (CommonData.Instance.LoadLdtFile(path) == false)
             {
                 ShowError("ファイルの読み込みに失敗しました。");
@@ -400,14 +388,10 @@ namespace LayoutObject
         private void 矢印定義を保存ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string path = GetSaveFileName("矢印定義ファイル(*.ldt)|*.ldt|すべてのファイル(*.*)|*.*");
-            if (path != null)
+            if (path == null)
             {
-                SaveLdtFile(path);
+                return;
             }
-        }
-
-        public void SaveLdtFile(string path)
-        {
             if (CommonData.Instance.SaveLdtFile(path) == false)
             {
                 ShowError("ファイルの保存に失敗しました。");
@@ -420,14 +404,10 @@ namespace LayoutObject
         private void レイアウトを開くToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string path = GetOpenFileName("レイアウトファイル(*.pdt)|*.pdt|すべてのファイル(*.*)|*.*");
-            if (path != null)
+            if (path == null)
             {
-                OpenPdtFile(path);
+                return;
             }
-        }
-
-        public void OpenPdtFile(string path)
-        {
             if (CommonData.Instance.LoadPdtFile(path) == false)
             {
                 ShowError("ファイルの読み込みに失敗しました。");
@@ -442,14 +422,10 @@ namespace LayoutObject
         private void レイアウトを保存ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string path = GetSaveFileName("レイアウトファイル(*.pdt)|*.pdt|すべてのファイル(*.*)|*.*");
-            if (path != null)
+            if (path == null)
             {
-                SavePdtFile(path);
+                return;
             }
-        }
-
-        public void SavePdtFile(string path)
-        {
             if (CommonData.Instance.SavePdtFile(path) == false)
             {
                 ShowError("ファイルの保存に失敗しました。");
@@ -462,14 +438,10 @@ namespace LayoutObject
         private void 配置データを開くToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string path = GetOpenFileName("配置データファイル(*.opos)|*.opos|すべてのファイル(*.*)|*.*");
-            if (path != null)
+            if (path == null)
             {
-                OpenOposFile(path);
+                return;
             }
-        }
-
-        public void OpenOposFile(string path)
-        {
             if (CommonData.Instance.LoadOposFile(path) == false)
             {
                 ShowError("ファイルの読み込みに失敗しました。");
@@ -482,14 +454,10 @@ namespace LayoutObject
         private void bpos出力ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string path = GetSaveFileName("bposファイル(*.bpos)|*.bpos|すべてのファイル(*.*)|*.*");
-            if (path != null)
+            if (path == null)
             {
-                ExportBposFile(path);
+                return;
             }
-        }
-
-        public void ExportBposFile(string path)
-        {
             if (CommonData.Instance.SaveBposFile(path) == false || CommonData.Instance.ConverBposToBpsf(path) == false)
             {
                 ShowError("ファイルの出力に失敗しました。");
