@@ -338,132 +338,84 @@ namespace LayoutObject
         // 種類定義を開く
         private void 種類定義を開くToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string path = GetOpenFileName("種類定義ファイル(*.rdt)|*.rdt|すべてのファイル(*.*)|*.*");
-            if (path == null)
+            string path = DoFileWork(new OpenFileDialog(), "種類定義ファイル(*.rdt)|*.rdt|すべてのファイル(*.*)|*.*", CommonData.Instance.LoadRdtFile, "ファイルの読み込みに失敗しました。");
+            if (path != null)
             {
-                return;
+                CommonData.Instance.RdtDataFileName = path;
             }
-            if (CommonData.Instance.LoadRdtFile(path) == false)
-            {
-                ShowError("ファイルの読み込みに失敗しました。");
-                return;
-            }
-            CommonData.Instance.RdtDataFileName = path;
         }
 
         // 種類定義を保存
         private void 種類定義を保存ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string path = GetSaveFileName("種類定義ファイル(*.rdt)|*.rdt|すべてのファイル(*.*)|*.*");
-            if (path == null)
+            string path = DoFileWork(new SaveFileDialog(), "種類定義ファイル(*.rdt)|*.rdt|すべてのファイル(*.*)|*.*", CommonData.Instance.SaveRdtFile, "ファイルの保存に失敗しました。");
+            if (path != null)
             {
-                return;
+                CommonData.Instance.RdtDataFileName = path;
             }
-            if (CommonData.Instance.SaveRdtFile(path) == false)
-            {
-                ShowError("ファイルの保存に失敗しました。");
-                return;
-            }
-            CommonData.Instance.RdtDataFileName = path;
         }
 
         // 矢印定義を開く
         private void 矢印定義を開くToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string path = GetOpenFileName("矢印定義ファイル(*.ldt)|*.ldt|すべてのファイル(*.*)|*.*");
-            if (path == null)
+            string path = DoFileWork(new OpenFileDialog(), "矢印定義ファイル(*.ldt)|*.ldt|すべてのファイル(*.*)|*.*", CommonData.Instance.LoadLdtFile, "ファイルの読み込みに失敗しました。");
+            if (path != null)
             {
-                return;
+                CommonData.Instance.LdtDataFileName = path;
+                UpdateLinkDataList();
             }
-            if (CommonData.Instance.LoadLdtFile(path) == false)
-            {
-                ShowError("ファイルの読み込みに失敗しました。");
-                return;
-            }
-            CommonData.Instance.LdtDataFileName = path;
-            UpdateLinkDataList();
         }
 
         // 矢印定義を保存
         private void 矢印定義を保存ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string path = GetSaveFileName("矢印定義ファイル(*.ldt)|*.ldt|すべてのファイル(*.*)|*.*");
-            if (path == null)
+            string path = DoFileWork(new SaveFileDialog(), "矢印定義ファイル(*.ldt)|*.ldt|すべてのファイル(*.*)|*.*", CommonData.Instance.SaveLdtFile, "ファイルの保存に失敗しました。");
+            if (path != null)
             {
-                return;
+                CommonData.Instance.LdtDataFileName = path;
             }
-            if (CommonData.Instance.SaveLdtFile(path) == false)
-            {
-                ShowError("ファイルの保存に失敗しました。");
-                return;
-            }
-            CommonData.Instance.LdtDataFileName = path;
         }
 
-        // レイアウトを開く
+        // レイアウトを開く（種類定義と矢印定義も読み込まれる）
         private void レイアウトを開くToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string path = GetOpenFileName("レイアウトファイル(*.pdt)|*.pdt|すべてのファイル(*.*)|*.*");
-            if (path == null)
+            string path = DoFileWork(new OpenFileDialog(), "レイアウトファイル(*.pdt)|*.pdt|すべてのファイル(*.*)|*.*", CommonData.Instance.LoadPdtFile, "ファイルの読み込みに失敗しました。");
+            if (path != null)
             {
-                return;
+                CommonData.Instance.PdtDataFileName = path;
+                UpdateLinkDataList();
+                UpdateMap();
             }
-            if (CommonData.Instance.LoadPdtFile(path) == false)
-            {
-                ShowError("ファイルの読み込みに失敗しました。");
-                return;
-            }
-            CommonData.Instance.PdtDataFileName = path;
-            UpdateLinkDataList();
-            UpdateMap();
         }
 
         // レイアウトを保存
         private void レイアウトを保存ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string path = GetSaveFileName("レイアウトファイル(*.pdt)|*.pdt|すべてのファイル(*.*)|*.*");
-            if (path == null)
+            string path = DoFileWork(new SaveFileDialog(), "レイアウトファイル(*.pdt)|*.pdt|すべてのファイル(*.*)|*.*", CommonData.Instance.SavePdtFile, "ファイルの保存に失敗しました。");
+            if (path != null)
             {
-                return;
+                CommonData.Instance.PdtDataFileName = path;
             }
-            if (CommonData.Instance.SavePdtFile(path) == false)
-            {
-                ShowError("ファイルの保存に失敗しました。");
-                return;
-            }
-            CommonData.Instance.PdtDataFileName = path;
         }
 
         // 配置データを開く
         private void 配置データを開くToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string path = GetOpenFileName("配置データファイル(*.opos)|*.opos|すべてのファイル(*.*)|*.*");
-            if (path == null)
+            string path = DoFileWork(new OpenFileDialog(), "配置データファイル(*.opos)|*.opos|すべてのファイル(*.*)|*.*", CommonData.Instance.LoadOposFile, "ファイルの読み込みに失敗しました。");
+            if (path != null)
             {
-                return;
+                UpdateMap();
             }
-            if (CommonData.Instance.LoadOposFile(path) == false)
-            {
-                ShowError("ファイルの読み込みに失敗しました。");
-                return;
-            }
-            UpdateMap();
         }
 
         // bpos出力（bpsfも同じ場所に出力）
         private void bpos出力ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string path = GetSaveFileName("bposファイル(*.bpos)|*.bpos|すべてのファイル(*.*)|*.*");
-            if (path == null)
+            string path = DoFileWork(new SaveFileDialog(), "bposファイル(*.bpos)|*.bpos|すべてのファイル(*.*)|*.*", bposPath => CommonData.Instance.SaveBposFile(bposPath) && CommonData.Instance.ConverBposToBpsf(bposPath), "ファイルの出力に失敗しました。");
+            if (path != null)
             {
-                return;
+                CommonData.Instance.BposDataFileName = path;
             }
-            if (CommonData.Instance.SaveBposFile(path) == false || CommonData.Instance.ConverBposToBpsf(path) == false)
-            {
-                ShowError("ファイルの出力に失敗しました。");
-                return;
-            }
-            CommonData.Instance.BposDataFileName = path;
         }
 
         // 不可視情報を保存するかどうか
@@ -472,26 +424,21 @@ namespace LayoutObject
             CommonData.Instance.IsSaveVisibleData = this.不可視情報を保存ToolStripMenuItem.Checked;
         }
 
-        private string GetOpenFileName(string filter)
+        // ダイアログで選んだファイルに処理を行い、失敗はメッセージで知らせる
+        // 処理できたファイル名を返す（キャンセルか失敗の時はnull）
+        private string DoFileWork(FileDialog dialog, string filter, Func<string, bool> work, string errorMessage)
         {
-            OpenFileDialog ofd = new OpenFileDialog();
-            ofd.Filter = filter;
-            if (ofd.ShowDialog() != DialogResult.OK)
+            dialog.Filter = filter;
+            if (dialog.ShowDialog() != DialogResult.OK)
             {
                 return null;
             }
-            return ofd.FileName;
-        }
-
-        private string GetSaveFileName(string filter)
-        {
-            SaveFileDialog sfd = new SaveFileDialog();
-            sfd.Filter = filter;
-            if (sfd.ShowDialog() != DialogResult.OK)
+            if (work(dialog.FileName) == false)
             {
+                ShowError(errorMessage);
                 return null;
             }
-            return sfd.FileName;
+            return dialog.FileName;
         }
 
         private void ShowError(string message)
