@@ -29,10 +29,7 @@ namespace Tests
         // A cell typed in and left, as the grid reports it.
         static void Edit(int col, int row, string text)
         {
-            Grid.CurrentCell = Grid[col, row];
-            Grid.BeginEdit(false);
-            Grid.EditingControl.Text = text;
-            Grid.EndEdit();
+            Dialogs.TypeInto(Grid, col, row, text);
         }
 
         static void Select(int col, int row)

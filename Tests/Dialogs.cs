@@ -91,6 +91,15 @@ namespace Tests
             });
         }
 
+        /// Types text into a grid cell and leaves it, as a person does.
+        public static void TypeInto(DataGridView grid, int col, int row, string text)
+        {
+            grid.CurrentCell = grid[col, row];
+            grid.BeginEdit(false);
+            grid.EditingControl.Text = text;
+            grid.EndEdit();
+        }
+
         public static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();

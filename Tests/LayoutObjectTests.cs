@@ -21,14 +21,6 @@ namespace Tests
 
         static readonly int IconRed = Color.FromArgb(220, 40, 40).ToArgb();
 
-        static void EditCell(DataGridView grid, int col, int row, string text)
-        {
-            grid.CurrentCell = grid[col, row];
-            grid.BeginEdit(false);
-            grid.EditingControl.Text = text;
-            grid.EndEdit();
-        }
-
         [Fact]
         public void StartOpensTheWindowWithItsMenus()
         {
@@ -156,8 +148,8 @@ namespace Tests
             Assert.Equal("35 0 35", Values(Objects[0]));
             Assert.Equal("35", Params[1, 0].Value);
 
-            EditCell(Params, 1, 1, "5");
-            EditCell(Params, 1, 0, "10");
+            Dialogs.TypeInto(Params, 1, 1, "5");
+            Dialogs.TypeInto(Params, 1, 0, "10");
             Assert.Equal("10 5 35", Values(Objects[0]));
             Assert.Equal(40, Objects[0].PosX);
 
