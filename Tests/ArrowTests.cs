@@ -110,6 +110,12 @@ namespace Tests
             Assert.Null(Data.SelectArrow);
             Assert.Equal("-1>-1/-1<-1,-1>-1/-1<-1,-1>-1/-1<-1", Arrows());
             Assert.NotEqual(Color.Red.ToArgb(), Pixel(150, 150));
+
+            // Opening other placement data drops the selection with the objects.
+            LinkFirstTwo();
+            Click(150, 150);
+            Open("配置データを開く", "sample.opos");
+            Assert.Null(Data.SelectArrow);
         }
 
         [Fact]

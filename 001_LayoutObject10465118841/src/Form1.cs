@@ -541,6 +541,7 @@ namespace LayoutObject
                 }
                 SetItemPosition(item);
             }
+            SelectArrow(null);
             SelectObject(null);
         }
 
