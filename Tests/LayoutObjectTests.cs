@@ -43,10 +43,9 @@ namespace Tests
                 Assert.Equal(new[] { "名前が入力されていません。" }, Dialogs.Answer(() => add.PerformClick()));
                 name.Text = "建物";
                 Assert.Equal(new[] { "名前が重複しています。" }, Dialogs.Answer(() => add.PerformClick()));
-                var grid = Dialogs.Find<DataGridView>(dialog, "dataGridView1");
-                grid.CurrentCell = grid[1, 1];
                 name.Text = "植物";
                 add.PerformClick();
+                var grid = Dialogs.Find<DataGridView>(dialog, "dataGridView1");
                 grid.CurrentCell = grid[1, 0];
                 Dialogs.Find<Button>(dialog, "button2").PerformClick();
                 Dialogs.Find<Button>(dialog, "button3").PerformClick();
@@ -59,8 +58,11 @@ namespace Tests
 
             Dialogs.Drive<Form3>(() => Menu("種類登録").PerformClick(), dialog =>
             {
+                var grid = Dialogs.Find<DataGridView>(dialog, "dataGridView1");
+                grid.CurrentCell = grid[1, 0];
                 Dialogs.Find<TextBox>(dialog, "textBox1").Text = "道路";
                 Dialogs.Find<Button>(dialog, "button1").PerformClick();
+                Assert.Equal(new object[] { "道路", "植物" }, new[] { grid[1, 0].Value, grid[1, 1].Value });
                 Assert.Equal(new[] { "設定が反映されませんがよろしいですか？" },
                     Dialogs.Answer(() => Dialogs.Find<Button>(dialog, "button4").PerformClick(), DialogResult.OK));
             });
@@ -76,7 +78,7 @@ namespace Tests
                 Dialogs.File(() => Dialogs.Find<Button>(dialog, "button5").PerformClick(), Path.Combine(dir, "icon.bmp"));
                 Dialogs.Find<Button>(dialog, "button1").PerformClick();
                 var grid = Dialogs.Find<DataGridView>(dialog, "dataGridView1");
-                grid.CurrentCell = grid[1, 1];
+                grid.CurrentCell = grid[1, 0];
                 Dialogs.Find<Button>(dialog, "button2").PerformClick();
                 Dialogs.Find<Button>(dialog, "button3").PerformClick();
             });

@@ -169,9 +169,17 @@ namespace LayoutObject
             this.Controls.Add(this.button1);
             this.Name = "Form3";
             this.Text = "種類登録";
+            this.Load += new EventHandler(this.Form3_Load);
             ((ISupportInitialize)(this.dataGridView1)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
+        }
+
+        // 表示時に最終行を選択し直す(Monoではコンストラクタでの選択がハンドル作成時に外れるため)
+        private void Form3_Load(object sender, EventArgs e)
+        {
+            int cell2 = this.dataGridView1.RowCount;
+            this.dataGridView1.CurrentCell = this.dataGridView1.Rows[cell2 - 1].Cells[1];
         }
 
         // 登録

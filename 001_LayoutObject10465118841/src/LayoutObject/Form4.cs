@@ -134,6 +134,13 @@ namespace LayoutObject
             }
         }
 
+        // 表示時に最終行を選択し直す(Monoではコンストラクタでの選択がハンドル作成時に外れるため)
+        private void Form4_Load(object sender, EventArgs e)
+        {
+            int rowCount = this.dataGridView1.RowCount;
+            this.dataGridView1.CurrentCell = this.dataGridView1.Rows[rowCount - 1].Cells[1];
+        }
+
         private void button1_Click(object sender, EventArgs e)
         {
             Individual individual;
@@ -702,6 +709,7 @@ namespace LayoutObject
             this.Controls.Add(this.comboBox1);
             this.Name = "Form4";
             this.Text = "種類別要素登録";
+            this.Load += new EventHandler(this.Form4_Load);
             ((System.ComponentModel.ISupportInitialize)this.dataGridView1).EndInit();
             ((System.ComponentModel.ISupportInitialize)this.pictureBox1).EndInit();
             base.ResumeLayout(false);
