@@ -101,7 +101,10 @@ namespace Tests
         public void PressingAnArrowSelectsItAndDeleteRemovesBothEnds()
         {
             LinkFirstTwo();
+            // Mono leaves the keyboard nowhere when a dialog closes: the press takes it back.
+            Dialogs.Drive<Form5>(() => Menu("矢印定義登録").PerformClick(), dialog => Dialogs.Find<Button>(dialog, "button3").PerformClick());
             Click(150, 150);
+            Assert.True(form.ContainsFocus);
             Assert.Same(Objects[0].LinkSends[0], Data.SelectArrow);
             Assert.True(Data.SelectArrow.IsSelected);
             Assert.Null(Data.SelectItem);

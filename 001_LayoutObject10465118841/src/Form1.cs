@@ -800,6 +800,11 @@ namespace LayoutObject
         // キーを押しながら別のオブジェクトを押すと矢印で結ぶ
         private void pictureBox1_MouseDown(object sender, MouseEventArgs e)
         {
+            // Monoではダイアログを閉じるとキー入力先が無くなるため、押した時に取り戻す
+            if (!this.ContainsFocus)
+            {
+                this.Focus();
+            }
             ObjectItem hitItem = null;
             LinkSend hitArrow = null;
             foreach (ObjectItem item in CommonData.Instance.ResistObjectList.ObjectItems)
