@@ -44,6 +44,8 @@ namespace Tests
             Assert.Equal(3 + 1 + 1, Grid.RowCount);
             Assert.Equal("NotData...", Grid[0, 3].Value);
             Assert.Equal("Param1", Grid[1, 0].Value);
+            // The filler over the title rows' name cells ends above the first data row's name.
+            Assert.True(form.panel3.Bottom <= Grid.Top + Grid.GetRowDisplayRectangle(3, false).Top);
         }
 
         [Fact]

@@ -51,7 +51,7 @@ public class DataBox : Form   //データグリッドビューのクラス
         GridCharacter.ColumnHeadersHeightSizeMode=DataGridViewColumnHeadersHeightSizeMode.AutoSize;	//ヘッダーをセルにサイズにあわせて自動調整
         GridCharacter.Location = new System.Drawing.Point(12, 32);	//座標指定
         GridCharacter.Name = "GridCharacter";
-        GridCharacter.RowTemplate.Height = 11;	//高さをカラムにあわせる
+        GridCharacter.RowTemplate.Height = 20;	//高さをカラムにあわせる(Monoでは自動調整で伸びないため、表示位置の計算と同じ20)
         GridCharacter.Size = new System.Drawing.Size(650, 300);	//初期サイズの指定
         GridCharacter.ScrollBars=ScrollBars.Both;	//スクロールバーの表示
         GridCharacter.MultiSelect=false;	//複数選択の禁止
