@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using CharaCreate;
 using CharacterTool;
@@ -35,6 +36,18 @@ namespace Tests
         static void Select(int col, int row)
         {
             Grid.CurrentCell = Grid[col, row];
+        }
+
+        // A press and release on a cell as Mono's X11 driver hands them over: the button is down while the press is handled.
+        static void Click(int col, int row)
+        {
+            Rectangle cell = Grid.GetCellDisplayRectangle(col, row, false);
+            var args = new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0);
+            FieldInfo state = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("MouseState", BindingFlags.Static | BindingFlags.NonPublic);
+            state.SetValue(null, MouseButtons.Left);
+            try { Dialogs.Raise(Grid, "OnMouseDown", args); }
+            finally { state.SetValue(null, MouseButtons.None); }
+            Dialogs.Raise(Grid, "OnMouseUp", args);
         }
 
         [Fact]
@@ -72,16 +85,14 @@ namespace Tests
         public void ClickingANumericCellShowsTheUpDownThatChangesIt()
         {
             NumericUpDown upDown = DataBox.GetInstance().GetnumericUpDown1();
-            Select(1, 3);
-            Dialogs.Raise(Grid, "OnCellClick", new DataGridViewCellEventArgs(1, 3));
+            Click(1, 3);
             Assert.True(upDown.Visible);
 
             upDown.Value = 7;
             Assert.Equal("7", List.GetAll(0, 1));
             Assert.Equal("7", Grid[1, 3].Value);
 
-            Select(1, 0);
-            Dialogs.Raise(Grid, "OnCellClick", new DataGridViewCellEventArgs(1, 0));
+            Click(1, 0);
             Assert.False(upDown.Visible);
         }
 

@@ -61,6 +61,10 @@ public class DataBox : Form   //データグリッドビューのクラス
         GridCharacter.AllowDrop=true;				//ドロップ調整を有効
         GridCharacter.CellMouseEnter += new System.Windows.Forms.DataGridViewCellEventHandler(this.GridCharacter_CellMouseEnter);	//セル操作時の関数の呼び出し指定
         GridCharacter.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.GridCharacter_CellClick);	//セルクリック時の関数
+        if (Type.GetType("Mono.Runtime") != null)	//MonoではCellClickがマウスを押した時に来るため、離した時にもセルクリック時の関数を呼ぶ
+        {
+            GridCharacter.CellMouseUp += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.GridCharacter_CellMouseUp);
+        }
         GridCharacter.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.GridCharacter_CellEndEdit); //セルを編集した際の関数
         GridCharacter.Resize += new EventHandler(this.GridCharacter_Resize);	//リサイズ時の関数
         GridCharacter.KeyPress += new KeyPressEventHandler(this.GridCharacter_KeyPress);	//キー操作時の関数
@@ -585,6 +589,11 @@ public class DataBox : Form   //データグリッドビューのクラス
         {
             numericUpDown1.Visible = false;
         }
+    }
+    //Gridのセル上でマウスを離した際の関数(Mono用)
+    private void GridCharacter_CellMouseUp(object sender, System.Windows.Forms.DataGridViewCellMouseEventArgs e)
+    {
+        GridCharacter_CellClick(sender, new DataGridViewCellEventArgs(e.ColumnIndex, e.RowIndex));
     }
     //グリッドのセル編集終了時に起きるイベント
     //2009/9/9
