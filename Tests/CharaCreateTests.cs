@@ -27,10 +27,14 @@ namespace Tests
             Directory.Delete(dir, true);
         }
 
-        // A cell typed in and left, as the grid reports it.
+        // A cell typed in and ended with Return, through the key processing of the grid's editing box.
         static void Edit(int col, int row, string text)
         {
-            Dialogs.TypeInto(Grid, col, row, text);
+            Grid.CurrentCell = Grid[col, row];
+            Grid.BeginEdit(false);
+            Grid.EditingControl.Text = text;
+            Message keyDown = Message.Create(Grid.EditingControl.Handle, 0x100, (IntPtr)Keys.Return, IntPtr.Zero);
+            Grid.EditingControl.PreProcessMessage(ref keyDown);
         }
 
         static void Select(int col, int row)
@@ -64,21 +68,23 @@ namespace Tests
         [Fact]
         public void EditedCellsReachTheListAndAnEntryInTheLastRowAddsARow()
         {
+            form.追加ToolStripMenuItem.PerformClick();
+            form.追加ToolStripMenuItem.PerformClick();
             Edit(1, 0, "HP");
             Edit(0, 3, "Hero");
             Edit(1, 3, "12");
-            Edit(2, 3, "-1.5");
+            Edit(2, 4, "-1.5");
             Assert.Equal("HP", List.GetTitleString(0, 1));
             Assert.Equal("Hero", List.GetName(0));
-            Assert.Equal(new[] { "12", "-1.5" }, new[] { List.GetAll(0, 1), List.GetAll(0, 2) });
+            Assert.Equal(new[] { "12", "-1.5" }, new[] { List.GetAll(0, 1), List.GetAll(1, 2) });
 
             Assert.Equal(new[] { "文字列の指定はできません" }, Dialogs.Answer(() => Edit(1, 3, "1-2")));
             Assert.Equal("0", List.GetAll(0, 1));
 
             // Mono's grid hands the new row's text over only after CellEndEdit: the row comes, its text not.
-            Edit(0, 4, "Mage");
-            Assert.Equal(2, List.GetCount());
-            Assert.Equal(3 + 2 + 1, Grid.RowCount);
+            Edit(0, 6, "Mage");
+            Assert.Equal(4, List.GetCount());
+            Assert.Equal(3 + 4 + 1, Grid.RowCount);
         }
 
         [Fact]
