@@ -27,14 +27,21 @@ namespace Tests
             Directory.Delete(dir, true);
         }
 
-        // A cell typed in and ended with Return, through the key processing of the grid's editing box.
-        static void Edit(int col, int row, string text)
+        // Text typed into a cell, its edit still open.
+        static void TypeText(int col, int row, string text)
         {
             Grid.CurrentCell = Grid[col, row];
             Grid.BeginEdit(false);
             Grid.EditingControl.Text = text;
+        }
+
+        // A cell typed in and ended with Return, through the key processing of the grid's editing box.
+        static void Edit(int col, int row, string text)
+        {
+            TypeText(col, row, text);
             Message keyDown = Message.Create(Grid.EditingControl.Handle, 0x100, (IntPtr)Keys.Return, IntPtr.Zero);
             Grid.EditingControl.PreProcessMessage(ref keyDown);
+            Application.DoEvents();
         }
 
         static void Select(int col, int row)
@@ -52,6 +59,7 @@ namespace Tests
             try { Dialogs.Raise(Grid, "OnMouseDown", args); }
             finally { state.SetValue(null, MouseButtons.None); }
             Dialogs.Raise(Grid, "OnMouseUp", args);
+            Application.DoEvents();
         }
 
         [Fact]
@@ -81,9 +89,12 @@ namespace Tests
             Assert.Equal(new[] { "文字列の指定はできません" }, Dialogs.Answer(() => Edit(1, 3, "1-2")));
             Assert.Equal("0", List.GetAll(0, 1));
 
-            // Mono's grid hands the new row's text over only after CellEndEdit: the row comes, its text not.
-            Edit(0, 6, "Mage");
+            // A name ended by a click on the next cell, then a number, typed into the empty last row make one data row.
+            TypeText(0, 6, "Mage");
+            Click(1, 6);
+            Edit(1, 6, "4");
             Assert.Equal(4, List.GetCount());
+            Assert.Equal(new[] { "Mage", "4" }, new[] { List.GetName(3), List.GetAll(3, 1) });
             Assert.Equal(3 + 4 + 1, Grid.RowCount);
         }
 

@@ -601,6 +601,21 @@ public class DataBox : Form   //データグリッドビューのクラス
     {
         int ret = 0;
 
+        //Monoではキーでセルを移る途中に来て、新規行の値もまだ読めないため、移り終えてから編集したセルで処理する
+        if (Type.GetType("Mono.Runtime") != null && (MouseButtons == 0 || e.RowIndex == GridCharacter.NewRowIndex))
+        {
+            GridCharacter.BeginInvoke(new MethodInvoker(delegate
+            {
+                Point p = GridCharacter.CurrentCellAddress;	//移った先のセル
+                GridCharacter.CurrentCell = GridCharacter[e.ColumnIndex, e.RowIndex];
+                ValueChanged(e.RowIndex, e.ColumnIndex);
+                if (p.Y != GridCharacter.NewRowIndex)	//新規行へは戻さない（Monoでは行の追加が始まったままになり、初期化などで行が消える）
+                {
+                    GridCharacter.CurrentCell = GridCharacter[p.X, p.Y];
+                }
+            }));
+            return;
+        }
         ValueChanged(e.RowIndex, e.ColumnIndex);
     }
     //キーボードが押された時に起きるイベント

@@ -1569,20 +1569,6 @@ namespace CharacterTool
         {
         }
 
-        /// @breif  キーの前処理
-        /// Monoではセル編集中にReturn・Tab・矢印でセルを移る途中に編集終了（グリッドの再描画）が来て落ちるため、
-        /// Windowsと同じく移る前に編集を終える
-        protected override bool ProcessCmdKey( ref Message msg, Keys keyData )
-        {
-            DataGridView grid = DataBox.GetInstance().GetGridCharacter();
-            if( grid.IsCurrentCellInEditMode && ( keyData == Keys.Return || ( keyData & ~Keys.Shift ) == Keys.Tab
-                || !( (IDataGridViewEditingControl)grid.EditingControl ).EditingControlWantsInputKey( keyData, false ) ) )
-            {
-                grid.EndEdit();
-            }
-            return base.ProcessCmdKey( ref msg, keyData );
-        }
-
         private void Form1_DragEnter( object sender, DragEventArgs e )
         {
             // ファイルのドロップのみ受け付ける
