@@ -27,18 +27,10 @@ namespace Tests
             Directory.Delete(dir, true);
         }
 
-        // Text typed into a cell, its edit still open.
-        static void TypeText(int col, int row, string text)
-        {
-            Grid.CurrentCell = Grid[col, row];
-            Grid.BeginEdit(false);
-            Grid.EditingControl.Text = text;
-        }
-
         // A cell typed in and ended with Return, through the key processing of the grid's editing box.
         static void Edit(int col, int row, string text)
         {
-            TypeText(col, row, text);
+            Dialogs.TypeText(Grid, col, row, text);
             Message keyDown = Message.Create(Grid.EditingControl.Handle, 0x100, (IntPtr)Keys.Return, IntPtr.Zero);
             Grid.EditingControl.PreProcessMessage(ref keyDown);
             Application.DoEvents();
@@ -90,7 +82,7 @@ namespace Tests
             Assert.Equal("0", List.GetAll(0, 1));
 
             // A name ended by a click on the next cell, then a number, typed into the empty last row make one data row.
-            TypeText(0, 6, "Mage");
+            Dialogs.TypeText(Grid, 0, 6, "Mage");
             Click(1, 6);
             Edit(1, 6, "4");
             Assert.Equal(4, List.GetCount());

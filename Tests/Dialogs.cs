@@ -91,12 +91,18 @@ namespace Tests
             });
         }
 
-        /// Types text into a grid cell and leaves it, as a person does.
-        public static void TypeInto(DataGridView grid, int col, int row, string text)
+        /// Types text into a grid cell, its edit left open.
+        public static void TypeText(DataGridView grid, int col, int row, string text)
         {
             grid.CurrentCell = grid[col, row];
             grid.BeginEdit(false);
             grid.EditingControl.Text = text;
+        }
+
+        /// Types text into a grid cell and leaves it, as a person does.
+        public static void TypeInto(DataGridView grid, int col, int row, string text)
+        {
+            TypeText(grid, col, row, text);
             grid.EndEdit();
         }
 
