@@ -17,6 +17,7 @@ public class DataBox : Form   //データグリッドビューのクラス
     private object clipboard;				//データグリッドのコピー用
     private int widthsize;					//データグリッドの幅
     public static DataBox instance;			//実態
+    private static bool mono = Type.GetType("Mono.Runtime") != null;	//Monoで動いているか
 	/// <summary>
 	///   デフォルトサイズなどの初期化
 	/// </summary>
@@ -61,7 +62,7 @@ public class DataBox : Form   //データグリッドビューのクラス
         GridCharacter.AllowDrop=true;				//ドロップ調整を有効
         GridCharacter.CellMouseEnter += new System.Windows.Forms.DataGridViewCellEventHandler(this.GridCharacter_CellMouseEnter);	//セル操作時の関数の呼び出し指定
         GridCharacter.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.GridCharacter_CellClick);	//セルクリック時の関数
-        if (Type.GetType("Mono.Runtime") != null)	//MonoではCellClickがマウスを押した時に来るため、離した時にもセルクリック時の関数を呼ぶ
+        if (mono)	//MonoではCellClickがマウスを押した時に来るため、離した時にもセルクリック時の関数を呼ぶ
         {
             GridCharacter.CellMouseUp += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.GridCharacter_CellMouseUp);
         }
@@ -602,7 +603,7 @@ public class DataBox : Form   //データグリッドビューのクラス
         int ret = 0;
 
         //Monoではキーでセルを移る途中に来て、新規行の値もまだ読めないため、移り終えてから編集したセルで処理する
-        if (Type.GetType("Mono.Runtime") != null && (MouseButtons == 0 || e.RowIndex == GridCharacter.NewRowIndex))
+        if (mono && (MouseButtons == 0 || e.RowIndex == GridCharacter.NewRowIndex))
         {
             GridCharacter.BeginInvoke(new MethodInvoker(delegate
             {
