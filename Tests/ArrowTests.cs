@@ -24,14 +24,20 @@ namespace Tests
 
         void Key(string what, Keys key) => Dialogs.Raise(form, "OnKey" + what, new KeyEventArgs(key));
 
+        // Press one object, then the other with the key held: an arrow of the chosen kind between them.
+        void Link(int fromX, int fromY, int toX, int toY)
+        {
+            Click(fromX, fromY);
+            Key("Down", Keys.ShiftKey | Keys.Shift);
+            Click(toX, toY);
+            Key("Up", Keys.ShiftKey);
+        }
+
         // Object 0 sits at (100, 100), object 1 at (200, 200): linked with the first kind of sample.ldt.
         void LinkFirstTwo()
         {
             Open("矢印定義を開く", "sample.ldt");
-            Click(100, 100);
-            Key("Down", Keys.ShiftKey | Keys.Shift);
-            Click(200, 200);
-            Key("Up", Keys.ShiftKey);
+            Link(100, 100, 200, 200);
         }
 
         [Fact]
@@ -89,10 +95,7 @@ namespace Tests
             Assert.NotEqual(Color.Red.ToArgb(), Pixel(150, 150));
 
             Kinds.SelectedIndex = 1;
-            Click(300, 120);
-            Key("Down", Keys.ShiftKey | Keys.Shift);
-            Click(100, 100);
-            Key("Up", Keys.ShiftKey);
+            Link(300, 120, 100, 100);
             Assert.Equal(1, Objects[2].LinkSends[0].LinkNo);
             Assert.Equal(Color.Blue.ToArgb(), Pixel(250, 115));
         }
@@ -101,18 +104,24 @@ namespace Tests
         public void PressingAnArrowSelectsItAndDeleteRemovesBothEnds()
         {
             LinkFirstTwo();
+            // A second arrow of the same kind into the same object, from object 2 at (300, 120).
+            Link(300, 120, 200, 200);
             // Mono leaves the keyboard nowhere when a dialog closes: the press takes it back.
             Dialogs.Drive<Form5>(() => Menu("矢印定義登録").PerformClick(), dialog => Dialogs.Find<Button>(dialog, "button3").PerformClick());
-            Click(150, 150);
+            Click(250, 160);
             Assert.True(form.ContainsFocus);
+            Assert.Same(Objects[2].LinkSends[0], Data.SelectArrow);
+            Click(150, 150);
             Assert.Same(Objects[0].LinkSends[0], Data.SelectArrow);
             Assert.True(Data.SelectArrow.IsSelected);
+            Assert.False(Objects[2].LinkSends[0].IsSelected);
             Assert.Null(Data.SelectItem);
 
             Key("Down", Keys.Delete);
             Assert.Null(Data.SelectArrow);
-            Assert.Equal("-1>-1/-1<-1,-1>-1/-1<-1,-1>-1/-1<-1", Arrows());
+            Assert.Equal("-1>-1/-1<-1,-1>-1/0<2-1<-1,0>1-1>-1/-1<-1", Arrows());
             Assert.NotEqual(Color.Red.ToArgb(), Pixel(150, 150));
+            Assert.Equal(Color.Red.ToArgb(), Pixel(250, 160));
 
             // Opening other placement data drops the selection with the objects.
             LinkFirstTwo();

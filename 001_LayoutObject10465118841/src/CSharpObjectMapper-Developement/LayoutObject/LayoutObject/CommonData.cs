@@ -502,7 +502,7 @@ namespace LayoutObject
             foreach (LinkReceive _Link in arrow.TargetItem.LinkReceives)
             {
                 linkReceive = _Link;
-                if (linkReceive.LinkNo == arrow.LinkNo)
+                if (linkReceive.LinkNo == arrow.LinkNo && linkReceive.SenderItem == arrow.SenderItem)
                 {
                     senderItem = linkReceive.SenderItem;
                     break;
