@@ -193,8 +193,11 @@ namespace Tests
         [Fact]
         public void ChangingTheColumnCountAndInitialisingKeepTheRows()
         {
+            form.追加ToolStripMenuItem.PerformClick();
             Edit(0, 3, "Hero");
             Edit(2, 3, "9");
+            // Each change starts with the empty last row current.
+            Click(0, 5);
             form.変更ToolStripMenuItem.PerformClick();
             Label_Value dialog = Application.OpenForms.OfType<Label_Value>().Single();
             Assert.Equal(3, dialog.numericUpDown1.Value);
@@ -202,13 +205,21 @@ namespace Tests
             dialog.button1.PerformClick();
             Assert.Empty(Application.OpenForms.OfType<Label_Value>());
             Assert.Equal(2, Grid.ColumnCount);
-            Assert.Equal("Hero", Grid[0, 3].Value);
+            Assert.Equal(3 + 2 + 1, Grid.RowCount);
+            Assert.Equal(new object[] { "Hero", "name2" }, new[] { Grid[0, 3].Value, Grid[0, 4].Value });
 
+            Click(0, 5);
             form.button1.PerformClick();
             Assert.Equal(5, Grid.ColumnCount);
             Assert.Equal(5, DataBox.GetInstance().Getdcount());
             Assert.Equal("Hero", List.GetName(0));
             Assert.Equal("Param4", Grid[4, 0].Value);
+            Assert.Equal(3 + 2 + 1, Grid.RowCount);
+
+            // A name then typed into the empty last row adds a row of its own.
+            Edit(0, 5, "Knight");
+            Assert.Equal(new[] { "Hero", "name2", "Knight" }, new[] { List.GetName(0), List.GetName(1), List.GetName(2) });
+            Assert.Equal(new object[] { "name2", "Knight" }, new[] { Grid[0, 4].Value, Grid[0, 5].Value });
         }
 
         [Fact]

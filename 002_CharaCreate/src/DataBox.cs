@@ -141,6 +141,7 @@ public class DataBox : Form   //データグリッドビューのクラス
     {
     	System.Diagnostics.Debug.WriteLine("グリッド開放");
     	if(GridCharacter!=null){
+        GridCharacter.CurrentCell = null;	//先に現在のセルから離れる（Monoでは新規行にいると列を消しても行の追加が残り、最後のデータ行が消える）
         GridCharacter.Columns.Clear();	//データグリッドのクリア
         GridCharacter.Rows.Clear();	//データグリッドのクリア
     	}
