@@ -153,6 +153,65 @@ namespace Tests
             }
         }
 
+        // Types the name, when one is given, and presses a registration dialog's button with the given row current.
+        static void Press(Form dialog, string button, int row, string name = null)
+        {
+            var grid = Dialogs.Find<DataGridView>(dialog, "dataGridView1");
+            grid.CurrentCell = grid[1, row];
+            if (name != null) Dialogs.Find<TextBox>(dialog, "textBox1").Text = name;
+            Dialogs.Find<Button>(dialog, button).PerformClick();
+        }
+
+        // Objects 0 (100, 100) and 1 (200, 200) each send an arrow to object 2 (300, 120); object 1 then goes with its kind.
+        const string ArrowLeftAfterObject1Goes = "0>1-1>-1/-1<-1,-1>-1/0<0-1<-1";
+
+        void LinkBothToTheThird()
+        {
+            Open("矢印定義を開く", "sample.ldt");
+            Link(100, 100, 300, 120);
+            Link(200, 200, 300, 120);
+        }
+
+        [Fact]
+        public void TypeEditsKeepEachObjectOnItsTypeAndItsArrowsJoined()
+        {
+            Action open = () => Menu("種類登録").PerformClick();
+            Dialogs.Drive<Form3>(open, dialog => { Press(dialog, "button1", 1, "植物"); Press(dialog, "button1", 2, "岩"); Press(dialog, "button1", 3, "水"); Press(dialog, "button3", 0); });
+            Objects[1].TypeID = 1;
+            Objects[2].TypeID = 3;
+            LinkBothToTheThird();
+
+            // 岩, then 植物 above it.
+            Dialogs.Drive<Form3>(open, dialog => { Press(dialog, "button2", 2); Press(dialog, "button2", 1); Press(dialog, "button3", 0); });
+            Assert.Equal(new[] { "建物", "水" }, Objects.Select(o => Data.GetType(o.TypeID).Name));
+            Assert.Equal(ArrowLeftAfterObject1Goes, Arrows());
+
+            Dialogs.Drive<Form3>(open, dialog => { Press(dialog, "button1", 1, "新"); Press(dialog, "button3", 0); });
+            Assert.Equal(new[] { "建物", "水" }, Objects.Select(o => Data.GetType(o.TypeID).Name));
+        }
+
+        [Fact]
+        public void ElementEditsKeepEachObjectOnItsElementAndItsArrowsJoined()
+        {
+            Action open = () => Menu("種類別要素登録").PerformClick();
+            Action<Form4, int, string> add = (dialog, row, name) =>
+            {
+                Dialogs.File(() => Dialogs.Find<Button>(dialog, "button5").PerformClick(), Path.Combine(dir, "icon.bmp"));
+                Press(dialog, "button1", row, name);
+            };
+            Dialogs.Drive<Form4>(open, dialog => { add(dialog, 1, "木"); add(dialog, 2, "岩"); add(dialog, 3, "池"); Press(dialog, "button3", 0); });
+            Objects[1].ElementID = 1;
+            Objects[2].ElementID = 3;
+            LinkBothToTheThird();
+
+            Dialogs.Drive<Form4>(open, dialog => { Press(dialog, "button2", 2); Press(dialog, "button2", 1); Press(dialog, "button3", 0); });
+            Assert.Equal(new[] { "家", "池" }, Objects.Select(o => Data.GetElement(o.TypeID, o.ElementID).Name));
+            Assert.Equal(ArrowLeftAfterObject1Goes, Arrows());
+
+            Dialogs.Drive<Form4>(open, dialog => { add(dialog, 1, "新"); Press(dialog, "button3", 0); });
+            Assert.Equal(new[] { "家", "池" }, Objects.Select(o => Data.GetElement(o.TypeID, o.ElementID).Name));
+        }
+
         [Fact]
         public void ArrowHitFollowsTheLineOnly()
         {

@@ -72,17 +72,26 @@ namespace Tests
         [Fact]
         public void ElementDialogAddsAnElementWithItsIconAndDeletesOne()
         {
+            // An icon in a folder whose name has a space in it.
+            Directory.CreateDirectory(Path.Combine(dir, "icon dir"));
+            File.Copy(Path.Combine(dir, "icon.bmp"), Path.Combine(dir, "icon dir", "icon.bmp"));
             Dialogs.Drive<Form4>(() => Menu("種類別要素登録").PerformClick(), dialog =>
             {
-                Dialogs.Find<TextBox>(dialog, "textBox1").Text = "木";
-                Dialogs.File(() => Dialogs.Find<Button>(dialog, "button5").PerformClick(), Path.Combine(dir, "icon.bmp"));
-                Dialogs.Find<Button>(dialog, "button1").PerformClick();
                 var grid = Dialogs.Find<DataGridView>(dialog, "dataGridView1");
+                object houseIcon = grid[2, 0].Value;
+                Dialogs.Find<TextBox>(dialog, "textBox1").Text = "木";
+                Dialogs.File(() => Dialogs.Find<Button>(dialog, "button5").PerformClick(), Path.Combine(dir, "icon dir", "icon.bmp"));
+                // Added above the first row: the row below keeps its own icon.
                 grid.CurrentCell = grid[1, 0];
+                Dialogs.Find<Button>(dialog, "button1").PerformClick();
+                Assert.Equal(new object[] { "木", "家" }, new[] { grid[1, 0].Value, grid[1, 1].Value });
+                Assert.Same(houseIcon, grid[2, 1].Value);
+                grid.CurrentCell = grid[1, 1];
                 Dialogs.Find<Button>(dialog, "button2").PerformClick();
                 Dialogs.Find<Button>(dialog, "button3").PerformClick();
             });
-            Assert.Equal("0建物:0木/icon.bmp/X座標 float 0|Y座標 float 0|Z座標 float 0", Types());
+            string types = "0建物:0木/icon dir/icon.bmp/X座標 float 0|Y座標 float 0|Z座標 float 0";
+            Assert.Equal(types, Types());
 
             Dialogs.Drive<Form4>(() => Menu("種類別要素登録").PerformClick(), dialog =>
             {
@@ -91,7 +100,7 @@ namespace Tests
                 Dialogs.Find<Button>(dialog, "button1").PerformClick();
                 Dialogs.Answer(() => Dialogs.Find<Button>(dialog, "button4").PerformClick(), DialogResult.OK);
             });
-            Assert.Equal("0建物:0木/icon.bmp/X座標 float 0|Y座標 float 0|Z座標 float 0", Types());
+            Assert.Equal(types, Types());
         }
 
         [Fact]
@@ -163,6 +172,11 @@ namespace Tests
         [Fact]
         public void SavedLayoutOpensAgainInAFreshStart()
         {
+            // Before any map is there.
+            Open("レイアウトを保存", "nomap.pdt");
+            Assert.True(Data.LoadPdtFile(Path.Combine(dir, "nomap.pdt")));
+            Assert.Null(Data.MapData);
+
             Open("配置データを開く", "sample.opos");
             Objects[1].Params[1].Value = "7";
             Objects[2].IsVisible = false;
@@ -188,10 +202,12 @@ namespace Tests
         public void ExportWritesBposAndBpsfWithEachObjectsNumbersAndValues()
         {
             Open("配置データを開く", "sample.opos");
-            Open("bpos出力", "out.bpos");
-            Assert.Equal(Path.Combine(dir, "out.bpos"), Data.BposDataFileName);
-            Assert.True(File.Exists(Path.Combine(dir, "out.bpos")));
-            using (var reader = new BinaryReader(File.OpenRead(Path.Combine(dir, "out.bpsf"))))
+            // Into a folder with a dot in its name.
+            Directory.CreateDirectory(Path.Combine(dir, "v1.0"));
+            Open("bpos出力", "v1.0/out.bpos");
+            Assert.Equal(Path.Combine(dir, "v1.0/out.bpos"), Data.BposDataFileName);
+            Assert.True(File.Exists(Path.Combine(dir, "v1.0/out.bpos")));
+            using (var reader = new BinaryReader(File.OpenRead(Path.Combine(dir, "v1.0/out.bpsf"))))
             {
                 foreach (var (no, x, z) in new[] { (0, 25f, 25f), (1, 50f, 50f), (2, 75f, 30f) })
                 {

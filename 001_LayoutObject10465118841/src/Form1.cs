@@ -428,17 +428,20 @@ namespace LayoutObject
         // 処理できたファイル名を返す（キャンセルか失敗の時はnull）
         private string DoFileWork(FileDialog dialog, string filter, Func<string, bool> work, string errorMessage)
         {
-            dialog.Filter = filter;
-            if (dialog.ShowDialog() != DialogResult.OK)
+            using (dialog)
             {
-                return null;
+                dialog.Filter = filter;
+                if (dialog.ShowDialog() != DialogResult.OK)
+                {
+                    return null;
+                }
+                if (work(dialog.FileName) == false)
+                {
+                    ShowError(errorMessage);
+                    return null;
+                }
+                return dialog.FileName;
             }
-            if (work(dialog.FileName) == false)
-            {
-                ShowError(errorMessage);
-                return null;
-            }
-            return dialog.FileName;
         }
 
         private void ShowError(string message)
@@ -530,6 +533,11 @@ namespace LayoutObject
             }
             CommonData.Instance.MapDefaultSizeX = map.Width;
             CommonData.Instance.MapDefaultSizeY = map.Height;
+            // 前の地図を解放（ファイルを掴んだままにしない）
+            if (this.pictureBox1.Image != null)
+            {
+                this.pictureBox1.Image.Dispose();
+            }
             this.pictureBox1.Image = map;
             this.pictureBox1.Size = new Size(CommonData.Instance.MapSizeX, CommonData.Instance.MapSizeY);
 

@@ -201,8 +201,8 @@ namespace LayoutObject
                 tmp++;
             }
 
-            // 種類からアイコン画像ファイル名を取得、表示
-            this.pictureBox1.ImageLocation = m_CurrentElement.IconDataName;
+            // 種類からアイコン画像ファイル名を取得、表示（要素の選択が外れた時は消す）
+            this.pictureBox1.ImageLocation = this.comboBoxElement.SelectedIndex == -1 ? null : m_CurrentElement.IconDataName;
         }
 
         // OKを押し追加

@@ -18,9 +18,6 @@ namespace LayoutObject
         private Button button3;
         private Button button4;
 
-        // 削除対象行リスト
-        List<int> deleteTypeList;
-
         private Container components;
 
         public Form3()
@@ -46,8 +43,6 @@ namespace LayoutObject
             // 最終行を選択
             int cell2 = this.dataGridView1.RowCount;
             this.dataGridView1.CurrentCell = this.dataGridView1.Rows[cell2-1].Cells[1];
-            // 削除リソースを初期化
-            this.deleteTypeList = new List<int>();
         }
 
         protected override void Dispose(bool disposing)
@@ -265,23 +260,6 @@ namespace LayoutObject
             {
                 return;
             }
-            // 削除対象をリスト登録
-            this.deleteTypeList.Add(index);
-
-            // 昇順に並び替え
-            for (int tmp1 = 0; tmp1 < this.deleteTypeList.Count - 1; tmp1++)
-            {
-                for (int tmp2 = tmp1+1; tmp2 < this.deleteTypeList.Count; tmp2++)
-                {
-                    if (this.deleteTypeList[tmp1] > this.deleteTypeList[tmp2])
-                    {
-                        int t = this.deleteTypeList[tmp2];
-                        this.deleteTypeList[tmp2] = this.deleteTypeList[tmp1];
-                        this.deleteTypeList[tmp1] = t;
-                    }
-                }
-            }
-
             // TypeListから削除
             CommonData.Instance.TypeListBuffer.Remove(this.dataGridView1.Rows[index].Cells[1].Value.ToString());
 
@@ -386,6 +364,15 @@ namespace LayoutObject
                     }
                     if (flg2 == 0)
                     {
+                        // 送り先に残るこのオブジェクトからの受け取りも削除
+                        foreach (LinkSend outLink in o.LinkSends)
+                        {
+                            if (outLink.LinkNo == -1)
+                            {
+                                break;
+                            }
+                            outLink.TargetItem.LinkReceives.RemoveAll(inLink => inLink.SenderItem == o);
+                        }
                         CommonData.Instance.ResistObjectList.ObjectItems.Remove(o);
                         flg = 1;
                         break;
@@ -407,39 +394,44 @@ namespace LayoutObject
                 }
                 obj.No = objNo;
                 
-                // 削除
-                int cnt = 0;
-                foreach (int del in deleteTypeList)
+                // 登録と削除で前後した種類番号を、同じ名前の種類の番号に付け替え
+                foreach (Type t in CommonData.Instance.TypeListBuffer.Types)
                 {
-                    cnt = 0;
-                    
-                    if (obj.TypeID > del - cnt)
+                    if (CommonData.Instance.GetType(obj.TypeID).Name == t.Name)
                     {
-                        obj.TypeID = obj.TypeID - 1;
-                        cnt++;
-                    }
-                    foreach (LinkSend tmp in obj.LinkSends)
-                    {
-                        if (tmp.LinkNo == -1)
-                        {
-                            break;
-                        }
-                        // 繋げ直し
-                        tmp.TargetNo = tmp.TargetItem.No;
-                        tmp.SenderNo = tmp.SenderItem.No;
-                    }
-                    foreach (LinkReceive tmp in obj.LinkReceives)
-                    {
-                        if (tmp.LinkNo == -1)
-                        {
-                            break;
-                        }
-                        // 繋げ直し
-                        tmp.SenderNo = tmp.SenderItem.No;
-                        tmp.TargetNo = tmp.TargetItem.No;
+                        obj.TypeID = t.No;
+                        break;
                     }
                 }
                 objNo++;
+            }
+            // 全ての番号が決まってから繋げ直し
+            foreach (ObjectItem obj in CommonData.Instance.ResistObjectList.ObjectItems)
+            {
+                if (obj.No == -1)
+                {
+                    break;
+                }
+                foreach (LinkSend tmp in obj.LinkSends)
+                {
+                    if (tmp.LinkNo == -1)
+                    {
+                        break;
+                    }
+                    // 繋げ直し
+                    tmp.TargetNo = tmp.TargetItem.No;
+                    tmp.SenderNo = tmp.SenderItem.No;
+                }
+                foreach (LinkReceive tmp in obj.LinkReceives)
+                {
+                    if (tmp.LinkNo == -1)
+                    {
+                        break;
+                    }
+                    // 繋げ直し
+                    tmp.SenderNo = tmp.SenderItem.No;
+                    tmp.TargetNo = tmp.TargetItem.No;
+                }
             }
 
             // 変更を保存

@@ -47,8 +47,6 @@ namespace LayoutObject
 
         private Type m_CurrentType;
 
-        private List<List<int>> m_TypeDeleteNoList;
-
         public Form4() : base()
         {
             int index;
@@ -79,7 +77,6 @@ namespace LayoutObject
                 }
                 int rowCount = this.dataGridView1.RowCount;
                 this.dataGridView1.CurrentCell = this.dataGridView1.Rows[rowCount - 1].Cells[1];
-                this.m_TypeDeleteNoList = new List<List<int>>();
                 targetIndex = 0;
                 index = 0;
                 foreach (Type type3 in CommonData.Instance.TypeListBuffer.Types)
@@ -192,6 +189,7 @@ namespace LayoutObject
             while (num > currentCell)
             {
                 this.dataGridView1.Rows[num].Cells[1].Value = this.dataGridView1.Rows[num - 1].Cells[1].Value;
+                this.dataGridView1.Rows[num].Cells[2].Value = this.dataGridView1.Rows[num - 1].Cells[2].Value;
                 num--;
             }
             this.dataGridView1.Rows[currentCell].Cells[1].Value = this.textBox1.Text;
@@ -241,12 +239,7 @@ namespace LayoutObject
         private void button2_Click(object sender, EventArgs e)
         {
             int index;
-            int num;
-            int num1;
-            int num2;
-            int num3;
             Element individual;
-            List<int> nums = null;
             individual = null;
             int rowCount1 = this.dataGridView1.RowCount;
             if (rowCount1 == 1)
@@ -257,27 +250,6 @@ namespace LayoutObject
             if (this.dataGridView1.Rows[rowIndex].Cells[1].Value == null)
             {
                 return;
-            }
-            if (this.m_TypeDeleteNoList.Count < this.m_CurrentType.No + 1)
-            {
-                for (num3 = this.m_TypeDeleteNoList.Count; num3 < this.m_CurrentType.No + 1; num3++)
-                {
-                    nums = new List<int>();
-                    this.m_TypeDeleteNoList.Add(nums);
-                }
-            }
-            this.m_TypeDeleteNoList[this.m_CurrentType.No].Add(rowIndex);
-            for (num = 0; num < this.m_TypeDeleteNoList[this.m_CurrentType.No].Count - 1; num++)
-            {
-                for (num1 = num + 1; num1 < this.m_TypeDeleteNoList[this.m_CurrentType.No].Count; num1++)
-                {
-                    if (this.m_TypeDeleteNoList[this.m_CurrentType.No][num] > this.m_TypeDeleteNoList[this.m_CurrentType.No][num1])
-                    {
-                        num2 = this.m_TypeDeleteNoList[this.m_CurrentType.No][num1];
-                        this.m_TypeDeleteNoList[this.m_CurrentType.No][num1] = this.m_TypeDeleteNoList[this.m_CurrentType.No][num];
-                        this.m_TypeDeleteNoList[this.m_CurrentType.No][num] = num2;
-                    }
-                }
             }
             this.m_CurrentType.Remove(this.dataGridView1.Rows[rowIndex].Cells[1].Value.ToString());
             index = rowIndex;
@@ -309,9 +281,7 @@ namespace LayoutObject
             LinkSend linkSend = null;
             Type type = null;
             Element element = null;
-            List<int> nums = null;
             LinkReceive linkReceive = null;
-            int offset;
             foreach (ObjectItem objectItem1 in CommonData.Instance.ResistObjectList.ObjectItems)
             {
                 objectItem = objectItem1;
@@ -401,6 +371,15 @@ namespace LayoutObject
                     {
                         continue;
                     }
+                    // 送り先に残るこのオブジェクトからの受け取りも削除
+                    foreach (LinkSend linkSend2 in objectItem.LinkSends)
+                    {
+                        if (linkSend2.LinkNo == -1)
+                        {
+                            break;
+                        }
+                        linkSend2.TargetItem.LinkReceives.RemoveAll(receive => receive.SenderItem == objectItem);
+                    }
                     CommonData.Instance.ResistObjectList.ObjectItems.Remove(objectItem);
                     flag = true;
                     break;
@@ -419,26 +398,24 @@ namespace LayoutObject
                     break;
                 }
                 objectItem.No = count2;
-                int typeIndex = 0;
-                foreach (List<int> nums1 in this.m_TypeDeleteNoList)
+                // 登録と削除で前後した要素番号を、同じ種類の同じ名前の要素の番号に付け替え
+                foreach (Element element3 in CommonData.Instance.TypeListBuffer.Types[objectItem.TypeID].Elements)
                 {
-                    nums = nums1;
-                    if (objectItem.TypeID != typeIndex)
+                    if (CommonData.Instance.GetElement(objectItem.TypeID, objectItem.ElementID).Name == element3.Name)
                     {
-                        typeIndex++;
-                        continue;
+                        objectItem.ElementID = element3.No;
+                        break;
                     }
-                    foreach (int num3 in nums)
-                    {
-                        offset = 0;
-                        if (objectItem.ElementID <= num3 - offset)
-                        {
-                            continue;
-                        }
-                        objectItem.ElementID = objectItem.ElementID - 1;
-                        offset++;
-                    }
-                    typeIndex++;
+                }
+                count2++;
+            }
+            // 全ての番号が決まってから繋げ直し
+            foreach (ObjectItem objectItem5 in CommonData.Instance.ResistObjectList.ObjectItems)
+            {
+                objectItem = objectItem5;
+                if (objectItem.No == -1)
+                {
+                    break;
                 }
                 foreach (LinkSend linkSend3 in objectItem.LinkSends)
                 {
@@ -460,7 +437,6 @@ namespace LayoutObject
                     linkReceive.SenderNo = linkReceive.SenderItem.No;
                     linkReceive.TargetNo = linkReceive.TargetItem.No;
                 }
-                count2++;
             }
             CommonData.Instance.CopyBufferToCommon();
             CommonData.Instance.TypeListBuffer.Clear();
@@ -498,11 +474,12 @@ namespace LayoutObject
                 Debug.WriteLine(uri.ToString());
                 uri1 = new Uri(uri, openFileDialog.FileName);
                 Debug.WriteLine(uri1.ToString());
-                str = uri.MakeRelativeUri(uri1).ToString();
+                str = Uri.UnescapeDataString(uri.MakeRelativeUri(uri1).ToString());
                 this.m_CurrentIconData = str;
                 Debug.WriteLine(str);
                 this.pictureBox1.ImageLocation = this.m_CurrentIconData;
             }
+            openFileDialog.Dispose();
         }
 
         private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)

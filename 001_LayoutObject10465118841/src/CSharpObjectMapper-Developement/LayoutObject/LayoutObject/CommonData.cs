@@ -761,6 +761,10 @@ namespace LayoutObject
             }
             finally
             {
+                if (br != null)
+                {
+                    br.Close();
+                }
             }
             return true;
         }
@@ -786,7 +790,7 @@ namespace LayoutObject
             bw.Write(m_MapBottomRightPosX);
             bw.Write(m_MapBottomRightPosZ);
             bw.Write(m_IconBaseSize);
-            bw.Write(m_MapData);
+            bw.Write(m_MapData ?? "");  // 地図がまだ無い時は空
             bw.Write(m_MapType);
             // 各
             foreach (ObjectItem _Item in m_ObjectList.ObjectItems)
@@ -876,12 +880,18 @@ namespace LayoutObject
                 m_RdtDataFileName = br.ReadString();
                 if (m_RdtDataFileName.Equals("") == false)
                 {
-                    LoadRdtFile(m_RdtDataFileName);
+                    if (LoadRdtFile(m_RdtDataFileName) == false)
+                    {
+                        return false;
+                    }
                 }
                 m_LdtDataFileName = br.ReadString();
                 if (m_LdtDataFileName.Equals("") == false)
                 {
-                    LoadLdtFile(m_LdtDataFileName);
+                    if (LoadLdtFile(m_LdtDataFileName) == false)
+                    {
+                        return false;
+                    }
                 }
 
                 m_MapSizeX = br.ReadInt32();
@@ -892,6 +902,10 @@ namespace LayoutObject
                 m_MapBottomRightPosZ = br.ReadSingle();
                 m_IconBaseSize = br.ReadInt32();
                 m_MapData = br.ReadString();
+                if (m_MapData == "")    // 地図が無いまま保存したもの
+                {
+                    m_MapData = null;
+                }
                 m_MapType = br.ReadInt32();
 
                 m_ObjectList.Clear();
@@ -1051,6 +1065,10 @@ namespace LayoutObject
             }
             finally
             {
+                if (br != null)
+                {
+                    br.Close();
+                }
             }
             return true;
         }
@@ -1121,6 +1139,10 @@ namespace LayoutObject
             }
             finally
             {
+                if (br != null)
+                {
+                    br.Close();
+                }
             }
             return true;
         }
@@ -1205,8 +1227,6 @@ namespace LayoutObject
             int j;
             String str;
             String str2;
-            char[] splitter = { '.' };
-            String[] setFile = null;
             String sendFilePath = null;
             bw = null;
             str = null;
@@ -1215,9 +1235,7 @@ namespace LayoutObject
             try
             {
                 br = new BinaryReader(File.Open(path, FileMode.Open));
-                splitter = new char[] { '.' };
-                setFile = path.Split(splitter);
-                sendFilePath = setFile[0] + ".bpsf";
+                sendFilePath = Path.ChangeExtension(path, ".bpsf");
                 Debug.WriteLine(sendFilePath);
                 bw = new BinaryWriter(File.Open(sendFilePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite));
                 while (true)
@@ -1288,6 +1306,14 @@ namespace LayoutObject
             }
             finally
             {
+                if (br != null)
+                {
+                    br.Close();
+                }
+                if (bw != null)
+                {
+                    bw.Close();
+                }
             }
             return true;
         }
@@ -1351,6 +1377,10 @@ namespace LayoutObject
             }
             finally
             {
+                if (br != null)
+                {
+                    br.Close();
+                }
             }
             return true;
         }
