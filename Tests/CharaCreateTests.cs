@@ -77,6 +77,11 @@ namespace Tests
             Assert.Equal("HP", List.GetTitleString(0, 1));
             Assert.Equal("Hero", List.GetName(0));
             Assert.Equal(new[] { "12", "-1.5" }, new[] { List.GetAll(0, 1), List.GetAll(1, 2) });
+            // Delete empties a number to 0.
+            Select(2, 4);
+            Dialogs.Raise(Grid, "OnKeyDown", new KeyEventArgs(Keys.Delete));
+            Assert.Equal("0", List.GetAll(1, 2));
+            Assert.Equal("0", Grid[2, 4].Value);
 
             Assert.Equal(new[] { "文字列の指定はできません" }, Dialogs.Answer(() => Edit(1, 3, "1-2")));
             Assert.Equal("0", List.GetAll(0, 1));
@@ -103,6 +108,12 @@ namespace Tests
 
             Click(1, 0);
             Assert.False(upDown.Visible);
+
+            // A number past the box's range leaves it hidden and the number as it is.
+            Edit(2, 3, "2000000");
+            Click(2, 3);
+            Assert.False(upDown.Visible);
+            Assert.Equal("2000000", List.GetAll(0, 2));
         }
 
         [Fact]
@@ -135,14 +146,20 @@ namespace Tests
         public void ColumnsAreInsertedAndDeletedAtTheSelectedColumn()
         {
             Edit(1, 3, "5");
+            Select(1, 3);
+            form.ロックToolStripMenuItem.PerformClick();
             Select(1, 0);
             form.button2.PerformClick();
             Assert.Equal(4, Grid.ColumnCount);
             Assert.Equal(new object[] { "Param", "Param1" }, new[] { Grid[1, 0].Value, Grid[2, 0].Value });
             Assert.Equal("5", List.GetAll(0, 2));
+            // The row's lock goes with its value.
+            Assert.Equal(new[] { "0", "1" }, new[] { List.GetLockFlagAll(0, 1), List.GetLockFlagAll(0, 2) });
+            Assert.Equal(Color.LightYellow, Grid[2, 3].Style.BackColor);
 
             Select(1, 0);
             form.button3.PerformClick();
+            Assert.Equal(new[] { "5", "1" }, new[] { List.GetAll(0, 1), List.GetLockFlagAll(0, 1) });
             Select(1, 0);
             form.button3.PerformClick();
             Assert.Equal(2, Grid.ColumnCount);
@@ -228,6 +245,7 @@ namespace Tests
             string path = Path.Combine(dir, "chara.bdat");
             Edit(1, 0, "HP");
             Edit(0, 3, "Hero");
+            Edit(1, 3, "-1");
             Edit(2, 3, "2.5");
             Select(1, 3);
             form.ロックToolStripMenuItem.PerformClick();
@@ -241,7 +259,7 @@ namespace Tests
             form.richTextBox4.Text = "";
             Assert.True(form.LoadFile(path));
             Assert.Equal(3, Grid.ColumnCount);
-            Assert.Equal(new object[] { "HP", "Hero", "2.5" }, new[] { Grid[1, 0].Value, Grid[0, 3].Value, Grid[2, 3].Value });
+            Assert.Equal(new object[] { "HP", "Hero", "-1", "2.5" }, new[] { Grid[1, 0].Value, Grid[0, 3].Value, Grid[1, 3].Value, Grid[2, 3].Value });
             Assert.Equal("1", List.GetLockFlagAll(0, 1));
             Assert.Equal(Color.LightYellow, Grid[1, 3].Style.BackColor);
             Assert.Equal(130, Grid.Columns[2].Width);
@@ -263,6 +281,18 @@ namespace Tests
             Assert.Equal(DragDropEffects.Copy, drag.Effect);
             Assert.Equal(new[] { "ファイルの読み込みに失敗しました" }, Dialogs.Answer(() => Dialogs.Raise(form, "OnDragDrop", drag)));
             Assert.Equal("NotData...", form.Text);
+
+            // A file cut short after its titles: the grid shows what the list then holds.
+            using (var writer = new BinaryWriter(File.Create(bad)))
+            {
+                writer.Write(3);
+                writer.Write(1);
+                for (int i = 0; i < 9; i++) writer.Write("t");
+            }
+            Assert.False(form.LoadFile(bad));
+            Assert.Equal(3, Grid.ColumnCount);
+            Assert.Equal(3 + List.GetCount() + 1, Grid.RowCount);
+            Assert.Equal("t", Grid[1, 0].Value);
         }
 
         [Fact]

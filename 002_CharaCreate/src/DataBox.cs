@@ -558,10 +558,14 @@ public class DataBox : Form   //データグリッドビューのクラス
                             if ((GridCharacter.CurrentCell.Value != (object)"") && (code != ""))	//値が空白でない場合
                             {
                                 decimal value;
-                                value = Convert.ToInt32(code); //選択した値をセットする
-
-                                numericUpDown1.Value = value;
-
+                                if (decimal.TryParse(code, out value) && value >= numericUpDown1.Minimum && value <= numericUpDown1.Maximum)
+                                {
+                                    numericUpDown1.Value = value; //選択した値をセットする
+                                }
+                                else	//ナンバリックで扱えない値は表示しない
+                                {
+                                    numericUpDown1.Visible = false;
+                                }
                             }
                         }
                         else
@@ -846,9 +850,10 @@ public class DataBox : Form   //データグリッドビューのクラス
             code = (string)GridCharacter.CurrentCell.EditedFormattedValue;	//現在編集重の値を文字列に変換
 
             str_num = code.Length;	//文字列の長さを取得
-            if (str_num <= 0)
+            if (str_num <= 0)	//消された値は０にする
             {
-                return;
+                code = "0";
+                str_num = code.Length;
             }
             for (j = 0; j < str_num; j++)
             {

@@ -194,10 +194,6 @@ namespace CharacterTool
                     {
                         sData2 = rd.ReadString();
                         System.Diagnostics.Debug.Write( sData2 + " " );
-                        if( sData2 == "-1" )
-                        {
-                            break;
-                        }
                         ReportList.GetInstance().Set(i, Convert.ToString( sData2 ) );
                     }
                     System.Diagnostics.Debug.WriteLine( "" );
@@ -235,6 +231,9 @@ namespace CharacterTool
             }
             catch( Exception e )         //<! 例外処理
             {
+                // 途中まで読み込んだリストに表示を合わせる
+                DataBox.GetInstance().GetGridCharacter().Rows.Clear();
+                UpdateList();
                 return false;
             }
             finally
@@ -401,6 +400,7 @@ namespace CharacterTool
             if( richTextBox4.Text == "" )
             {
                 MessageBox.Show("error!! : NAMEの欄が空欄です");
+                return false;
             }
             name = richTextBox4.Text;
 
@@ -1337,7 +1337,10 @@ namespace CharacterTool
 			}
 			else
 			{
-				SaveHeaderFile();
+				if( !SaveHeaderFile() )
+				{
+					return;
+				}
 				fileNameHeader = richTextBox4.Text;
 				MessageBox.Show( "上書き保存しました" );
 			}
@@ -1795,7 +1798,10 @@ namespace CharacterTool
             }
             else if ( saveTypeFlag == 2 )
             {
-                SaveHeaderFile();
+                if( !SaveHeaderFile() )
+                {
+                    return;
+                }
                 fileNameHeader= richTextBox4.Text;
             }
             

@@ -255,6 +255,8 @@ namespace CharaCreate
                     for (int j = 0; j < valueptr; j++)
                     {
                         Set(j, itemsprv[i].GetNum(j, valueptr), valueptr);
+                        SetLockFlag(j, itemsprv[i].GetLockFlag(j, valueptr), valueptr);
+                        SetCommentFlag(j, itemsprv[i].GetCommentFlag(j, valueptr), valueptr);
                     }
                     Add();
                 }
@@ -342,6 +344,8 @@ namespace CharaCreate
                 for (int i = 0; i < valueptr; i++)
                 {
                     itemsprv[cnt].SetNum(i, data.GetNum(i), valueptr);
+                    itemsprv[cnt].SetLockFlag(i, data.GetLockFlag(i), valueptr);
+                    itemsprv[cnt].SetCommentFlag(i, data.GetCommentFlag(i), valueptr);
                 }
                 cnt++;
             }
@@ -572,6 +576,8 @@ namespace CharaCreate
                     textvalue=GetAll(i, j + 1);
                     SetAll(i, j, textvalue);
                     textvalue="";
+                    SetLockFlagAll(i, j, GetLockFlagAll(i, j + 1));
+                    SetCommentFlagAll(i, j, GetCommentFlagAll(i, j + 1));
                 }
             }
         }
@@ -600,8 +606,12 @@ namespace CharaCreate
                     textvalue=GetAll(i, j-1);
                     SetAll(i, j, textvalue);
                     textvalue="";
+                    SetLockFlagAll(i, j, GetLockFlagAll(i, j - 1));
+                    SetCommentFlagAll(i, j, GetCommentFlagAll(i, j - 1));
                 }
                 SetAll(i, index, "0");
+                SetLockFlagAll(i, index, "0");
+                SetCommentFlagAll(i, index, "0");
             }
             str1[index] = "Param";
             str2[index] = "0-0";
@@ -826,7 +836,10 @@ namespace CharaCreate
             comment3 = null;
 
             itemsprv = null;
-            item.Dispose();
+            if (item != null)   //Init前は無い
+            {
+                item.Dispose();
+            }
             item = null;
 
             datawidth = null;
