@@ -196,6 +196,22 @@ namespace Tests
             Assert.NotEqual(IconRed, Pixel(300, 120));
             Mouse("Down", 300, 120);
             Assert.Null(Data.SelectItem);
+
+            // With a type registered above the objects' own, so that type 0 has no element.
+            Dialogs.Drive<Form3>(() => Menu("種類登録").PerformClick(), dialog =>
+            {
+                var grid = Dialogs.Find<DataGridView>(dialog, "dataGridView1");
+                grid.CurrentCell = grid[1, 0];
+                Dialogs.Find<TextBox>(dialog, "textBox1").Text = "道路";
+                Dialogs.Find<Button>(dialog, "button1").PerformClick();
+                Dialogs.Find<Button>(dialog, "button3").PerformClick();
+            });
+            Open("種類定義を保存", "types.rdt");
+            Open("レイアウトを保存", "types.pdt");
+            FreshStart();
+            Assert.Empty(Dialogs.Answer(() => Open("レイアウトを開く", "types.pdt")));
+            Assert.Equal(new[] { 1, 1, 1 }, Objects.Select(o => o.TypeID));
+            Assert.Equal(IconRed, Pixel(100, 100));
         }
 
         [Fact]

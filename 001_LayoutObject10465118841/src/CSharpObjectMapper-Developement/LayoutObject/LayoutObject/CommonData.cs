@@ -926,7 +926,10 @@ namespace LayoutObject
                     {
                         item.IsVisible = false;
                     }
-                    item.IconImage = new Bitmap(GetElement(item.TypeID, item.ElementID).IconDataName);
+                    if (item.No != -1)  // 終端記号にアイコンは無い
+                    {
+                        item.IconImage = new Bitmap(GetElement(item.TypeID, item.ElementID).IconDataName);
+                    }
                     j = 0;
                     while (true)
                     {
@@ -1349,7 +1352,10 @@ namespace LayoutObject
                     item.ElementID = br.ReadInt32();
                     item.DiscernID = br.ReadInt32();
                     item.IsVisible = true;
-                    item.IconImage = new Bitmap(GetElement(item.TypeID, item.ElementID).IconDataName);
+                    if (item.No != -1)  // 終端記号にアイコンは無い
+                    {
+                        item.IconImage = new Bitmap(GetElement(item.TypeID, item.ElementID).IconDataName);
+                    }
                     j = 0;
                     while (true)
                     {
