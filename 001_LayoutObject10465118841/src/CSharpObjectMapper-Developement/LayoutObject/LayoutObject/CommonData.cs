@@ -781,73 +781,78 @@ namespace LayoutObject
 
             // オープン
             bw = new BinaryWriter(File.Open(path, FileMode.OpenOrCreate));
-            bw.Write(m_RdtDataFileName);
-            bw.Write(m_LdtDataFileName);
-            bw.Write(m_MapSizeX);
-            bw.Write(m_MapSizeY);
-            bw.Write(m_MapTopLeftPosX);
-            bw.Write(m_MapTopLeftPosZ);
-            bw.Write(m_MapBottomRightPosX);
-            bw.Write(m_MapBottomRightPosZ);
-            bw.Write(m_IconBaseSize);
-            bw.Write(m_MapData ?? "");  // 地図がまだ無い時は空
-            bw.Write(m_MapType);
-            // 各
-            foreach (ObjectItem _Item in m_ObjectList.ObjectItems)
+            try
             {
-                item = _Item;
-                bw.Write(item.No);
-                bw.Write(item.TypeID);
-                bw.Write(item.ElementID);
-                bw.Write(item.DiscernID);
-
-                if (m_IsSaveVisibleData == true)
+                bw.Write(m_RdtDataFileName);
+                bw.Write(m_LdtDataFileName);
+                bw.Write(m_MapSizeX);
+                bw.Write(m_MapSizeY);
+                bw.Write(m_MapTopLeftPosX);
+                bw.Write(m_MapTopLeftPosZ);
+                bw.Write(m_MapBottomRightPosX);
+                bw.Write(m_MapBottomRightPosZ);
+                bw.Write(m_IconBaseSize);
+                bw.Write(m_MapData ?? "");  // 地図がまだ無い時は空
+                bw.Write(m_MapType);
+                // 各
+                foreach (ObjectItem _Item in m_ObjectList.ObjectItems)
                 {
-                    if (item.IsVisible == true)
+                    item = _Item;
+                    bw.Write(item.No);
+                    bw.Write(item.TypeID);
+                    bw.Write(item.ElementID);
+                    bw.Write(item.DiscernID);
+
+                    if (m_IsSaveVisibleData == true)
                     {
-                        bw.Write(1);
+                        if (item.IsVisible == true)
+                        {
+                            bw.Write(1);
+                        }
+                        else
+                        {
+                            bw.Write(0);
+                        }
                     }
                     else
                     {
-                        bw.Write(0);
+                        bw.Write(1);
+                    }
+
+                    foreach (RegistValue _Regist in item.Params)
+                    {
+                        param = _Regist;
+                        bw.Write(param.DataType);
+                        bw.Write(param.Value);
+                    }
+                    foreach (LinkSend _Send in item.LinkSends)
+                    {
+                        send = _Send;
+                        int i = send.LinkNo;
+                        Debug.WriteLine(i.ToString());
+                        bw.Write(send.LinkNo);
+                        int t = send.TargetNo;
+                        Debug.WriteLine(t.ToString());
+                        bw.Write(send.TargetNo);
+                    }
+                    foreach (LinkReceive _Receive in item.LinkReceives)
+                    {
+                        recv = _Receive;
+                        int i = recv.LinkNo;
+                        Debug.WriteLine(i.ToString());
+                        bw.Write(recv.LinkNo);
+                        int s = recv.SenderNo;
+                        Debug.WriteLine(s.ToString());
+                        bw.Write(recv.SenderNo);
                     }
                 }
-                else
-                {
-                    bw.Write(1);
-                }
-
-                foreach (RegistValue _Regist in item.Params)
-                {
-                    param = _Regist;
-                    bw.Write(param.DataType);
-                    bw.Write(param.Value);
-                }
-                foreach (LinkSend _Send in item.LinkSends)
-                {
-                    send = _Send;
-                    int i = send.LinkNo;
-                    Debug.WriteLine(i.ToString());
-                    bw.Write(send.LinkNo);
-                    int t = send.TargetNo;
-                    Debug.WriteLine(t.ToString());
-                    bw.Write(send.TargetNo);
-                }
-                foreach (LinkReceive _Receive in item.LinkReceives)
-                {
-                    recv = _Receive;
-                    int i = recv.LinkNo;
-                    Debug.WriteLine(i.ToString());
-                    bw.Write(recv.LinkNo);
-                    int s = recv.SenderNo;
-                    Debug.WriteLine(s.ToString());
-                    bw.Write(recv.SenderNo);
-                }
+                bw.Write(-1);
             }
-            bw.Write(-1);
-
-            // 閉じる
-            bw.Close();
+            finally
+            {
+                // 閉じる
+                bw.Close();
+            }
             return true;
         }
 
