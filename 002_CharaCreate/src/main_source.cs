@@ -345,47 +345,55 @@ namespace CharacterTool
             BinaryWriter wr = null;
 
             wr = new BinaryWriter( File.Open( path, FileMode.Create ) );
-
-            string convertValueStr = null;      // 表示タイプを示す
-            string convertFlg = null;           // 値の払い出しの符号
-            string convertDeInt = null;         // 値を表示用に、u32整数に置き換え
-            float result;          // 結果
-            float convertDecimal;
-            foreach( ReportItem it in ReportList.items )
+            try
             {
-                item = it;
-                for( int n = 1; n < DataBox.GetInstance().Getdcount(); ++n )
+                string convertValueStr = null;      // 表示タイプを示す
+                string convertFlg = null;           // 値の払い出しの符号
+                string convertDeInt = null;         // 値を表示用に、u32整数に置き換え
+                float result;          // 結果
+                float convertDecimal;
+                foreach( ReportItem it in ReportList.items )
                 {
-                    convertValueStr = DataBox.GetInstance().ConvertValue(item.GetNum(n));
-                    // 表示が整数
-                    if( convertValueStr != "error" )
+                    item = it;
+                    for( int n = 1; n < DataBox.GetInstance().Getdcount(); ++n )
                     {
-                        convertFlg = DataBox.GetInstance().ConvertDeInt(item.GetNum(n));
-                        if( convertFlg != "error" )
+                        convertValueStr = DataBox.GetInstance().ConvertValue(item.GetNum(n));
+                        // 表示が整数
+                        if( convertValueStr != "error" )
                         {
-                            wr.Write(Convert.ToInt32(item.GetNum(n)));
+                            convertFlg = DataBox.GetInstance().ConvertDeInt(item.GetNum(n));
+                            if( convertFlg != "error" )
+                            {
+                                wr.Write(Convert.ToInt32(item.GetNum(n)));
+                            }
+                            else
+                            {
+                                convertFlg = DataBox.GetInstance().ConvertDeIntStr(item.GetNum(n));
+                                wr.Write(Convert.ToInt32(convertFlg) * -1);
+                            }
                         }
+                        // 表示が少数の表示
                         else
                         {
-                            convertFlg = DataBox.GetInstance().ConvertDeIntStr(item.GetNum(n));
-                            wr.Write(Convert.ToInt32(convertFlg) * -1);
+                            convertDeInt = DataBox.GetInstance().ConvertValueStr(item.GetNum(n));
+                            result  = Convert.ToSingle(convertDeInt);
+                            convertDecimal = DataBox.GetInstance().ConvertDecimal( item.GetNum( n ) );
+                            result = (float)( (double)result / (double)convertDecimal );
+                            convertFlg = DataBox.GetInstance().ConvertDeInt(item.GetNum(n));
+                            wr.Write( result );
                         }
                     }
-                    // 表示が少数の表示
-                    else
-                    {
-                        convertDeInt = DataBox.GetInstance().ConvertValueStr(item.GetNum(n));
-                        result  = Convert.ToSingle(convertDeInt);
-                        convertDecimal = DataBox.GetInstance().ConvertDecimal( item.GetNum( n ) );
-                        result = (float)( (double)result / (double)convertDecimal );
-                        convertFlg = DataBox.GetInstance().ConvertDeInt(item.GetNum(n));
-                        wr.Write( result );
-                    }
+                    System.Diagnostics.Debug.WriteLine( "" );
                 }
-                System.Diagnostics.Debug.WriteLine( "" );
             }
-
-            wr.Close();
+            catch( Exception e )         //<! 数値にできない値は書き込めない
+            {
+                return false;
+            }
+            finally
+            {
+                wr.Close();
+            }
             return true;
         }
         
@@ -1780,7 +1788,11 @@ namespace CharacterTool
                 {
                     return;
                 }
-                SaveBbcdFile( sfd.FileName );
+                if( !SaveBbcdFile( sfd.FileName ) )
+                {
+                    MessageBox.Show( "ファイルの書き込みに失敗しました" );
+                    return;
+                }
                 fileNameBbcd = sfd.FileName;
             }
             else if ( saveTypeFlag == 1 )
@@ -1834,7 +1846,11 @@ namespace CharacterTool
 			}
 			else
 			{
-				SaveBbcdFile( fileNameBbcd );
+				if( !SaveBbcdFile( fileNameBbcd ) )
+				{
+					MessageBox.Show( "ファイルの書き込みに失敗しました" );
+					return;
+				}
 				MessageBox.Show( "上書き保存しました" );
 			}
 		}
