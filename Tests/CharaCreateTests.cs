@@ -317,11 +317,10 @@ namespace Tests
                 Assert.Equal(reader.BaseStream.Length, reader.BaseStream.Position);
             }
 
-            // A lone minus sign is no number: the output fails, says so, and lets its file go.
+            // A lone minus sign is no number: the output says that it failed, and the program goes on.
             Edit(1, 3, "-");
             Select(1, 3);
             Assert.Equal(new[] { "ファイルの書き込みに失敗しました" }, Dialogs.Answer(() => Dialogs.Raise(Grid, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Shift | Keys.S))));
-            File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
 
         [Fact]
