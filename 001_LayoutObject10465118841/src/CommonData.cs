@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Windows;
-using System.Runtime.InteropServices;
 using System.Diagnostics;
 
 
@@ -234,9 +233,7 @@ namespace LayoutObject
 
         public bool IsSaveVisibleData
         {
-            [return: MarshalAs(UnmanagedType.U1)]
             get { return m_IsSaveVisibleData; }
-            [param: MarshalAs(UnmanagedType.U1)]
             set { m_IsSaveVisibleData = value; }
         }
 
@@ -464,7 +461,6 @@ namespace LayoutObject
             return result;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool IsHit(int x, int y, ObjectItem item)
         {
             bool result;
@@ -486,7 +482,6 @@ namespace LayoutObject
             return result;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool IsHitArrow(int x, int y, LinkSend arrow)
         {
             int c;
@@ -537,7 +532,7 @@ namespace LayoutObject
         public float RealPosXToBitmapPosX(float x)
         {
             float result;
-            float width = Module1.fabs(m_MapBottomRightPosX - m_MapTopLeftPosX);
+            float width = Math.Abs(m_MapBottomRightPosX - m_MapTopLeftPosX);
             if (width <= 0)
             {
                 Debug.WriteLine("マップサイズが0以下になっています");
@@ -552,7 +547,7 @@ namespace LayoutObject
         public float RealPosZToBitmapPosY(float z)
         {
             float result;
-            float height = Module1.fabs(m_MapBottomRightPosZ - m_MapTopLeftPosZ);
+            float height = Math.Abs(m_MapBottomRightPosZ - m_MapTopLeftPosZ);
             if (height <= 0)
             {
                 Debug.WriteLine("マップサイズが0以下になっています");
@@ -579,7 +574,7 @@ namespace LayoutObject
         public float BitmapPosXToRealPosX(float x)
         {
             float result;
-            float width = Module1.fabs(m_MapBottomRightPosX - m_MapTopLeftPosX);
+            float width = Math.Abs(m_MapBottomRightPosX - m_MapTopLeftPosX);
             if (width <= 0)
             {
                 Debug.WriteLine("マップサイズが0以下になっています");
@@ -594,7 +589,7 @@ namespace LayoutObject
         public float BitmapPosYToRealPosZ(float y)
         {
             float result;
-            float height = Module1.fabs(m_MapBottomRightPosZ - m_MapTopLeftPosZ);
+            float height = Math.Abs(m_MapBottomRightPosZ - m_MapTopLeftPosZ);
             if (height <= 0)
             {
                 Debug.WriteLine("マップサイズが0以下になっています");
@@ -642,7 +637,6 @@ namespace LayoutObject
             m_KeyFlag &= ~(1u << flag);
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool KeyFlagCheck(int flag)
         {
             bool result;
@@ -658,7 +652,6 @@ namespace LayoutObject
         }
 
         // Rdtの保存
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool SaveRdtFile(string path)
         {
             BinaryWriter bw = null;
@@ -700,7 +693,6 @@ namespace LayoutObject
         }
 
         // Rdtの読み込み
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool LoadRdtFile(string path)
         {
             BinaryReader br = null;
@@ -770,7 +762,6 @@ namespace LayoutObject
         }
 
         // Pdtの保存
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool SavePdtFile(string path)
         {
             BinaryWriter bw = null;
@@ -857,7 +848,6 @@ namespace LayoutObject
         }
 
         // Pdtの読み込み
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool LoadPdtFile(string path)
         {
             BinaryReader br = null;
@@ -1082,7 +1072,6 @@ namespace LayoutObject
         }
 
         // Linkの保存
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool SaveLdtFile(string path)
         {
             BinaryWriter bw = null;
@@ -1108,7 +1097,6 @@ namespace LayoutObject
             return true;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool LoadLdtFile(string path)
         {
             BinaryReader br = null;
@@ -1155,7 +1143,6 @@ namespace LayoutObject
             return true;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool SaveBposFile(string path)
         {
             BinaryWriter bw = null;
@@ -1226,7 +1213,6 @@ namespace LayoutObject
             return true;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool ConverBposToBpsf(string path)
         {
             BinaryReader br = null;
@@ -1326,7 +1312,6 @@ namespace LayoutObject
             return true;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool LoadOposFile(string path)
         {
             BinaryReader br = null;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace LayoutObject
@@ -525,7 +524,7 @@ namespace LayoutObject
             this.dataGridView1.CurrentCell = this.dataGridView1.Rows[rowCount1 - 1].Cells[1];
         }
 
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected override void Dispose(bool disposing)
         {
             if (!disposing)
             {
