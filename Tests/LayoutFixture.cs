@@ -16,7 +16,7 @@ namespace Tests
 
         internal static CommonData Data => CommonData.Instance;
         protected PictureBox Map => Dialogs.Find<PictureBox>(form, "pictureBox1");
-        internal static ObjectItem[] Objects => Data.ResistObjectList.ObjectItems.TakeWhile(o => o.No != -1).ToArray();
+        internal static ObjectItem[] Objects => Data.RegistObjectList.ObjectItems.TakeWhile(o => o.No != -1).ToArray();
 
         protected LayoutFixture()
         {

@@ -103,7 +103,7 @@ namespace LayoutObject
             m_SelectArrow = null;
         }
 
-        public ObjectList ResistObjectList
+        public ObjectList RegistObjectList
         {
             get { return m_ObjectList; }
         }
@@ -1213,7 +1213,7 @@ namespace LayoutObject
             return true;
         }
 
-        public bool ConverBposToBpsf(string path)
+        public bool ConvertBposToBpsf(string path)
         {
             BinaryReader br = null;
             BinaryWriter bw;

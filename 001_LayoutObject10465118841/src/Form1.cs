@@ -411,7 +411,7 @@ namespace LayoutObject
         // bpos出力（bpsfも同じ場所に出力）
         private void bpos出力ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string path = DoFileWork(new SaveFileDialog(), "bposファイル(*.bpos)|*.bpos|すべてのファイル(*.*)|*.*", bposPath => CommonData.Instance.SaveBposFile(bposPath) && CommonData.Instance.ConverBposToBpsf(bposPath), "ファイルの出力に失敗しました。");
+            string path = DoFileWork(new SaveFileDialog(), "bposファイル(*.bpos)|*.bpos|すべてのファイル(*.*)|*.*", bposPath => CommonData.Instance.SaveBposFile(bposPath) && CommonData.Instance.ConvertBposToBpsf(bposPath), "ファイルの出力に失敗しました。");
             if (path != null)
             {
                 CommonData.Instance.BposDataFileName = path;
@@ -486,7 +486,7 @@ namespace LayoutObject
             if ((CommonData.Instance.Form1UpdateNo & 0x01) != 0)
             {
                 // 消えたオブジェクトの選択を外す
-                if (CommonData.Instance.ResistObjectList.ObjectItems.Contains(CommonData.Instance.SelectItem) == false)
+                if (CommonData.Instance.RegistObjectList.ObjectItems.Contains(CommonData.Instance.SelectItem) == false)
                 {
                     SelectObject(null);
                 }
@@ -541,7 +541,7 @@ namespace LayoutObject
             this.pictureBox1.Image = map;
             this.pictureBox1.Size = new Size(CommonData.Instance.MapSizeX, CommonData.Instance.MapSizeY);
 
-            foreach (ObjectItem item in CommonData.Instance.ResistObjectList.ObjectItems)
+            foreach (ObjectItem item in CommonData.Instance.RegistObjectList.ObjectItems)
             {
                 if (item.No == -1)
                 {
@@ -654,7 +654,7 @@ namespace LayoutObject
         private void pictureBox1_Paint(object sender, PaintEventArgs e)
         {
             int size = CommonData.Instance.GetDisplayIconSize();
-            foreach (ObjectItem item in CommonData.Instance.ResistObjectList.ObjectItems)
+            foreach (ObjectItem item in CommonData.Instance.RegistObjectList.ObjectItems)
             {
                 if (item.No == -1)
                 {
@@ -672,7 +672,7 @@ namespace LayoutObject
                     }
                 }
             }
-            foreach (ObjectItem item in CommonData.Instance.ResistObjectList.ObjectItems)
+            foreach (ObjectItem item in CommonData.Instance.RegistObjectList.ObjectItems)
             {
                 if (item.No == -1)
                 {
@@ -815,7 +815,7 @@ namespace LayoutObject
             }
             ObjectItem hitItem = null;
             LinkSend hitArrow = null;
-            foreach (ObjectItem item in CommonData.Instance.ResistObjectList.ObjectItems)
+            foreach (ObjectItem item in CommonData.Instance.RegistObjectList.ObjectItems)
             {
                 if (item.No == -1)
                 {

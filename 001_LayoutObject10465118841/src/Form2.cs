@@ -218,17 +218,17 @@ namespace LayoutObject
             
             // コモンデータから、登録対象アイテムリストの最終オブジェクトを削除
             // もし、OkとCancelを通らない場合
-            foreach (ObjectItem obj in CommonData.Instance.ResistObjectList.ObjectItems)
+            foreach (ObjectItem obj in CommonData.Instance.RegistObjectList.ObjectItems)
             {
                 if (obj.No == -1)
                 {
-                    CommonData.Instance.ResistObjectList.Remove(obj);
+                    CommonData.Instance.RegistObjectList.Remove(obj);
                     break;
                 }
             }
 
             int cnt = 0;
-            foreach (ObjectItem obj in CommonData.Instance.ResistObjectList.ObjectItems)
+            foreach (ObjectItem obj in CommonData.Instance.RegistObjectList.ObjectItems)
             {
                 if (obj.No == -1)
                 {
@@ -279,17 +279,17 @@ namespace LayoutObject
                 paramCnt++;
             }
 
-            CommonData.Instance.ResistObjectList.Add(obj2);
+            CommonData.Instance.RegistObjectList.Add(obj2);
             
             int tmp = 0;
-            foreach (ObjectItem obj in CommonData.Instance.ResistObjectList.ObjectItems)
+            foreach (ObjectItem obj in CommonData.Instance.RegistObjectList.ObjectItems)
             {
                 obj.No = tmp;
                 tmp++;
             }
             // 番兵
             ObjectItem objEn = new ObjectItem();
-            CommonData.Instance.ResistObjectList.Add(objEn);
+            CommonData.Instance.RegistObjectList.Add(objEn);
 
             // バッファを解放
             CommonData.Instance.TypeListBuffer.Clear();

@@ -298,7 +298,7 @@ namespace LayoutObject
         private void button3_Click(object sender, EventArgs e)
         {
             // 持たない物の削除
-            foreach (ObjectItem o in CommonData.Instance.ResistObjectList.ObjectItems)
+            foreach (ObjectItem o in CommonData.Instance.RegistObjectList.ObjectItems)
             {
                 if (o.No == -1)
                 {
@@ -344,7 +344,7 @@ namespace LayoutObject
             while (true)
             {
                 int flg = 0;
-                foreach (ObjectItem o in CommonData.Instance.ResistObjectList.ObjectItems)
+                foreach (ObjectItem o in CommonData.Instance.RegistObjectList.ObjectItems)
                 {
                     if (o.No == -1)
                     {
@@ -373,7 +373,7 @@ namespace LayoutObject
                             }
                             outLink.TargetItem.LinkReceives.RemoveAll(inLink => inLink.SenderItem == o);
                         }
-                        CommonData.Instance.ResistObjectList.ObjectItems.Remove(o);
+                        CommonData.Instance.RegistObjectList.ObjectItems.Remove(o);
                         flg = 1;
                         break;
                     }
@@ -386,7 +386,7 @@ namespace LayoutObject
 
             // リソース受け渡し
             int objNo = 0;
-            foreach (ObjectItem obj in CommonData.Instance.ResistObjectList.ObjectItems)
+            foreach (ObjectItem obj in CommonData.Instance.RegistObjectList.ObjectItems)
             {
                 if (obj.No == -1)
                 {
@@ -406,7 +406,7 @@ namespace LayoutObject
                 objNo++;
             }
             // 全ての番号が決まってから繋げ直し
-            foreach (ObjectItem obj in CommonData.Instance.ResistObjectList.ObjectItems)
+            foreach (ObjectItem obj in CommonData.Instance.RegistObjectList.ObjectItems)
             {
                 if (obj.No == -1)
                 {

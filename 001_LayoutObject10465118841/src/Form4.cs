@@ -281,7 +281,7 @@ namespace LayoutObject
             Type type = null;
             Element element = null;
             LinkReceive linkReceive = null;
-            foreach (ObjectItem objectItem1 in CommonData.Instance.ResistObjectList.ObjectItems)
+            foreach (ObjectItem objectItem1 in CommonData.Instance.RegistObjectList.ObjectItems)
             {
                 objectItem = objectItem1;
                 if (objectItem.No == -1)
@@ -337,7 +337,7 @@ namespace LayoutObject
             while (true)
             {
                 bool flag = false;
-                foreach (ObjectItem objectItem3 in CommonData.Instance.ResistObjectList.ObjectItems)
+                foreach (ObjectItem objectItem3 in CommonData.Instance.RegistObjectList.ObjectItems)
                 {
                     objectItem = objectItem3;
                     if (objectItem.No == -1)
@@ -379,7 +379,7 @@ namespace LayoutObject
                         }
                         linkSend2.TargetItem.LinkReceives.RemoveAll(receive => receive.SenderItem == objectItem);
                     }
-                    CommonData.Instance.ResistObjectList.ObjectItems.Remove(objectItem);
+                    CommonData.Instance.RegistObjectList.ObjectItems.Remove(objectItem);
                     flag = true;
                     break;
                 }
@@ -389,7 +389,7 @@ namespace LayoutObject
                 }
             }
             int count2 = 0;
-            foreach (ObjectItem objectItem4 in CommonData.Instance.ResistObjectList.ObjectItems)
+            foreach (ObjectItem objectItem4 in CommonData.Instance.RegistObjectList.ObjectItems)
             {
                 objectItem = objectItem4;
                 if (objectItem.No == -1)
@@ -409,7 +409,7 @@ namespace LayoutObject
                 count2++;
             }
             // 全ての番号が決まってから繋げ直し
-            foreach (ObjectItem objectItem5 in CommonData.Instance.ResistObjectList.ObjectItems)
+            foreach (ObjectItem objectItem5 in CommonData.Instance.RegistObjectList.ObjectItems)
             {
                 objectItem = objectItem5;
                 if (objectItem.No == -1)
