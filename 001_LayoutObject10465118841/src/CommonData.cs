@@ -265,38 +265,28 @@ namespace LayoutObject
             }
             m_TypeListBuffer.Clear();
 
-            Type srcType = null;
-            Type dstType = null;
-            Element srcElement = null;
-            Element dstElement = null;
-            Individual srcIndividual = null;
-            Individual dstIndividual = null;
-
-            foreach (Type _Type in m_TypeListCommon.Types)
+            foreach (Type srcType in m_TypeListCommon.Types)
             {
-                srcType = _Type;
-                dstType = new Type();
+                Type dstType = new Type();
                 dstType.No = srcType.No;
                 dstType.Name = srcType.Name;
 
-                foreach (Element _Elem in srcType.Elements)
+                foreach (Element srcElement in srcType.Elements)
                 {
-                    srcElement = _Elem;
                     // 終端記号
                     if (srcElement.No == -1)
                         break;
-                    dstElement = new Element();
+                    Element dstElement = new Element();
                     dstElement.No = srcElement.No;
                     dstElement.Name = srcElement.Name;
                     dstElement.IconDataName = srcElement.IconDataName;
 
-                    foreach (Individual _Ind in srcElement.Individuals)
+                    foreach (Individual srcIndividual in srcElement.Individuals)
                     {
-                        srcIndividual = _Ind;
                         // 終端記号
                         if (srcIndividual.No == -1)
                             break;
-                        dstIndividual = new Individual();
+                        Individual dstIndividual = new Individual();
                         dstIndividual.No = srcIndividual.No;
                         dstIndividual.Name = srcIndividual.Name;
                         dstIndividual.DataType = srcIndividual.DataType;
@@ -309,7 +299,6 @@ namespace LayoutObject
 
                 m_TypeListBuffer.Add(dstType);
             }
-            return;
         }
 
         /// <summary>
@@ -328,38 +317,28 @@ namespace LayoutObject
             }
             m_TypeListCommon.Clear();
 
-            Type srcType = null;
-            Type dstType = null;
-            Element srcElement = null;
-            Element dstElement = null;
-            Individual srcIndividual = null;
-            Individual dstIndividual = null;
-
-            foreach (Type _Type in m_TypeListBuffer.Types)
+            foreach (Type srcType in m_TypeListBuffer.Types)
             {
-                srcType = _Type;
-                dstType = new Type();
+                Type dstType = new Type();
                 dstType.No = srcType.No;
                 dstType.Name = srcType.Name;
 
-                foreach (Element _Elem in srcType.Elements)
+                foreach (Element srcElement in srcType.Elements)
                 {
-                    srcElement = _Elem;
                     // 終端記号
                     if (srcElement.No == -1)
                         break;
-                    dstElement = new Element();
+                    Element dstElement = new Element();
                     dstElement.No = srcElement.No;
                     dstElement.Name = srcElement.Name;
                     dstElement.IconDataName = srcElement.IconDataName;
 
-                    foreach (Individual _Ind in srcElement.Individuals)
+                    foreach (Individual srcIndividual in srcElement.Individuals)
                     {
-                        srcIndividual = _Ind;
                         // 終端記号
                         if (srcIndividual.No == -1)
                             break;
-                        dstIndividual = new Individual();
+                        Individual dstIndividual = new Individual();
                         dstIndividual.No = srcIndividual.No;
                         dstIndividual.Name = srcIndividual.Name;
                         dstIndividual.DataType = srcIndividual.DataType;
@@ -372,21 +351,15 @@ namespace LayoutObject
 
                 m_TypeListCommon.Add(dstType);
             }
-
-            return;
         }
 
         public void CopyLinkDataCommonToBuffer()
         {
-            LinkData src = null;
-            LinkData dst = null;
-
             m_LinkDataListBuffer.Clear();
             
-            foreach (LinkData _Link in m_LinkDataListCommon.LinkDatas)
+            foreach (LinkData src in m_LinkDataListCommon.LinkDatas)
             {
-                src = _Link;
-                dst = new LinkData();
+                LinkData dst = new LinkData();
                 dst.No = src.No;
                 dst.Name = src.Name;
                 dst.Color = src.Color;
@@ -396,15 +369,11 @@ namespace LayoutObject
 
         public void CopyLinkDataBufferToCommon()
         {
-            LinkData src = null;
-            LinkData dst = null;
-
             m_LinkDataListCommon.Clear();
 
-            foreach (LinkData _Link in m_LinkDataListBuffer.LinkDatas)
+            foreach (LinkData src in m_LinkDataListBuffer.LinkDatas)
             {
-                src = _Link;
-                dst = new LinkData();
+                LinkData dst = new LinkData();
                 dst.No = src.No;
                 dst.Name = src.Name;
                 dst.Color = src.Color;
@@ -417,7 +386,6 @@ namespace LayoutObject
             int idx = 0;
             Type result = null;
 
-            idx = 0;
             foreach (Type type in m_TypeListCommon.Types)
             {
                 if (idx == typeIdx)
@@ -435,14 +403,10 @@ namespace LayoutObject
         {
             int idx = 0;
             int idx2 = 0;
-            Element element2 = null;
             Element result = null;
-            Type type = null;
 
-            idx2 = 0;
-            foreach (Type t in m_TypeListCommon.Types)
+            foreach (Type type in m_TypeListCommon.Types)
             {
-                type = t;
                 if (idx2 == typeIdx)
                 {
                     idx = 0;
@@ -464,8 +428,8 @@ namespace LayoutObject
         public bool IsHit(int x, int y, ObjectItem item)
         {
             bool result;
-            int startX = (int)((float)item.PosX - (float)(this.GetDisplayIconSize() / 2));
-            int startY = (int)((float)item.PosY - (float)(this.GetDisplayIconSize() / 2));
+            int startX = (int)(item.PosX - this.GetDisplayIconSize() / 2);
+            int startY = (int)(item.PosY - this.GetDisplayIconSize() / 2);
 
             if (x < startX || x > startX + this.GetDisplayIconSize())
             {
@@ -485,37 +449,30 @@ namespace LayoutObject
         public bool IsHitArrow(int x, int y, LinkSend arrow)
         {
             int c;
-            int arrowSize;
             int startX;
             int startY;
             ObjectItem senderItem = null;
-            LinkReceive linkReceive = null;
             bool result;
-            Vector target = new Vector((double)arrow.TargetItem.PosX, (double)arrow.TargetItem.PosY);
-            Vector target2 = target;
-            senderItem = null;
-            foreach (LinkReceive _Link in arrow.TargetItem.LinkReceives)
+            Vector target = new Vector(arrow.TargetItem.PosX, arrow.TargetItem.PosY);
+            foreach (LinkReceive linkReceive in arrow.TargetItem.LinkReceives)
             {
-                linkReceive = _Link;
                 if (linkReceive.LinkNo == arrow.LinkNo && linkReceive.SenderItem == arrow.SenderItem)
                 {
                     senderItem = linkReceive.SenderItem;
                     break;
                 }
             }
-            Vector source = new Vector((double)senderItem.PosX, (double)senderItem.PosY);
-            Vector source2 = source;
-            Vector dist = target2 - source2;
+            Vector source = new Vector(senderItem.PosX, senderItem.PosY);
+            Vector dist = target - source;
             int leng = (int)dist.Length;
             dist.Normalize();
-            arrowSize = leng;
-            Debug.WriteLine(arrowSize.ToString());
+            Debug.WriteLine(leng.ToString());
             result = false;
             c = 0;
             while (c * 8 < leng)
             {
-                Vector direction = dist * 8.0 * (double)c;
-                Vector mouse = source2 + direction;
+                Vector direction = dist * 8.0 * c;
+                Vector mouse = source + direction;
                 startX = (int)mouse.X - 8;
                 startY = (int)mouse.Y - 8;
                 if (x >= startX && x <= startX + 16 && y >= startY && y <= startY + 16)
@@ -539,7 +496,7 @@ namespace LayoutObject
                 result = 0;
                 return result;
             }
-            float magnify = (float)m_MapSizeX / width;
+            float magnify = m_MapSizeX / width;
             result = -m_MapTopLeftPosX * magnify + x * magnify;
             return result;
         }
@@ -554,7 +511,7 @@ namespace LayoutObject
                 result = 0;
                 return result;
             }
-            float magnify = (float)m_MapSizeY / height;
+            float magnify = m_MapSizeY / height;
             switch (m_MapType)
             {
                 case 0:
@@ -581,7 +538,7 @@ namespace LayoutObject
                 result = 0;
                 return result;
             }
-            float constant = width / (float)m_MapSizeX;
+            float constant = width / m_MapSizeX;
             result = m_MapTopLeftPosX + x * constant;
             return result;
         }
@@ -596,7 +553,7 @@ namespace LayoutObject
                 result = 0;
                 return result;
             }
-            float constant = height / (float)m_MapSizeY;
+            float constant = height / m_MapSizeY;
             switch (m_MapType)
             {
                 case 0:
@@ -621,9 +578,9 @@ namespace LayoutObject
                 result = 24;
                 return result;
             }
-            float conMapSizeX = (float)m_MapSizeX / (float)m_MapDefaultSizeX;
+            float conMapSizeX = (float)m_MapSizeX / m_MapDefaultSizeX;
 
-            result = (int)((float)m_IconBaseSize * conMapSizeX);
+            result = (int)(m_IconBaseSize * conMapSizeX);
             return result;
         }
 
@@ -654,30 +611,22 @@ namespace LayoutObject
         // Rdtの保存
         public bool SaveRdtFile(string path)
         {
-            BinaryWriter bw = null;
-            Element element = null;
-            Type type = null;
-            Individual individual = null;
-
             // オープン
-            bw = new BinaryWriter(File.Open(path, FileMode.OpenOrCreate));
+            BinaryWriter bw = new BinaryWriter(File.Open(path, FileMode.OpenOrCreate));
 
             // 各
-            foreach (Type _Type in m_TypeListCommon.Types)
+            foreach (Type type in m_TypeListCommon.Types)
             {
-                type = _Type;
                 bw.Write(type.No);
                 bw.Write(type.Name);
 
-                foreach (Element _Element in type.Elements)
+                foreach (Element element in type.Elements)
                 {
-                    element = _Element;
                     bw.Write(element.No);
                     bw.Write(element.Name);
                     bw.Write(element.IconDataName);
-                    foreach (Individual _Individual in element.Individuals)
+                    foreach (Individual individual in element.Individuals)
                     {
-                        individual = _Individual;
                         bw.Write(individual.No);
                         bw.Write(individual.Name);
                         bw.Write(individual.DataType);
@@ -696,9 +645,6 @@ namespace LayoutObject
         public bool LoadRdtFile(string path)
         {
             BinaryReader br = null;
-            Element element = null;
-            Type type = null;
-            Individual individual = null;
 
             // オープン
             try
@@ -709,18 +655,18 @@ namespace LayoutObject
                 // 各
                 while (true)
                 {
-                    type = new Type();
+                    Type type = new Type();
                     type.No = br.ReadInt32();
                     type.Name = br.ReadString();
                     while (true)
                     {
-                        element = new Element();
+                        Element element = new Element();
                         element.No = br.ReadInt32();
                         element.Name = br.ReadString();
                         element.IconDataName = br.ReadString();
                         while (true)
                         {
-                            individual = new Individual();
+                            Individual individual = new Individual();
                             individual.No = br.ReadInt32();
                             individual.Name = br.ReadString();
                             individual.DataType = br.ReadString();
@@ -747,7 +693,7 @@ namespace LayoutObject
                 // 閉じる
                 br.Close();
             }
-            catch (Exception ex) // 例外
+            catch (Exception) // 例外
             {
                 return false;
             }
@@ -764,14 +710,8 @@ namespace LayoutObject
         // Pdtの保存
         public bool SavePdtFile(string path)
         {
-            BinaryWriter bw = null;
-            ObjectItem item = null;
-            RegistValue param = null;
-            LinkSend send = null;
-            LinkReceive recv = null;
-
             // オープン
-            bw = new BinaryWriter(File.Open(path, FileMode.OpenOrCreate));
+            BinaryWriter bw = new BinaryWriter(File.Open(path, FileMode.OpenOrCreate));
             try
             {
                 bw.Write(m_RdtDataFileName);
@@ -786,9 +726,8 @@ namespace LayoutObject
                 bw.Write(m_MapData ?? "");  // 地図がまだ無い時は空
                 bw.Write(m_MapType);
                 // 各
-                foreach (ObjectItem _Item in m_ObjectList.ObjectItems)
+                foreach (ObjectItem item in m_ObjectList.ObjectItems)
                 {
-                    item = _Item;
                     bw.Write(item.No);
                     bw.Write(item.TypeID);
                     bw.Write(item.ElementID);
@@ -810,30 +749,23 @@ namespace LayoutObject
                         bw.Write(1);
                     }
 
-                    foreach (RegistValue _Regist in item.Params)
+                    foreach (RegistValue param in item.Params)
                     {
-                        param = _Regist;
                         bw.Write(param.DataType);
                         bw.Write(param.Value);
                     }
-                    foreach (LinkSend _Send in item.LinkSends)
+                    foreach (LinkSend send in item.LinkSends)
                     {
-                        send = _Send;
-                        int i = send.LinkNo;
-                        Debug.WriteLine(i.ToString());
+                        Debug.WriteLine(send.LinkNo.ToString());
                         bw.Write(send.LinkNo);
-                        int t = send.TargetNo;
-                        Debug.WriteLine(t.ToString());
+                        Debug.WriteLine(send.TargetNo.ToString());
                         bw.Write(send.TargetNo);
                     }
-                    foreach (LinkReceive _Receive in item.LinkReceives)
+                    foreach (LinkReceive recv in item.LinkReceives)
                     {
-                        recv = _Receive;
-                        int i = recv.LinkNo;
-                        Debug.WriteLine(i.ToString());
+                        Debug.WriteLine(recv.LinkNo.ToString());
                         bw.Write(recv.LinkNo);
-                        int s = recv.SenderNo;
-                        Debug.WriteLine(s.ToString());
+                        Debug.WriteLine(recv.SenderNo.ToString());
                         bw.Write(recv.SenderNo);
                     }
                 }
@@ -852,22 +784,8 @@ namespace LayoutObject
         {
             BinaryReader br = null;
             ObjectItem item = null;
-            ObjectItem item1 = null;
-            ObjectItem item2 = null;
-            LinkReceive receive = null;
-            LinkSend send = null;
-            LinkReceive recv = null;
             RegistValue param = null;
             int j = 0;
-            Element element = null;
-            Type type = null;
-            element = null;
-            Individual individual = null;
-            send = null;
-            receive = null;
-            item1 = null;
-            item2 = null;
-            recv = null;
             // オープン
             try
             {
@@ -932,22 +850,19 @@ namespace LayoutObject
                         param.DataType = br.ReadString();
                         param.Value = br.ReadString();
 
-                        foreach (Type _Type in m_TypeListCommon.Types)
+                        foreach (Type type in m_TypeListCommon.Types)
                         {
-                            type = _Type;
                             if (type.No == -1) { break; }
 
-                            foreach (Element _Element in type.Elements)
+                            foreach (Element element in type.Elements)
                             {
-                                element = _Element;
                                 if (element.No == -1) { break; }
 
                                 if (item.TypeID == type.No && item.ElementID == element.No)
                                 {
                                     int num = 0;
-                                    foreach (Individual _Individual in element.Individuals)
+                                    foreach (Individual individual in element.Individuals)
                                     {
-                                        individual = _Individual;
                                         if (j == num)
                                         {
                                             param.Name = individual.Name;
@@ -968,13 +883,11 @@ namespace LayoutObject
 
                     while (true)
                     {
-                        send = new LinkSend();
+                        LinkSend send = new LinkSend();
                         send.LinkNo = br.ReadInt32();
-                        int t = send.LinkNo;
-                        Debug.WriteLine(t.ToString());
+                        Debug.WriteLine(send.LinkNo.ToString());
                         send.TargetNo = br.ReadInt32();
-                        int s = send.TargetNo;
-                        Debug.WriteLine(s.ToString());
+                        Debug.WriteLine(send.TargetNo.ToString());
                         if (send.LinkNo == -1)
                         {
                             break;
@@ -984,13 +897,11 @@ namespace LayoutObject
 
                     while (true)
                     {
-                        receive = new LinkReceive();
+                        LinkReceive receive = new LinkReceive();
                         receive.LinkNo = br.ReadInt32();
-                        int r = receive.LinkNo;
-                        Debug.WriteLine(r.ToString());
+                        Debug.WriteLine(receive.LinkNo.ToString());
                         receive.SenderNo = br.ReadInt32();
-                        int q = receive.SenderNo;
-                        Debug.WriteLine(q.ToString());
+                        Debug.WriteLine(receive.SenderNo.ToString());
                         if (receive.LinkNo == -1)
                         {
                             break;
@@ -1004,28 +915,25 @@ namespace LayoutObject
                     }
                 }
 
-                foreach (ObjectItem _Item in m_ObjectList.ObjectItems)
+                foreach (ObjectItem item1 in m_ObjectList.ObjectItems)
                 {
-                    item1 = _Item;
                     if (item1.No == -1)
                     {
                         break;
                     }
-                    foreach (ObjectItem _Item2 in m_ObjectList.ObjectItems)
+                    foreach (ObjectItem item2 in m_ObjectList.ObjectItems)
                     {
-                        item2 = _Item2;
                         if (item2.No == -1)
                         {
                             break;
                         }
-                        if ((object)item1 == (object)item2)
+                        if (item1 == item2)
                         {
                             continue;
                         }
 
-                        foreach (LinkSend _Send in item1.LinkSends)
+                        foreach (LinkSend send in item1.LinkSends)
                         {
-                            send = _Send;
                             if (send.LinkNo == -1)
                             {
                                 break;
@@ -1038,9 +946,8 @@ namespace LayoutObject
                             }
                         }
 
-                        foreach (LinkReceive _Receive in item1.LinkReceives)
+                        foreach (LinkReceive receive in item1.LinkReceives)
                         {
-                            receive = _Receive;
                             if (receive.LinkNo == -1)
                             {
                                 break;
@@ -1057,7 +964,7 @@ namespace LayoutObject
                 // 閉じる
                 br.Close();
             }
-            catch (Exception ex) // 例外
+            catch (Exception) // 例外
             {
                 return false;
             }
@@ -1074,15 +981,11 @@ namespace LayoutObject
         // Linkの保存
         public bool SaveLdtFile(string path)
         {
-            BinaryWriter bw = null;
-            LinkData data = null;
-
             // オープン
-            bw = new BinaryWriter(File.Open(path, FileMode.OpenOrCreate));
+            BinaryWriter bw = new BinaryWriter(File.Open(path, FileMode.OpenOrCreate));
             // 各
-            foreach (LinkData _Data in m_LinkDataListCommon.LinkDatas)
+            foreach (LinkData data in m_LinkDataListCommon.LinkDatas)
             {
-                data = _Data;
                 bw.Write(data.No);
                 bw.Write(data.Name);
                 bw.Write(data.Color.A);
@@ -1100,7 +1003,6 @@ namespace LayoutObject
         public bool LoadLdtFile(string path)
         {
             BinaryReader br = null;
-            LinkData data = null;
 
             // オープン
             try
@@ -1110,15 +1012,14 @@ namespace LayoutObject
                 // 各
                 while (true)
                 {
-                    data = new LinkData();
+                    LinkData data = new LinkData();
                     data.No = br.ReadInt32();
                     data.Name = br.ReadString();
                     byte a = br.ReadByte();
                     byte r = br.ReadByte();
                     byte g = br.ReadByte();
                     byte b = br.ReadByte();
-                    Color color = Color.FromArgb(a, r, g, b);
-                    data.Color = color;
+                    data.Color = Color.FromArgb(a, r, g, b);
                     m_LinkDataListCommon.Add(data);
                     if (data.No == -1)
                     {
@@ -1129,7 +1030,7 @@ namespace LayoutObject
                 // 閉じる
                 br.Close();
             }
-            catch (Exception ex) // 例外
+            catch (Exception) // 例外
             {
                 return false;
             }
@@ -1145,19 +1046,12 @@ namespace LayoutObject
 
         public bool SaveBposFile(string path)
         {
-            BinaryWriter bw = null;
-            ObjectItem item = null;
-            RegistValue param = null;
-            LinkSend send = null;
-            LinkReceive recv = null;
-
             // オープン
-            bw = new BinaryWriter(File.Open(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite));
+            BinaryWriter bw = new BinaryWriter(File.Open(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite));
 
             // 各
-            foreach (ObjectItem _Item in m_ObjectList.ObjectItems)
+            foreach (ObjectItem item in m_ObjectList.ObjectItems)
             {
-                item = _Item;
                 bw.Write(item.No);
                 bw.Write(item.TypeID);
                 bw.Write(item.ElementID);
@@ -1179,30 +1073,23 @@ namespace LayoutObject
                     bw.Write(1);
                 }
 
-                foreach (RegistValue _Regist in item.Params)
+                foreach (RegistValue param in item.Params)
                 {
-                    param = _Regist;
                     bw.Write(param.DataType);
                     bw.Write(param.Value);
                 }
-                foreach (LinkSend _Send in item.LinkSends)
+                foreach (LinkSend send in item.LinkSends)
                 {
-                    send = _Send;
-                    int i = send.LinkNo;
-                    Debug.WriteLine(i.ToString());
+                    Debug.WriteLine(send.LinkNo.ToString());
                     bw.Write(send.LinkNo);
-                    int t = send.TargetNo;
-                    Debug.WriteLine(t.ToString());
+                    Debug.WriteLine(send.TargetNo.ToString());
                     bw.Write(send.TargetNo);
                 }
-                foreach (LinkReceive _Receive in item.LinkReceives)
+                foreach (LinkReceive recv in item.LinkReceives)
                 {
-                    recv = _Receive;
-                    int i = recv.LinkNo;
-                    Debug.WriteLine(i.ToString());
+                    Debug.WriteLine(recv.LinkNo.ToString());
                     bw.Write(recv.LinkNo);
-                    int s = recv.SenderNo;
-                    Debug.WriteLine(s.ToString());
+                    Debug.WriteLine(recv.SenderNo.ToString());
                     bw.Write(recv.SenderNo);
                 }
             }
@@ -1216,15 +1103,12 @@ namespace LayoutObject
         public bool ConvertBposToBpsf(string path)
         {
             BinaryReader br = null;
-            BinaryWriter bw;
+            BinaryWriter bw = null;
             int i;
             int j;
             String str;
             String str2;
             String sendFilePath = null;
-            bw = null;
-            str = null;
-            str2 = null;
             // オープン
             try
             {
@@ -1253,8 +1137,6 @@ namespace LayoutObject
                     int mVisible = br.ReadInt32();
                     Debug.WriteLine(mVisible.ToString());
 
-                    i = 0;
-                    j = 0;
                     do
                     {
                         str = br.ReadString();
@@ -1275,7 +1157,6 @@ namespace LayoutObject
                         j = br.ReadInt32();
                         Debug.WriteLine(j.ToString());
                     } while (i != -1);
-                    i = 0;
                     do
                     {
                         i = br.ReadInt32();
@@ -1294,7 +1175,7 @@ namespace LayoutObject
                 br.Close();
                 bw.Close();
             }
-            catch (Exception ex) // 例外
+            catch (Exception) // 例外
             {
                 return false;
             }
@@ -1367,7 +1248,7 @@ namespace LayoutObject
                 }
                 br.Close();
             }
-            catch (Exception ex) // 例外
+            catch (Exception) // 例外
             {
                 return false;
             }
