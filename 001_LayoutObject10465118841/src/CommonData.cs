@@ -85,7 +85,7 @@ namespace LayoutObject
             m_MapTopLeftPosZ = 0;
             m_MapBottomRightPosX = 0;
             m_MapBottomRightPosZ = 0;
-            m_IconBaseSize = 24;
+            m_IconBaseSize = ObjectItem.FIXED_ICON_SIZE;
             m_MapData = null;
             m_RdtDataFileName = "";
             m_PdtDataFileName = "";
@@ -575,7 +575,7 @@ namespace LayoutObject
             if (m_MapData == null)
             {
                 Debug.WriteLine("マップ画像が読み込まれていません");
-                result = 24;
+                result = ObjectItem.FIXED_ICON_SIZE;
                 return result;
             }
             float conMapSizeX = (float)m_MapSizeX / m_MapDefaultSizeX;
@@ -1211,7 +1211,7 @@ namespace LayoutObject
                 m_MapTopLeftPosZ = br.ReadSingle();
                 m_MapBottomRightPosX = br.ReadSingle();
                 m_MapBottomRightPosZ = br.ReadSingle();
-                m_IconBaseSize = 24;
+                m_IconBaseSize = ObjectItem.FIXED_ICON_SIZE;
                 m_MapData = br.ReadString();
                 m_MapType = br.ReadInt32();
                 while (true)
