@@ -45,9 +45,7 @@ namespace LayoutObject
 		{
 			linkDatas = new List<LinkData>();
 
-			LinkData linkData;
-			linkData = new LinkData();
-			linkDatas.Add(linkData);
+			linkDatas.Add(new LinkData());
 		}
 
 		public void Clear()
@@ -62,8 +60,7 @@ namespace LayoutObject
 
 		public void Add(string name)
 		{
-			LinkData linkData;
-			linkData = new LinkData();
+			LinkData linkData = new LinkData();
 			linkData.Name = name;
 			Add(linkData);
 		}
@@ -75,8 +72,7 @@ namespace LayoutObject
 
 		public void Insert(int index, string name)
 		{
-			LinkData linkData;
-			linkData = new LinkData();
+			LinkData linkData = new LinkData();
 			linkData.Name = name;
 			Insert(index, linkData);
 		}
@@ -88,10 +84,8 @@ namespace LayoutObject
 
 		public void Remove(string name)
 		{
-			LinkData linkData;
-			foreach (LinkData cnt_nextLinkData in linkDatas)
+			foreach (LinkData linkData in linkDatas)
 			{
-				linkData = cnt_nextLinkData;
 				if (linkData.Name == name)
 				{
 					Remove(linkData);

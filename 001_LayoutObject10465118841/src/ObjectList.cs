@@ -25,10 +25,6 @@ namespace LayoutObject
 
 		public ObjectItem(byte type, byte element, byte discern)
 		{
-			LinkSend linkSend = null;
-			LinkReceive linkReceive = null;
-			RegistValue registValue = null;
-
 			m_No = -1;
 			m_TypeID = type;
 			m_ElementID = element;
@@ -43,20 +39,13 @@ namespace LayoutObject
 			m_LinkSendList = new List<LinkSend>();
 			m_LinkReceiveList = new List<LinkReceive>();
 
-			registValue = new RegistValue();
-			m_Params.Add(registValue);
-			linkSend = new LinkSend();
-			m_LinkSendList.Add(linkSend);
-			linkReceive = new LinkReceive();
-			m_LinkReceiveList.Add(linkReceive);
+			m_Params.Add(new RegistValue());
+			m_LinkSendList.Add(new LinkSend());
+			m_LinkReceiveList.Add(new LinkReceive());
 		}
 
 		public ObjectItem()
 		{
-			LinkSend linkSend = null;
-			LinkReceive linkReceive = null;
-			RegistValue registValue = null;
-
 			m_No = -1;
 			m_TypeID = 0;
 			m_ElementID = 0;
@@ -71,12 +60,9 @@ namespace LayoutObject
 			m_LinkSendList = new List<LinkSend>();
 			m_LinkReceiveList = new List<LinkReceive>();
 
-			registValue = new RegistValue();
-			m_Params.Add(registValue);
-			linkSend = new LinkSend();
-			m_LinkSendList.Add(linkSend);
-			linkReceive = new LinkReceive();
-			m_LinkReceiveList.Add(linkReceive);
+			m_Params.Add(new RegistValue());
+			m_LinkSendList.Add(new LinkSend());
+			m_LinkReceiveList.Add(new LinkReceive());
 		}
 
 
@@ -208,12 +194,9 @@ namespace LayoutObject
 
 		public ObjectList()
 		{
-			ObjectItem item = null;
-
 			m_ObjectItems = new List<ObjectItem>();
 
-			item = new ObjectItem();
-			m_ObjectItems.Add(item);
+			m_ObjectItems.Add(new ObjectItem());
 		}
 
 		public void Clear()
@@ -228,8 +211,7 @@ namespace LayoutObject
 
 		public void Add(int type, int element, int discern)
 		{
-			ObjectItem item = null;
-			item = new ObjectItem((byte)type, (byte)element, (byte)discern);
+			ObjectItem item = new ObjectItem((byte)type, (byte)element, (byte)discern);
 			Add(item);
 		}
 
@@ -240,8 +222,7 @@ namespace LayoutObject
 
 		public void Insert(int idx, int type, int element, int discern)
 		{
-			ObjectItem item = null;
-			item = new ObjectItem((byte)type, (byte)element, (byte)discern);
+			ObjectItem item = new ObjectItem((byte)type, (byte)element, (byte)discern);
 			Insert(idx, item);
 		}
 
@@ -252,10 +233,8 @@ namespace LayoutObject
 
 		public void Remove(int type, int element, int discern)
 		{
-			ObjectItem item = null;
-			foreach (ObjectItem item_nextItem in m_ObjectItems)
+			foreach (ObjectItem item in m_ObjectItems)
 			{
-				item = item_nextItem;
 				if ((item.TypeID == type) && (item.ElementID == element) && (item.DiscernID == discern))
 				{
 					Remove(item);

@@ -54,16 +54,13 @@ namespace LayoutObject
 
 		public Element()
 		{
-			Individual individual = null;
-
 			no = -1;
 			name = "none";
 			iconDataName = "none";
 
 			individuals = new List<Individual>();
 
-			individual = new Individual();
-			individuals.Add(individual);
+			individuals.Add(new Individual());
 		}
 
 		public void Clear()
@@ -78,8 +75,7 @@ namespace LayoutObject
 
 		public void Add(string name)
 		{
-			Individual indiv = null;
-			indiv = new Individual();
+			Individual indiv = new Individual();
 			indiv.Name = name;
 			Add(indiv);
 		}
@@ -91,8 +87,7 @@ namespace LayoutObject
 
 		public void Insert(int index, string name)
 		{
-			Individual indiv = null;
-			indiv = new Individual();
+			Individual indiv = new Individual();
 			indiv.Name = name;
 			Insert(index, indiv);
 		}
@@ -104,10 +99,8 @@ namespace LayoutObject
 
 		public void Remove(string name)
 		{
-			Individual indiv;
-			foreach (Individual indiv_nextIndiv in Individuals)
+			foreach (Individual indiv in Individuals)
 			{
-				indiv = indiv_nextIndiv;
 				if (indiv.Name == name)
 				{
 					Remove(indiv);
@@ -150,15 +143,12 @@ namespace LayoutObject
 
 		public Type()
 		{
-			Element element = null;
-
 			no = -1;
 			name = "none";
 
 			elements = new List<Element>();
 
-			element = new Element();
-			elements.Add(element);
+			elements.Add(new Element());
 		}
 
 		public void Clear()
@@ -173,8 +163,7 @@ namespace LayoutObject
 
 		public void Add(string name)
 		{
-			Element element = null;
-			element = new Element();
+			Element element = new Element();
 			element.Name = name;
 			Add(element);
 		}
@@ -186,8 +175,7 @@ namespace LayoutObject
 
 		public void Insert(int index, string name)
 		{
-			Element element = null;
-			element = new Element();
+			Element element = new Element();
 			element.Name = name;
 			Insert(index, element);
 		}
@@ -199,10 +187,8 @@ namespace LayoutObject
 
 		public void Remove(string name)
 		{
-			Element element;
-			foreach (Element element_nextElement in Elements)
+			foreach (Element element in Elements)
 			{
-				element = element_nextElement;
 				if (element.Name == name)
 				{
 					Remove(element);
@@ -237,12 +223,9 @@ namespace LayoutObject
 
 		public TypeList()
 		{
-			Type type = null;
-
 			types = new List<Type>();
 
-			type = new Type();
-			types.Add(type);
+			types.Add(new Type());
 		}
 
 		public void Clear()
@@ -257,8 +240,7 @@ namespace LayoutObject
 
 		public void Add(string name)
 		{
-			Type type = null;
-			type = new Type();
+			Type type = new Type();
 			type.Name = name;
 			Add(type);
 		}
@@ -270,8 +252,7 @@ namespace LayoutObject
 
 		public void Insert(int index, string name)
 		{
-			Type type = null;
-			type = new Type();
+			Type type = new Type();
 			type.Name = name;
 			Insert(index, type);
 		}
@@ -283,10 +264,8 @@ namespace LayoutObject
 
 		public void Remove(string name)
 		{
-			Type type;
-			foreach (Type type_nextType in types)
+			foreach (Type type in types)
 			{
-				type = type_nextType;
 				if (type.Name == name)
 				{
 					Remove(type);
