@@ -46,60 +46,42 @@ namespace LayoutObject
 
         private Type m_CurrentType;
 
-        public Form4() : base()
+        public Form4()
         {
-            int index;
-            int row;
-            Element element;
-            int targetIndex;
-            Type currentType;
-            object[] name;
-            Type type = null;
-            name = null;
-            Type type1 = null;
-            currentType = null;
-            element = null;
             bool flag = false;
             try
             {
                 this.InitializeComponent();
                 CommonData.Instance.CopyCommonToBuffer();
-                foreach (Type type2 in CommonData.Instance.TypeListBuffer.Types)
+                foreach (Type type in CommonData.Instance.TypeListBuffer.Types)
                 {
-                    type = type2;
                     if (type.No == -1)
                     {
                         break;
                     }
-                    name = new object[] { type.Name };
-                    this.comboBox1.Items.AddRange(name);
+                    this.comboBox1.Items.AddRange(new object[] { type.Name });
                 }
                 int rowCount = this.dataGridView1.RowCount;
                 this.dataGridView1.CurrentCell = this.dataGridView1.Rows[rowCount - 1].Cells[1];
-                targetIndex = 0;
-                index = 0;
-                foreach (Type type3 in CommonData.Instance.TypeListBuffer.Types)
+                int targetIndex = 0;
+                int index = 0;
+                foreach (Type type in CommonData.Instance.TypeListBuffer.Types)
                 {
-                    type1 = type3;
                     if (index == targetIndex)
                     {
-                        currentType = type1;
-                        this.m_CurrentType = currentType;
+                        this.m_CurrentType = type;
                         break;
                     }
                     index = index + 1;
                 }
-                row = 0;
-                foreach (Element element1 in currentType.Elements)
+                int row = 0;
+                foreach (Element element in this.m_CurrentType.Elements)
                 {
-                    element = element1;
                     if (element.No == -1)
                     {
                         break;
                     }
-                    int rowCount1 = this.dataGridView1.RowCount;
-                    rowCount1 = rowCount1 + 1;
-                    this.dataGridView1.RowCount = rowCount1;
+                    this.dataGridView1.RowCount = this.dataGridView1.RowCount + 1;
                     this.dataGridView1.Rows[row].Cells[0].Value = row;
                     this.dataGridView1.Rows[row].Cells[1].Value = element.Name;
                     this.dataGridView1.Rows[row].Cells[2].Value = System.Drawing.Image.FromFile(element.IconDataName);
@@ -122,11 +104,7 @@ namespace LayoutObject
         {
             if (this.components != null)
             {
-                IDisposable disposable = this.components;
-                if (disposable != null)
-                {
-                    disposable.Dispose();
-                }
+                this.components.Dispose();
             }
         }
 
@@ -139,15 +117,6 @@ namespace LayoutObject
 
         private void button1_Click(object sender, EventArgs e)
         {
-            Individual individual;
-            Individual individual1;
-            Individual individual2;
-            int num;
-            Element element = null;
-            individual = null;
-            individual2 = null;
-            individual1 = null;
-            Element element1 = null;
             if (this.textBox1.Text == "" && MessageBox.Show("名前が入力されていません。", "エラー", MessageBoxButtons.OK) == DialogResult.OK)
             {
                 return;
@@ -172,9 +141,8 @@ namespace LayoutObject
                     return;
                 }
             }
-            foreach (Element element2 in this.m_CurrentType.Elements)
+            foreach (Element element in this.m_CurrentType.Elements)
             {
-                element = element2;
                 if (element.No == -1)
                 {
                     this.m_CurrentType.Remove(element);
@@ -183,8 +151,7 @@ namespace LayoutObject
             }
             int currentCell = this.dataGridView1.CurrentCell.RowIndex;
             this.dataGridView1.RowCount = this.dataGridView1.RowCount + 1;
-            int rowCount3 = this.dataGridView1.RowCount;
-            num = rowCount3 - 1;
+            int num = this.dataGridView1.RowCount - 1;
             while (num > currentCell)
             {
                 this.dataGridView1.Rows[num].Cells[1].Value = this.dataGridView1.Rows[num - 1].Cells[1].Value;
@@ -193,53 +160,48 @@ namespace LayoutObject
             }
             this.dataGridView1.Rows[currentCell].Cells[1].Value = this.textBox1.Text;
             this.dataGridView1.Rows[currentCell].Cells[2].Value = System.Drawing.Image.FromFile(this.m_CurrentIconData);
-            element1 = new Element()
+            Element newElement = new Element()
             {
                 Name = this.dataGridView1.Rows[currentCell].Cells[1].Value.ToString(),
                 IconDataName = this.m_CurrentIconData
             };
-            individual2 = new Individual()
+            Individual individualX = new Individual()
             {
                 No = 0,
                 Name = "X座標",
                 DataType = "float",
                 DefaultParam = "0"
             };
-            element1.Insert(0, individual2);
-            individual1 = new Individual()
+            newElement.Insert(0, individualX);
+            Individual individualY = new Individual()
             {
                 No = 1,
                 Name = "Y座標",
                 DataType = "float",
                 DefaultParam = "0"
             };
-            element1.Insert(1, individual1);
-            individual = new Individual()
+            newElement.Insert(1, individualY);
+            Individual individualZ = new Individual()
             {
                 No = 2,
                 Name = "Z座標",
                 DataType = "float",
                 DefaultParam = "0"
             };
-            element1.Insert(2, individual);
-            this.m_CurrentType.Insert(currentCell, element1);
+            newElement.Insert(2, individualZ);
+            this.m_CurrentType.Insert(currentCell, newElement);
             int count1 = 0;
-            foreach (Element element3 in this.m_CurrentType.Elements)
+            foreach (Element element in this.m_CurrentType.Elements)
             {
-                element = element3;
                 element.No = count1;
                 this.dataGridView1.Rows[count1].Cells[0].Value = count1;
                 count1++;
             }
-            Element element4 = new Element();
-            this.m_CurrentType.Add(element4);
+            this.m_CurrentType.Add(new Element());
         }
 
         private void button2_Click(object sender, EventArgs e)
         {
-            int index;
-            Element individual;
-            individual = null;
             int rowCount1 = this.dataGridView1.RowCount;
             if (rowCount1 == 1)
             {
@@ -251,7 +213,7 @@ namespace LayoutObject
                 return;
             }
             this.m_CurrentType.Remove(this.dataGridView1.Rows[rowIndex].Cells[1].Value.ToString());
-            index = rowIndex;
+            int index = rowIndex;
             while (index < rowCount1 - 1)
             {
                 this.dataGridView1.Rows[index].Cells[1].Value = this.dataGridView1.Rows[index + 1].Cells[1].Value;
@@ -259,16 +221,14 @@ namespace LayoutObject
                 index++;
             }
             this.dataGridView1.RowCount = this.dataGridView1.RowCount - 1;
-            rowCount1 = this.dataGridView1.RowCount;
             int count = 0;
             foreach (Element element in this.m_CurrentType.Elements)
             {
-                individual = element;
-                if (individual.No == -1)
+                if (element.No == -1)
                 {
                     return;
                 }
-                individual.No = count;
+                element.No = count;
                 this.dataGridView1.Rows[count].Cells[0].Value = count;
                 count++;
             }
@@ -276,14 +236,8 @@ namespace LayoutObject
 
         private void button3_Click(object sender, EventArgs e)
         {
-            ObjectItem objectItem = null;
-            LinkSend linkSend = null;
-            Type type = null;
-            Element element = null;
-            LinkReceive linkReceive = null;
-            foreach (ObjectItem objectItem1 in CommonData.Instance.RegistObjectList.ObjectItems)
+            foreach (ObjectItem objectItem in CommonData.Instance.RegistObjectList.ObjectItems)
             {
-                objectItem = objectItem1;
                 if (objectItem.No == -1)
                 {
                     break;
@@ -291,24 +245,21 @@ namespace LayoutObject
                 while (true)
                 {
                     int removed = 0;
-                    foreach (LinkSend linkSend1 in objectItem.LinkSends)
+                    foreach (LinkSend linkSend in objectItem.LinkSends)
                     {
-                        linkSend = linkSend1;
                         if (linkSend.LinkNo == -1)
                         {
                             break;
                         }
                         int found = 0;
-                        foreach (Type type1 in CommonData.Instance.TypeListBuffer.Types)
+                        foreach (Type type in CommonData.Instance.TypeListBuffer.Types)
                         {
-                            type = type1;
                             if (type.No == -1)
                             {
                                 break;
                             }
-                            foreach (Element element1 in type.Elements)
+                            foreach (Element element in type.Elements)
                             {
-                                element = element1;
                                 if (element.No == -1)
                                 {
                                     break;
@@ -337,24 +288,21 @@ namespace LayoutObject
             while (true)
             {
                 bool flag = false;
-                foreach (ObjectItem objectItem3 in CommonData.Instance.RegistObjectList.ObjectItems)
+                foreach (ObjectItem objectItem in CommonData.Instance.RegistObjectList.ObjectItems)
                 {
-                    objectItem = objectItem3;
                     if (objectItem.No == -1)
                     {
                         break;
                     }
                     int found = 0;
-                    foreach (Type type2 in CommonData.Instance.TypeListBuffer.Types)
+                    foreach (Type type in CommonData.Instance.TypeListBuffer.Types)
                     {
-                        type = type2;
                         if (type.No == -1)
                         {
                             break;
                         }
-                        foreach (Element element2 in type.Elements)
+                        foreach (Element element in type.Elements)
                         {
-                            element = element2;
                             if (element.No == -1)
                             {
                                 break;
@@ -371,13 +319,13 @@ namespace LayoutObject
                         continue;
                     }
                     // 送り先に残るこのオブジェクトからの受け取りも削除
-                    foreach (LinkSend linkSend2 in objectItem.LinkSends)
+                    foreach (LinkSend linkSend in objectItem.LinkSends)
                     {
-                        if (linkSend2.LinkNo == -1)
+                        if (linkSend.LinkNo == -1)
                         {
                             break;
                         }
-                        linkSend2.TargetItem.LinkReceives.RemoveAll(receive => receive.SenderItem == objectItem);
+                        linkSend.TargetItem.LinkReceives.RemoveAll(receive => receive.SenderItem == objectItem);
                     }
                     CommonData.Instance.RegistObjectList.ObjectItems.Remove(objectItem);
                     flag = true;
@@ -389,36 +337,33 @@ namespace LayoutObject
                 }
             }
             int count2 = 0;
-            foreach (ObjectItem objectItem4 in CommonData.Instance.RegistObjectList.ObjectItems)
+            foreach (ObjectItem objectItem in CommonData.Instance.RegistObjectList.ObjectItems)
             {
-                objectItem = objectItem4;
                 if (objectItem.No == -1)
                 {
                     break;
                 }
                 objectItem.No = count2;
                 // 登録と削除で前後した要素番号を、同じ種類の同じ名前の要素の番号に付け替え
-                foreach (Element element3 in CommonData.Instance.TypeListBuffer.Types[objectItem.TypeID].Elements)
+                foreach (Element element in CommonData.Instance.TypeListBuffer.Types[objectItem.TypeID].Elements)
                 {
-                    if (CommonData.Instance.GetElement(objectItem.TypeID, objectItem.ElementID).Name == element3.Name)
+                    if (CommonData.Instance.GetElement(objectItem.TypeID, objectItem.ElementID).Name == element.Name)
                     {
-                        objectItem.ElementID = element3.No;
+                        objectItem.ElementID = element.No;
                         break;
                     }
                 }
                 count2++;
             }
             // 全ての番号が決まってから繋げ直し
-            foreach (ObjectItem objectItem5 in CommonData.Instance.RegistObjectList.ObjectItems)
+            foreach (ObjectItem objectItem in CommonData.Instance.RegistObjectList.ObjectItems)
             {
-                objectItem = objectItem5;
                 if (objectItem.No == -1)
                 {
                     break;
                 }
-                foreach (LinkSend linkSend3 in objectItem.LinkSends)
+                foreach (LinkSend linkSend in objectItem.LinkSends)
                 {
-                    linkSend = linkSend3;
                     if (linkSend.LinkNo == -1)
                     {
                         break;
@@ -426,9 +371,8 @@ namespace LayoutObject
                     linkSend.TargetNo = linkSend.TargetItem.No;
                     linkSend.SenderNo = linkSend.SenderItem.No;
                 }
-                foreach (LinkReceive linkReceive1 in objectItem.LinkReceives)
+                foreach (LinkReceive linkReceive in objectItem.LinkReceives)
                 {
-                    linkReceive = linkReceive1;
                     if (linkReceive.LinkNo == -1)
                     {
                         break;
@@ -439,16 +383,14 @@ namespace LayoutObject
             }
             CommonData.Instance.CopyBufferToCommon();
             CommonData.Instance.TypeListBuffer.Clear();
-            CommonData instance = CommonData.Instance;
-            instance.Form1UpdateNo = instance.Form1UpdateNo | 2;
-            CommonData commonDatum = CommonData.Instance;
-            commonDatum.Form1UpdateNo = commonDatum.Form1UpdateNo | 1;
+            CommonData.Instance.Form1UpdateNo |= 0x02;
+            CommonData.Instance.Form1UpdateNo |= 0x01;
             this.Close();
         }
 
         private void button4_Click(object sender, EventArgs e)
         {
-            if (MessageBox.Show("設定が反映されませんがよろしいですか？", "キャンセル", MessageBoxButtons.OKCancel) == System.Windows.Forms.DialogResult.OK)
+            if (MessageBox.Show("設定が反映されませんがよろしいですか？", "キャンセル", MessageBoxButtons.OKCancel) == DialogResult.OK)
             {
                 CommonData.Instance.TypeListBuffer.Clear();
                 this.Close();
@@ -457,23 +399,17 @@ namespace LayoutObject
 
         private void button5_Click(object sender, EventArgs e)
         {
-            Uri uri;
-            OpenFileDialog openFileDialog = null;
-            uri = null;
-            string str;
-            Uri uri1 = null;
-            str = null;
-            openFileDialog = new OpenFileDialog()
+            OpenFileDialog openFileDialog = new OpenFileDialog()
             {
                 Filter = "ビットマップファイル(*.bmp)|*.bmp|すべてのファイル(*.*)|*.*"
             };
-            if (!(openFileDialog.ShowDialog() != DialogResult.OK))
+            if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                uri = new Uri(string.Concat(Environment.CurrentDirectory.ToString(), "/"));
+                Uri uri = new Uri(Environment.CurrentDirectory + "/");
                 Debug.WriteLine(uri.ToString());
-                uri1 = new Uri(uri, openFileDialog.FileName);
+                Uri uri1 = new Uri(uri, openFileDialog.FileName);
                 Debug.WriteLine(uri1.ToString());
-                str = Uri.UnescapeDataString(uri.MakeRelativeUri(uri1).ToString());
+                string str = Uri.UnescapeDataString(uri.MakeRelativeUri(uri1).ToString());
                 this.m_CurrentIconData = str;
                 Debug.WriteLine(str);
                 this.pictureBox1.ImageLocation = this.m_CurrentIconData;
@@ -483,38 +419,28 @@ namespace LayoutObject
 
         private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            int num;
-            Element element;
-            int num1;
-            Type element1;
-            Type type = null;
-            element1 = null;
-            element = null;
+            Type currentType = null;
             this.dataGridView1.Rows.Clear();
             int selectedIndex = this.comboBox1.SelectedIndex;
-            num1 = 0;
-            foreach (Type type1 in CommonData.Instance.TypeListBuffer.Types)
+            int num1 = 0;
+            foreach (Type type in CommonData.Instance.TypeListBuffer.Types)
             {
-                type = type1;
                 if (num1 == selectedIndex)
                 {
-                    element1 = type;
-                    this.m_CurrentType = element1;
+                    currentType = type;
+                    this.m_CurrentType = currentType;
                     break;
                 }
                 num1 = num1 + 1;
             }
-            num = 0;
-            foreach (Element element2 in element1.Elements)
+            int num = 0;
+            foreach (Element element in currentType.Elements)
             {
-                element = element2;
                 if (element.No == -1)
                 {
                     break;
                 }
-                int rowCount = this.dataGridView1.RowCount;
-                rowCount = rowCount + 1;
-                this.dataGridView1.RowCount = rowCount;
+                this.dataGridView1.RowCount = this.dataGridView1.RowCount + 1;
                 this.dataGridView1.Rows[num].Cells[0].Value = num;
                 this.dataGridView1.Rows[num].Cells[1].Value = element.Name;
                 this.dataGridView1.Rows[num].Cells[2].Value = System.Drawing.Image.FromFile(element.IconDataName);
@@ -545,7 +471,6 @@ namespace LayoutObject
 
         private void InitializeComponent()
         {
-            DataGridViewColumn[] column3;
             this.comboBox1 = new ComboBox();
             this.label1 = new Label();
             this.label2 = new Label();
@@ -589,8 +514,7 @@ namespace LayoutObject
             this.label2.TabIndex = 2;
             this.label2.Text = "種類別要素";
             this.dataGridView1.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
-            column3 = new DataGridViewColumn[] { this.Column1, this.Column2, this.Column3 };
-            this.dataGridView1.Columns.AddRange(column3);
+            this.dataGridView1.Columns.AddRange(new DataGridViewColumn[] { this.Column1, this.Column2, this.Column3 });
             this.dataGridView1.Location = new Point(208, 40);
             this.dataGridView1.Name = "dataGridView1";
             this.dataGridView1.RowHeadersWidth = 32;
