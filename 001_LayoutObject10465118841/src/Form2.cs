@@ -88,7 +88,7 @@ namespace LayoutObject
             this.comboBoxType.Name = "comboBoxType";
             this.comboBoxType.Size = new Size(152, 20);
             this.comboBoxType.TabIndex = 2;
-            this.comboBoxType.SelectedIndexChanged += new EventHandler(this.comboBox1_SelectedIndexChanged);
+            this.comboBoxType.SelectedIndexChanged += new EventHandler(this.comboBoxType_SelectedIndexChanged);
             // 
             // comboBoxElement
             // 
@@ -98,7 +98,7 @@ namespace LayoutObject
             this.comboBoxElement.Name = "comboBoxElement";
             this.comboBoxElement.Size = new Size(152, 20);
             this.comboBoxElement.TabIndex = 3;
-            this.comboBoxElement.SelectedIndexChanged += new EventHandler(this.comboBox2_SelectedIndexChanged);
+            this.comboBoxElement.SelectedIndexChanged += new EventHandler(this.comboBoxElement_SelectedIndexChanged);
             // 
             // buttonOk
             // 
@@ -160,7 +160,7 @@ namespace LayoutObject
         }
 
         // 入れた種類の要素を表示
-        private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
+        private void comboBoxType_SelectedIndexChanged(object sender, EventArgs e)
         {
             // 要素削除
             this.comboBoxElement.Items.Clear();
@@ -188,7 +188,7 @@ namespace LayoutObject
         }
 
         // 種類からアイコン画像を出力
-        private void comboBox2_SelectedIndexChanged(object sender, EventArgs e)
+        private void comboBoxElement_SelectedIndexChanged(object sender, EventArgs e)
         {
             int tmp = 0;
             foreach (Element ele in m_CurrentType.Elements)
@@ -245,7 +245,7 @@ namespace LayoutObject
             obj2.TypeID = this.comboBoxType.SelectedIndex;
             obj2.ElementID = this.comboBoxElement.SelectedIndex;
             obj2.DiscernID = cnt;
-            obj2.IconImage = new Bitmap(CommonData.Instance.GetElement(obj2.TypeID,obj2.ElementID).IconDataName.ToString());
+            obj2.IconImage = new Bitmap(CommonData.Instance.GetElement(obj2.TypeID,obj2.ElementID).IconDataName);
             
             //パラメータを設定
             int paramCnt = 0;

@@ -269,7 +269,6 @@ namespace LayoutObject
                 this.dataGridView1.Rows[tmp].Cells[1].Value = this.dataGridView1.Rows[tmp+1].Cells[1].Value;
             }
             this.dataGridView1.RowCount = this.dataGridView1.RowCount -1;
-            dgvMaxRow = this.dataGridView1.RowCount;
             
             int typeNo = 0;
             foreach (Type t in CommonData.Instance.TypeListBuffer.Types)
