@@ -22,49 +22,17 @@ namespace CharaCreate
         }
         void Deinitialize()
         {
-            int i;
-
-
-            string data, data2, data3;
-
-            data = null;
-            data2 = null;
-            data3 = null;
-
-            for(i=0;i<size;i++)
-            {
-                data = num[i];
-                data2 = lockflg[i];
-                data3 = comment[i];
-                data = null;
-                data2 = null;
-                data3 = null;
-            }
             num = null;
-            num = null;
-
             lockflg = null;
-            lockflg = null;
-
-            comment = null;
             comment = null;
 
             System.Diagnostics.Debug.WriteLine(size+ "データ開放");
         }
         public void init() //初期化
         {
-            string [] temp,temp2,temp3;
-            temp = null;
-            temp2 = null;
-            temp3 = null;
-
-            temp = new string[size];
-            temp2 = new string[size];
-            temp3 = new string[size];
-
-            num = temp;
-            lockflg = temp2;
-            comment = temp3;
+            num = new string[size];
+            lockflg = new string[size];
+            comment = new string[size];
 
             int i;
             for(i=0;i<size;i++)
