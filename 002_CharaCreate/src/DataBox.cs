@@ -416,7 +416,7 @@ public class DataBox : Form   //データグリッドビューのクラス
         Size temp = new Size(X, Y);
         GridCharacter.Size= temp; //サイズ指定
     }
-    public void GridColorYerrow() //データグリッドの背景色を黄色にする
+    public void GridColorYellow() //データグリッドの背景色を黄色にする
     {
        
         int i,j;
@@ -632,9 +632,9 @@ public class DataBox : Form   //データグリッドビューのクラス
     }
     //GridCharacterのサイズ情報
     //2009/9/9
-    private void GridCharacter_Resize(object e, System.EventArgs s)
+    private void GridCharacter_Resize(object sender, System.EventArgs e)
     {
-        Size s2 = GridCharacter.Size;
+        Size s = GridCharacter.Size;
     }
     //グリッドのリサイズ情報
     //2009/9/9
@@ -746,7 +746,7 @@ public class DataBox : Form   //データグリッドビューのクラス
         {
             if (e.Shift == false)//sjisで保存
             {
-                Form1.GetInstance().UwagakiBbat();
+                Form1.GetInstance().UwagakiBdat();
             }
             else
             {

@@ -1243,7 +1243,7 @@ namespace CharacterTool
 
         private void 上書き保存ToolStripMenuItem_Click( object sender, EventArgs e )
         {
-            UwagakiBbat();
+            UwagakiBdat();
         }
 
         private void 名前を付けて保存ToolStripMenuItem_Click( object sender, EventArgs e )
@@ -1435,7 +1435,7 @@ namespace CharacterTool
 
         private void button5_Click( object sender, EventArgs e )
         {
-            DataBox.GetInstance().GridColorYerrow();
+            DataBox.GetInstance().GridColorYellow();
         }
 
         private void button6_Click( object sender, EventArgs e )
@@ -1824,7 +1824,7 @@ namespace CharacterTool
 			FileStriam( saveTypeFlag );
 		}
 
-		public void UwagakiBbat()
+		public void UwagakiBdat()
 		{
 			saveTypeFlag = 1;
 			if( fileNameBdat.Equals( "" ) )
