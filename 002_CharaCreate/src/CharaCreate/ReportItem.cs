@@ -106,9 +106,7 @@ lockflg[index] = value;
         }
         public string GetNum(int index)
         {
-            string res = null;
-            res = GetNum(index,GetSize());
-            return res;
+            return GetNum(index,GetSize());
         }
 
         public string GetLockFlag(int index,int max)//ロックフラグのゲット
@@ -122,9 +120,7 @@ lockflg[index] = value;
         }
         public string GetLockFlag(int index)
         {
-            string res = null;
-            res = GetLockFlag(index,GetSize());
-            return res;
+            return GetLockFlag(index,GetSize());
         }
         public string GetCommentFlag(int index,int max)//コメントフラグのゲット
         {
@@ -137,9 +133,7 @@ lockflg[index] = value;
         }
         public string GetCommentFlag(int index)
         {
-            string res = null;
-            res= GetCommentFlag(index,GetSize());
-            return res;
+            return GetCommentFlag(index,GetSize());
         }
         public int GetSize()//サイズ参照
         {

@@ -360,56 +360,40 @@ namespace CharaCreate
         }
         public String GetName(int rowindex)
         {
-            String ret;
-            ret = items[rowindex].GetName();
-            return ret;
+            return items[rowindex].GetName();
         }
         public String GetName()
         {
-            String ret;
-            ret = item.GetName();
-            return ret;
+            return item.GetName();
         }
         public String Get(int index)
         {
-            String ret;
-            ret = item.GetNum(index);
-            return ret;
+            return item.GetNum(index);
         }
 
         public String GetAll(int rowindex,int colindex)
         {
-            String ret;
-            ret = items[rowindex].GetNum(colindex);
-            return ret;
+            return items[rowindex].GetNum(colindex);
         }
 
         public String GetLockFlag(int index)
         {
-            String ret;
-            ret = item.GetLockFlag(index);
-            return ret;
+            return item.GetLockFlag(index);
         }
 
         public String GetLockFlagAll(int rowindex,int colindex)
         {
-            String ret;
-            ret = items[rowindex].GetLockFlag(colindex);
-            return ret;
+            return items[rowindex].GetLockFlag(colindex);
         }
 
         public String GetCommentFlag(int index)
         {
-            String ret;
-            ret = item.GetCommentFlag(index);
-            return ret;
+            return item.GetCommentFlag(index);
         }
 
         public String GetCommentFlagAll(int rowindex, int colindex)
         {
-            String ret;
-            ret = items[rowindex].GetCommentFlag(colindex);
-            return ret;
+            return items[rowindex].GetCommentFlag(colindex);
         }
 
         public static ReportList GetInstance() 
