@@ -340,11 +340,7 @@ namespace CharacterTool
         /// @return 書き込み成否
         public bool SaveBbcdFile( string path )
         {
-            ReportItem item = null;
-
-            BinaryWriter wr = null;
-
-            wr = new BinaryWriter( File.Open( path, FileMode.Create ) );
+            BinaryWriter wr = new BinaryWriter( File.Open( path, FileMode.Create ) );
             try
             {
                 string convertValueStr = null;      // 表示タイプを示す
@@ -352,9 +348,8 @@ namespace CharacterTool
                 string convertDeInt = null;         // 値を表示用に、u32整数に置き換え
                 float result;          // 結果
                 float convertDecimal;
-                foreach( ReportItem it in ReportList.items )
+                foreach( ReportItem item in ReportList.items )
                 {
-                    item = it;
                     for( int n = 1; n < DataBox.GetInstance().Getdcount(); ++n )
                     {
                         convertValueStr = DataBox.GetInstance().ConvertValue(item.GetNum(n));
@@ -402,7 +397,6 @@ namespace CharacterTool
         {
             #region ヘッダーファイルの出力
             StreamWriter sw = null;
-            StreamWriter sw2 = null;
 
             string name;
             if( richTextBox4.Text == "" )
@@ -413,8 +407,7 @@ namespace CharacterTool
             name = richTextBox4.Text;
 
             string currentDir = System.Environment.CurrentDirectory;
-            sw2 = new StreamWriter( Path.Combine( currentDir, "C" + name + "CharacterToolData.h" ) );
-            sw = sw2;
+            sw = new StreamWriter( Path.Combine( currentDir, "C" + name + "CharacterToolData.h" ) );
 
             // ヘッダー部の出力
             sw.WriteLine( "//======================================================================" );
@@ -558,10 +551,8 @@ namespace CharacterTool
 
             #region cppファイルの出力
 
-            StreamWriter sw3 = null;
             currentDir = System.Environment.CurrentDirectory;
-            sw3 = new StreamWriter( Path.Combine( currentDir, "C" +name + "CharacterToolData.cpp" ) );
-            sw = sw3;
+            sw = new StreamWriter( Path.Combine( currentDir, "C" +name + "CharacterToolData.cpp" ) );
 
             // ヘッダー類のインクルード宣言
             sw.WriteLine( "//======================================================================" );
@@ -1234,11 +1225,8 @@ namespace CharacterTool
 
         private void 変更ToolStripMenuItem_Click( object sender, EventArgs e )
         {
-            Label_Value l_V = null;
-            l_V = new Label_Value( this );
+            Label_Value l_V = new Label_Value( this );
             l_V.Show();
-
-            l_V = null;
         }
 
         private void 上書き保存ToolStripMenuItem_Click( object sender, EventArgs e )
@@ -1254,12 +1242,8 @@ namespace CharacterTool
 
         private void 印刷用メモ帳出力ToolStripMenuItem_Click( object sender, EventArgs e )
         {
-            StreamWriter sw = null;
-            
-            StreamWriter sw2 = null;
             string currentDir = System.Environment.CurrentDirectory;
-            sw2 = new StreamWriter( Path.Combine( currentDir, "PrintData.txt" ) );
-            sw = sw2;
+            StreamWriter sw = new StreamWriter( Path.Combine( currentDir, "PrintData.txt" ) );
             sw.WriteLine( "======================================================================" );
             sw.WriteLine( "" );
             sw.WriteLine( "\t" + richTextBox4.Text.ToUpper() + " DATA" );
