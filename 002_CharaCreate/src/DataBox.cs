@@ -697,7 +697,7 @@ public class DataBox : Form   //データグリッドビューのクラス
 
             return;
         }
-        if (e.Control && (int)e.KeyCode == 88)//CTRL+XCopy and Clear
+        if (e.Control && e.KeyCode == Keys.X)//CTRL+XCopy and Clear
         {
             System.Diagnostics.Debug.WriteLine("Ctrl + X");
             clipboard = GridCharacter.CurrentCell.Value;
@@ -717,14 +717,14 @@ public class DataBox : Form   //データグリッドビューのクラス
 
             return;
         }
-        if (e.Control && (int)e.KeyCode == 67)//CTRL+CCopy
+        if (e.Control && e.KeyCode == Keys.C)//CTRL+CCopy
         {
             System.Diagnostics.Debug.WriteLine("Ctrl + C");
             clipboard = GridCharacter.CurrentCell.Value;
 
             return;
         }
-        if (e.Control && (int)e.KeyCode == 86)//CTRL+VPaste
+        if (e.Control && e.KeyCode == Keys.V)//CTRL+VPaste
         {
             System.Diagnostics.Debug.WriteLine("Ctrl + V");
             GridCharacter.CurrentCell.Value = clipboard;
@@ -742,7 +742,7 @@ public class DataBox : Form   //データグリッドビューのクラス
 
             return;
         }
-        if (e.Control && (int)e.KeyCode == 83)//CTRL+SSave
+        if (e.Control && e.KeyCode == Keys.S)//CTRL+SSave
         {
             if (e.Shift == false)//sjisで保存
             {
