@@ -1682,55 +1682,55 @@ namespace CharacterTool
         {
             int i;
 
-            richTextBox1.Location = new System.Drawing.Point( (int)(width - ( width - 120 )), (int)(height - 95) );
+            richTextBox1.Location = new System.Drawing.Point( width - ( width - 120 ), height - 95 );
             richTextBox1.Size = new System.Drawing.Size( width - 355, 22 );
 
-            richTextBox2.Location = new System.Drawing.Point( (int)(width - ( width - 120 )), (int)(height - 70) );
+            richTextBox2.Location = new System.Drawing.Point( width - ( width - 120 ), height - 70 );
             richTextBox2.Size = new System.Drawing.Size( width - 355, 22 );
 
-            richTextBox3.Location = new System.Drawing.Point( (int)(width - ( width - 11 )), (int)(height - 200) );
+            richTextBox3.Location = new System.Drawing.Point( width - ( width - 11 ), height - 200 );
             richTextBox3.Size = new System.Drawing.Size( width - 38, 100 );
 
-            richTextBox4.Location = new System.Drawing.Point( (int)(width - ( width - 380 )), (int)(height - ( height - 3 )) );
+            richTextBox4.Location = new System.Drawing.Point( width - ( width - 380 ), height - ( height - 3 ) );
             richTextBox4.Size = new System.Drawing.Size( width - ( width - 100 ), 22 );
 
 
-            label1.Location = new System.Drawing.Point( (int)(width - ( width - 290 )), (int)(height - ( height - 8 )) );
+            label1.Location = new System.Drawing.Point( width - ( width - 290 ), height - ( height - 8 ) );
             label1.Size = new System.Drawing.Size( 113, 12 );
 
-            label2.Location = new System.Drawing.Point( (int)(width - ( width - 15 )), (int)(height - 90) );
+            label2.Location = new System.Drawing.Point( width - ( width - 15 ), height - 90 );
             label2.Size = new System.Drawing.Size( 113, 12 );
             
-            label3.Location = new System.Drawing.Point( (int)(width - ( width - 15 )), (int)(height - 65) );
+            label3.Location = new System.Drawing.Point( width - ( width - 15 ), height - 65 );
             label3.Size = new System.Drawing.Size( 113, 12 );
 
-            button1.Location = new System.Drawing.Point( (int)(width - 120), (int)(height - 95) );
+            button1.Location = new System.Drawing.Point( width - 120, height - 95 );
             button1.Size = new System.Drawing.Size( 96, 46 );
 
-            button2.Location = new System.Drawing.Point( (int)(width - ( width - 15 )), (int)(height - 95) );
+            button2.Location = new System.Drawing.Point( width - ( width - 15 ), height - 95 );
             button2.Size = new System.Drawing.Size( 96, 46 );
 
-            button3.Location = new System.Drawing.Point( (int)(width - ( width - 115 )), (int)(height - 95) );
+            button3.Location = new System.Drawing.Point( width - ( width - 115 ), height - 95 );
             button3.Size = new System.Drawing.Size( 96, 46 );
 
-            button4.Location = new System.Drawing.Point( (int)(width - 120), (int)(height - ( height - 2 )) );
+            button4.Location = new System.Drawing.Point( width - 120, height - ( height - 2 ) );
             button4.Size = new System.Drawing.Size( 96, 22 );
 
-            button5.Location = new System.Drawing.Point( width - 225, (int)(height - ( height - 2 ) ) );
+            button5.Location = new System.Drawing.Point( width - 225, height - ( height - 2 ) );
             button5.Size = new System.Drawing.Size( 96, 22 );
 
-            button6.Location = new System.Drawing.Point( (int)(width - ( width - 295 )), (int)(height - 95) );
+            button6.Location = new System.Drawing.Point( width - ( width - 295 ), height - 95 );
             button6.Size = new System.Drawing.Size( 96, 46 );
 
-            button7.Location = new System.Drawing.Point( (int)(width - ( width - 395) ), (int)(height - 95) );
+            button7.Location = new System.Drawing.Point( width - ( width - 395), height - 95 );
             button7.Size = new System.Drawing.Size( 96, 46 );
 
             /// クライアントウィンドウ
             panel1.Location = new System.Drawing.Point( 152, 33 );
-            panel1.Size = new System.Drawing.Size( (int)(width - ( width - 3 )), height - 242 );
+            panel1.Size = new System.Drawing.Size( width - ( width - 3 ), height - 242 );
 
             panel2.Location = new System.Drawing.Point( 12, 110 );
-            panel2.Size = new System.Drawing.Size( (int)(width - ( 41 )), 3 );
+            panel2.Size = new System.Drawing.Size( width - ( 41 ), 3 );
 
             panel3.Location = new System.Drawing.Point( 53, 50) ;
             panel3.Size = new System.Drawing.Size( 100, 60 ) ;
